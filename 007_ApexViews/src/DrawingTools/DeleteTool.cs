@@ -1,0 +1,9 @@
+namespace Apex.Views.DrawingTools
+{
+	public class DeleteTool
+	{
+		public DeleteTool()
+		{
+		}
+	}
+}

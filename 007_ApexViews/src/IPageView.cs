@@ -1,0 +1,24 @@
+namespace Apex.Views
+{
+   using System.Runtime.InteropServices;
+
+	using Apex.DOM;
+	using Apex.View;
+   using Apex.Views.DrawingTools;
+
+	using Apex.Library;
+	using TelleZo;
+	using Apex.WindowsAndMessaging;
+	
+	
+	[ComVisible(false)]
+	public interface IPageView : IWindowView
+   {
+
+      Apex.DOM.Page ViewedPage
+      {
+         get;
+      }
+
+   }
+}

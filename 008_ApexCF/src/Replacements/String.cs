@@ -1,0 +1,66 @@
+/*
+ * Wraps a string to provide a Split overload that caps the number of pieces returned.
+ */
+using System;
+using Apex.CF.Replacements.Runtime.InteropServices;
+
+namespace Apex.CF.Replacements
+{
+    public class String
+    {
+		private static readonly char[] WhiteChars = new char[] {
+                '\u0009', '\u000a', '\u000b', '\u000c', '\u000d', '\u0020',
+		'\u00a0', '\u2000', '\u2001', '\u2002', '\u2003', '\u2004',
+		'\u2005', '\u2006', '\u2007', '\u2008', '\u2009', '\u200a',
+		'\u200b', '\u3000', '\ufeff'};
+
+		private string m_WrappedString;
+
+		public String(string wrappedString)
+		{
+			m_WrappedString = wrappedString;
+		}
+
+		public string[] Split(char[] separator, int count)
+		{
+			// A null separator splits on the whitespace set above.
+			if (separator == null)
+				separator = WhiteChars;
+
+			if (count < 0)
+				throw new ArgumentOutOfRangeException();
+
+			if (count == 0)
+				return (new string[0]);
+		
+			// A count of 1 returns the whole wrapped string without splitting.
+			if (count == 1)
+			{
+				string [] returnStrings = new string[1];
+				returnStrings[0] = m_WrappedString.ToString();
+				return returnStrings;
+			}
+
+			// Extra pieces are joined onto the last kept piece without their separators, so
+			// splitting "a,b,c,d" on ',' with count 2 gives "a" and "bcd".
+			string[]  substrings = m_WrappedString.Split(separator);
+
+			// If we need to adjust the size of the string array
+			if (substrings.Length > count)
+			{
+				// Append shortfall onto last string
+				for (int i = count; i < substrings.Length; i++)
+				{
+					substrings[count-1] += substrings[i];
+				}
+
+				// Resize array
+				string[] fatSubstrings = new string[count];
+				Array.Copy(substrings, 0, fatSubstrings, 0, count);
+				substrings = fatSubstrings;
+			}
+
+			return (substrings);
+		}
+    }
+}

@@ -1,0 +1,28 @@
+using System.Windows.Forms;
+
+namespace Apex.CF.Replacements.Windows.Forms
+{
+	public class Control
+	{
+		public static Keys ModifierKeys
+		{
+			get
+			{
+				Keys keys = Keys.None;
+				if ((Replacements.Windows.Forms.Win32.GetKeyState(0x10) & 0x8000) == 0x8000)
+				{
+					keys |= Keys.Shift;
+				}
+				if ((Replacements.Windows.Forms.Win32.GetKeyState(0x12) & 0x8000) == 0x8000)
+				{
+					keys |= Keys.Alt;
+				}
+				if ((Replacements.Windows.Forms.Win32.GetKeyState(0x11) & 0x8000) == 0x8000)
+				{
+					keys |= Keys.Control;
+				}
+				return keys;
+			}
+		}
+    }
+}

@@ -1,0 +1,4 @@
+namespace Apex.DOM
+{
+	public delegate void NameEventHandler(object sender, NameEventArgs e);
+}
