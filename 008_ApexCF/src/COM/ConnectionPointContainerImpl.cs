@@ -73,6 +73,20 @@ namespace Apex.CF.COM
         #endregion
 
         #region IConnectionPointContainer methods
+        public void EnumConnectionPoints(out IEnumConnectionPoints ppEnum)
+        {
+            IntPtr Ptr;
+            
+            uint hresult = ax_IConnectionPointContainer_EnumConnectionPoints(pConnectionPointContainer, out Ptr);
+            
+            if ( hresult != 0 )
+                throw new COMException("Exception in IConnectionPointContainer.EnumConnectionPoints.", (int)hresult);
+
+            ppEnum = (IEnumConnectionPoints)System.Runtime.InteropServices.Marshal.GetTypedObjectForIUnknown(Ptr, typeof(IEnumConnectionPoints));
+            Apex.CF.Replacements.Runtime.InteropServices.Marshal.trackAddReference(Ptr);
+            Apex.CF.Replacements.Runtime.InteropServices.Marshal.Release(Ptr);
+        }
+
         public void FindConnectionPoint(ref Guid riid,  out IConnectionPoint ppCP)
         {
             IntPtr Ptr;

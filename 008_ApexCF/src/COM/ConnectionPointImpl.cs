@@ -116,6 +116,20 @@ namespace Apex.CF.COM
             if ( hresult != 0 )
                 throw new COMException("Exception in IConnectionPoint.Unadvise.", (int)hresult);
         }
+        
+        public void EnumConnections(out IEnumConnections ppEnum)
+        {
+            IntPtr Ptr = IntPtr.Zero;
+
+            uint hresult = ax_IConnectionPoint_EnumConnections(pConnectionPoint, out Ptr);
+            
+            if ( hresult != 0 )
+                throw new COMException("Exception in IConnectionPoint.EnumConnections.", (int)hresult);
+
+            ppEnum = (IEnumConnections)System.Runtime.InteropServices.Marshal.GetTypedObjectForIUnknown(Ptr, typeof(IEnumConnections));
+            Apex.CF.Replacements.Runtime.InteropServices.Marshal.trackAddReference(Ptr);
+            Apex.CF.Replacements.Runtime.InteropServices.Marshal.Release(Ptr);
+        }
         #endregion
 	}
 }

@@ -3,6 +3,8 @@ using System.Runtime.InteropServices;
 
 using Apex.CF.COM.Native;
 using Marshal = Apex.CF.Replacements.Runtime.InteropServices.Marshal;
+using DESCKIND = Apex.CF.COM.Native.DESCKIND;
+using BINDPTR = Apex.CF.COM.Native.BINDPTR;
 
 namespace Apex.CF.COM
 {

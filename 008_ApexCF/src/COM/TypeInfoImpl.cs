@@ -3,6 +3,9 @@ using System.Runtime.InteropServices;
 
 using Apex.CF.COM.Native;
 using Marshal = Apex.CF.Replacements.Runtime.InteropServices.Marshal;
+using DISPPARAMS = Apex.CF.COM.Native.DISPPARAMS;
+using EXCEPINFO = Apex.CF.COM.Native.EXCEPINFO;
+using INVOKEKIND = Apex.CF.COM.Native.INVOKEKIND;
 
 namespace Apex.CF.COM
 {

@@ -3,6 +3,7 @@ using System.Runtime.InteropServices;
 
 using Apex.CF.COM.Native;
 using Marshal = Apex.CF.Replacements.Runtime.InteropServices.Marshal;
+using TYPEKIND = Apex.CF.COM.Native.TYPEKIND;
 
 namespace Apex.CF.COM
 {

@@ -44,6 +44,7 @@ namespace Apex.CF.Replacements
 		{
 			Programs = 2,
 			Personal = 5,
+			MyDocuments = Personal,
 			Favorites = 6,
 			Startup = 7,
 			Recent = 8,
@@ -67,10 +68,10 @@ namespace Apex.CF.Replacements
 			// Nothing here.
 		}
 			
-		[DllImport("coredll.dll")]
+		[DllImport("coredll.dll", CharSet = CharSet.Unicode)]
 		private static extern int SHGetSpecialFolderPath(
 			IntPtr hwndOwner, 
-			char []lpszPath, 
+			[Out] char []lpszPath, 
 			CSIDL nFolder,
 			int fCreate);
 

@@ -186,5 +186,41 @@ namespace Apex.CF.Win32API
             return WindowsAPI.SendMessageW(hwnd, (int)DocListMessage.DLM_GETNEXTITEM, (uint)iStart, 
                 WindowsAPI.MAKELPARAM((ushort)flags, 0));
         }
+
+        public static void DocList_SetFolder(IntPtr hwnd, string pszFolder)
+        {
+            WindowsAPI.SendMessageW(hwnd, (int)DocListMessage.DLM_SETFOLDER, 0, pszFolder);
+        }
+
+        public static void DocList_SendIR(IntPtr hwnd, string pszPath)
+        {
+            WindowsAPI.SendMessageW(hwnd, (int)DocListMessage.DLM_SENDIR, 0, pszPath);
+        }
+
+        public static void DocList_SendEMail(IntPtr hwnd, string pszPath)
+        {
+            WindowsAPI.SendMessageW(hwnd, (int)DocListMessage.DLM_SENDEMAIL, 0, pszPath);
+        }
+
+        public static void DocList_ReceiveIR(IntPtr hwnd, string pszPath)
+        {
+            WindowsAPI.SendMessageW(hwnd, (int)DocListMessage.DLM_RECEIVEIR, 0, pszPath);
+        }
+
+        /// <summary>
+        /// pIndex is the item to search on from (-1 for the first); it receives the next WAV file's index.
+        /// </summary>
+        public static bool DocList_GetNextWaveFile(IntPtr hwnd, ref int pIndex)
+        {
+            return WindowsAPI.SendMessageW(hwnd, (int)DocListMessage.DLM_GETNEXTWAVE, 0, ref pIndex) != 0;
+        }
+
+        public static void DocList_SetItemState(IntPtr hwnd, int i, ListViewAPI.ListViewState data, ListViewAPI.ListViewState mask)
+        {
+            ListViewAPI.LVITEMW item = new ListViewAPI.LVITEMW();
+            item.state = data;
+            item.stateMask = mask;
+            WindowsAPI.SendMessageW(hwnd, (int)DocListMessage.DLM_SETITEMSTATE, (uint)i, ref item);
+        }
     }
 }

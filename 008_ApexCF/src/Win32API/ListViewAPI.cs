@@ -334,6 +334,18 @@ namespace Apex.CF.Win32API
                 (int)mask);
         }
 
+        public static int ListView_GetItemText(IntPtr hwndLV, int i, int iSubItem, ref string pszText)
+        {
+            LVITEMW item = new LVITEMW();
+            item.iSubItem = iSubItem;
+            item.cchTextMax = (int)WindowsAPI.MAX_PATH;
+            item.pszText.SetBufferLength(item.cchTextMax);
+            int ret = WindowsAPI.SendMessageW(hwndLV, (int)ListViewMessage.LVM_GETITEMTEXTW, (uint)i, ref item);
+            pszText = item.pszText.AsString;
+            item.Dispose();
+            return ret;
+        }
+
         public static bool ListView_GetCheckState(IntPtr hwndLV, uint i)
         {
             uint ret = (uint)WindowsAPI.SendMessageW(hwndLV, (int)ListViewMessage.LVM_GETITEMSTATE, i, (int)ListViewState.LVIS_STATEIMAGEMASK);

@@ -95,6 +95,28 @@ namespace Apex.CF.Win32API
 			IntPtr lpType,
 			IntPtr lpData,
 			IntPtr lpcbData);
+
+		[DllImport("coredll.dll", EntryPoint="RegQueryValueExW", CharSet=CharSet.Unicode)]
+		public extern static int RegQueryValueEx(
+			IntPtr hKey,
+			[MarshalAs(UnmanagedType.LPWStr)] string lpValueName,
+			IntPtr lpReserved,
+			out RegValueTypes lpType,
+			ref uint lpData,
+			ref uint lpcbData);
+
+		/// <summary>
+		/// Reads a REG_DWORD value; any other type of value gives ERROR_INVALID_DATA (13).
+		/// </summary>
+		public static int RegQueryDWORD(IntPtr hKey, string lpValueName, IntPtr lpReserved, ref uint lpData)
+		{
+			RegValueTypes type;
+			uint cbData = 4;
+			int ret = RegQueryValueEx(hKey, lpValueName, lpReserved, out type, ref lpData, ref cbData);
+			if ((ret == 0) && (type != RegValueTypes.REG_DWORD))
+				return 13;
+			return ret;
+		}
 	}
 
 #endregion

@@ -31,7 +31,7 @@ namespace Apex.CF.COM.Native
 		/// <summary>
 		/// stores the value of the VARIANT
 		/// </summary>
-		public ulong Data;
+		public long Data;
 
 		/// <summary>
 		/// Release all resources bound to this VARIANT.
