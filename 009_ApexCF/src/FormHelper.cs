@@ -48,10 +48,9 @@ namespace Apex.CF
 		/// <summary>
 		/// Get's the window handle for a .NET CF form/dialog.
 		/// </summary>
-		/// <remarks>Limitations: Because only the text of the form/dialog is used there could
-		/// be more than one form returned if the text of form is not unique enough.</remarks>
 		public static IntPtr GetCFControlWindowHandle( Control control )
 		{
+			return control.Handle;
 			ArrayList			Hierarchy = new ArrayList();
 			Control				TheControl = control;
 

@@ -1,7 +1,7 @@
 /*
  * Supplies conversion entry points with the provider argument filled in. ChangeType passes the
  * current culture's number format, and the ToByte, ToInt16 and ToSByte overloads pass null.
- * ToBase64String encodes through the cryptography Base64 transform.
+ * ToBase64String encodes the whole range, padding the final group.
  */
 using System;
 using System.Globalization;
@@ -60,11 +60,9 @@ namespace Apex.CF.Replacements
 				throw new ArgumentOutOfRangeException();              
 			}
 
-			ToBase64Transform tobase = new ToBase64Transform ();
-			// TransformFinalBlock pads the final group, so 3 input bytes become 4 ASCII characters
-			// and 4 bytes become 8.
-			byte [] result = tobase.TransformFinalBlock (inArray, offset, length);
-			return new System.Text.ASCIIEncoding().GetString (result, 0, result.Length);
+			// 3 input bytes become 4 ASCII characters and 4 bytes become 8; Mono's
+			// ToBase64Transform takes one 3-byte group per final block, so the framework encodes.
+			return System.Convert.ToBase64String (inArray, offset, length);
 		}
 	}
 }
