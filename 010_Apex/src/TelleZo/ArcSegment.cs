@@ -83,9 +83,9 @@ namespace TelleZo
 
 			Vector2D radius = new Vector2D(Center, V1.Position);
 
-			// For a positive bulge, u is negated, which reverses the direction of rotation from
-			// V1.
-			if (Bulge > 0.0)
+			// A positive bulge turns counter-clockwise from V1 (as Center and Splitter take it), so
+			// u is negated only for a negative bulge.
+			if (Bulge < 0.0)
 				u *= -1.0;
 
 			radius = radius.Rotate(Angle.Deg(CentralAngle * u));

@@ -158,7 +158,7 @@ namespace TelleZo
 
 			public override void VisitTextFont(TextFont textFont)
 			{
-				m_Device.FontName = textFont.Name;
+				m_Device.FontName = textFont.Family.Name;
 				m_Device.FontSize = textFont.Size;
 				m_Device.FontStyle = textFont.Style;
 			}

@@ -25,7 +25,19 @@ namespace TelleZo
 		/// Alias of <see cref="Indeterminate"/> which better describes the "state" of a boolean attribute,
 		/// i.e. <em>unspecified</em> rather than <em>indeterminate</em>.
 		/// </summary>
-		Unspecified = Indeterminate
+		Unspecified = Indeterminate,
+		/// <summary>
+		/// Alias of <see cref="True"/>.
+		/// </summary>
+		On = True,
+		/// <summary>
+		/// Alias of <see cref="False"/>.
+		/// </summary>
+		Off = False,
+		/// <summary>
+		/// Alias of <see cref="True"/>.
+		/// </summary>
+		Yes = True
 	}
 	/// <summary>
 	/// Specifies a compass point; i.e. a position relative to the local origin;
@@ -58,6 +70,10 @@ namespace TelleZo
 	public enum FitConstraint
 	{
 		/// <summary>
+		/// No fit.
+		/// </summary>
+		None = 0,
+		/// <summary>
 		/// Fit preserves the center position of the world view.
 		/// </summary>
 		CenterInView = 1,
@@ -84,7 +100,11 @@ namespace TelleZo
 		/// <summary>
 		/// Fit can scale (<b>ScaleIn</b> and <b>ScaleOut</b> flags equal to the bitwise union of the specifying bitmasks).
 		/// </summary>
-		Scale = ScaleIn | ScaleOut
+		Scale = ScaleIn | ScaleOut,
+		/// <summary>
+		/// Fit centers the drawing and scales it in both x and y (<b>CenterInView</b> and <b>Scale</b>).
+		/// </summary>
+		ScaleXY = CenterInView | Scale
 	}
 	/// <summary>
 	/// Specifies a set of snap modes for cursor tracking.
@@ -119,7 +139,15 @@ namespace TelleZo
 		/// <summary>
 		/// The cursor can be steered to an unrestricted angle, but must still track drawing lines.
 		/// </summary>
-		AnyLine = Segment | Guideline
+		AnyLine = Segment | Guideline,
+		/// <summary>
+		/// Pops to the nearest drawing line (<b>Segment</b>).
+		/// </summary>
+		ProximitySnap = Segment,
+		/// <summary>
+		/// Pops along the guidelines of the drawing vertices (<b>Guideline</b>).
+		/// </summary>
+		PolarSnap = Guideline
 	}
 	/// <summary>
 	/// Specifies a set of filters for vertex and/or line selection.
@@ -134,7 +162,15 @@ namespace TelleZo
 		/// <summary>
 		/// Only line segments are selected.
 		/// </summary>
-		LineSegment = GeometryFlag.LineSegment
+		LineSegment = GeometryFlag.LineSegment,
+		/// <summary>
+		/// Alias of <see cref="Vertex"/>.
+		/// </summary>
+		VextorPtWType = Vertex,
+		/// <summary>
+		/// Vertices and line segments are selected.
+		/// </summary>
+		AllGeometriesWType = Vertex | LineSegment
 	}
 	[Serializable, Flags()]
 	internal enum GeometryFlag

@@ -2,7 +2,7 @@ using System;
 
 namespace TelleZo
 {
-	using SceneGraph;
+	using Apex.SceneGraph;
 
 	/// <summary>
 	/// Specifies how and where a resource should be displayed.

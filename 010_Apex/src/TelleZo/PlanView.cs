@@ -46,12 +46,47 @@ namespace TelleZo
         }
 
         /// <summary>
-        /// Gets the rendering engine to create additional rendering resources.
+        /// Gets or sets the rendering engine to create additional rendering resources.
+        /// Setting it creates the view's device and graphics at zoom 1.
         /// </summary>
         /// <value>The current instance of the rendering engine.</value>
         public Apex.Render.Engine RenderEngine
         {
             get { return m_Engine; }
+            set
+            {
+                if( m_Device != null )
+                    m_Device.Dispose();
+
+                System.Drawing.Size size = base.ClientSize;
+                m_Engine = value;
+                m_Device = value.CreateDevice( this, size.Width, size.Height );
+                m_CADGraphics = new CADGraphics( m_Device );
+                m_CADGraphics.UpdateView( new Rectangle( 0, 0, size.Width, size.Height ), 1f, 1f );
+                m_Zoom = 1.0;
+                m_SizeZoom = 1.0;
+            }
+        }
+
+        /// <summary>
+        /// Takes the current client size as the size at zoom 1 and fits the viewport to it,
+        /// keeping the world scale and zoom.
+        /// </summary>
+        public void SetNormalSize()
+        {
+            System.Drawing.Size size = base.ClientSize;
+            m_SizeAtZoom1 = size;
+            m_SizeZoom = 1.0;
+
+            if( m_CADGraphics != null && size.Width > 0 && size.Height > 0 )
+            {
+                m_Zoom = m_CADGraphics.Zoom;
+                if( m_CADGraphics.UpdateView( new Rectangle( 0, 0, size.Width, size.Height ), m_CADGraphics.WorldToUnitScale, m_CADGraphics.Zoom ) != 0 )
+                {
+                    base.Invalidate();
+                    OnWorldViewChanged();
+                }
+            }
         }
 
         /// <summary>
@@ -74,10 +109,10 @@ namespace TelleZo
                 if( value != m_Scene )
                 {
                     if( value == null )
-                        SceneGraph.Node.NodeChanged -= new EventHandler( SceneChanged );
+                        Apex.SceneGraph.Node.NodeChanged -= new EventHandler( SceneChanged );
                     
                     else if( m_Scene == null )
-                        SceneGraph.Node.NodeChanged += new EventHandler( SceneChanged );
+                        Apex.SceneGraph.Node.NodeChanged += new EventHandler( SceneChanged );
                     
                     m_Scene = value;
                     InputScene = value;
@@ -274,7 +309,7 @@ namespace TelleZo
 
             Apex.Collections.PreorderEnumerator preorder = new Apex.Collections.PreorderEnumerator( m_Scene );
 
-            SceneGraph.InputEnabled inputEnabled = Apex.SceneGraph.InputEnabled.All;
+            Apex.SceneGraph.InputEnabled inputEnabled = Apex.SceneGraph.InputEnabled.All;
             
             var stack = new System.Collections.Stack();
 
@@ -291,7 +326,7 @@ namespace TelleZo
 
                 Entity element = (Entity) preorder.Current;
 
-                SceneGraph.DrawingAttribute attrInputEnabled = element.Style.NetAttributes[ typeof( Apex.SceneGraph.InputEnabled ) ];
+                Apex.SceneGraph.DrawingAttribute attrInputEnabled = element.Style.NetAttributes[ typeof( Apex.SceneGraph.InputEnabled ) ];
                 if( attrInputEnabled != null )
                     inputEnabled = (Apex.SceneGraph.InputEnabled) attrInputEnabled;
 
@@ -359,7 +394,7 @@ namespace TelleZo
 
             Apex.Collections.PreorderEnumerator preorder = new Apex.Collections.PreorderEnumerator( m_InputScene );
 
-            SceneGraph.InputEnabled inputEnabled = Apex.SceneGraph.InputEnabled.All;
+            Apex.SceneGraph.InputEnabled inputEnabled = Apex.SceneGraph.InputEnabled.All;
             var bottom = new System.Collections.Stack();
             int top = -1;
 
@@ -374,7 +409,7 @@ namespace TelleZo
 
                 Entity element = (Entity) preorder.Current;
 
-                SceneGraph.DrawingAttribute attrInputEnabled = element.Style.NetAttributes[typeof( Apex.SceneGraph.InputEnabled )];
+                Apex.SceneGraph.DrawingAttribute attrInputEnabled = element.Style.NetAttributes[typeof( Apex.SceneGraph.InputEnabled )];
                 if( attrInputEnabled != null )
                     inputEnabled = (Apex.SceneGraph.InputEnabled) attrInputEnabled;
 
@@ -536,6 +571,4 @@ namespace TelleZo
         private System.Drawing.SizeF m_SizeAtZoom1;
 
 	}
-	
-	public delegate void WorldViewChangedHandler( object source, System.EventArgs e );
 }

@@ -2,7 +2,7 @@ using System;
 
 namespace TelleZo
 {
-	using SceneGraph;
+	using Apex.SceneGraph;
 
 	/// <summary>
 	/// Represents base points and graphical representions for symbols as drawn
@@ -14,7 +14,7 @@ namespace TelleZo
 		/// <summary>
 		/// Initializes a new instance of the Symbol class.
 		/// </summary>
-		public Symbol() : this(string.Empty, Geometry.Empty, new StyleClass(), Point2D.Origin)
+		public Symbol() : this(string.Empty, TelleZo.Geometry.Empty, new StyleClass(), Point2D.Origin)
 		{
 		}
 		/// <summary>
@@ -24,7 +24,7 @@ namespace TelleZo
 		/// <param name="geometry"><see cref="Entity.Geometry">Geometry</see> (graphical representation) of the symbol.</param>
 		/// <param name="style"><see cref="Entity.Style"/> of the symbol.</param>
 		/// <param name="basePoint"><see cref="BasePoint"/> of the symbol.</param>
-		public Symbol(string name, IGeometry geometry, StyleClass style, Point2D basePoint) : base(style, geometry==null?Geometry.Empty:geometry, 0)
+		public Symbol(string name, IGeometry geometry, StyleClass style, Point2D basePoint) : base(style, geometry==null?TelleZo.Geometry.Empty:geometry, 0)
 		{
 			Name = name;
 			m_BasePoint = basePoint;

@@ -76,8 +76,8 @@ namespace TelleZo
     
     public Apex.SceneGraph.TextOrientation TextOrientation
     {
-      get {return this.Style[typeof(SceneGraph.TextOrientation)] as Apex.SceneGraph.TextOrientation;}
-      set {this.Style[typeof(SceneGraph.TextOrientation)] = value;}
+      get {return this.Style[typeof(Apex.SceneGraph.TextOrientation)] as Apex.SceneGraph.TextOrientation;}
+      set {this.Style[typeof(Apex.SceneGraph.TextOrientation)] = value;}
     }
 
     public override void Translate(Vector2D vector)

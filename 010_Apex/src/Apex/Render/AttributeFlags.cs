@@ -79,6 +79,34 @@ namespace Apex.Render
 		/// <summary>
 		/// Equal to the bitwise union of all flags except <b>SmoothingMode</b>.
 		/// </summary>
-		All = FillColor | FillOpacity | HatchColor | HatchPattern | StrokeColor | StrokeLineJoin | StrokeOpacity | StrokePattern | StrokeWidth | TextAlignment | TextFont | Visibility
+		All = FillColor | FillOpacity | HatchColor | HatchPattern | StrokeColor | StrokeLineJoin | StrokeOpacity | StrokePattern | StrokeWidth | TextAlignment | TextFont | Visibility,
+		/// <summary>
+		/// All stroke flags.
+		/// </summary>
+		Stroke = StrokeColor | StrokeLineJoin | StrokeOpacity | StrokePattern | StrokeWidth,
+		/// <summary>
+		/// All fill flags.
+		/// </summary>
+		Fill = FillColor | FillOpacity | HatchColor | HatchPattern,
+		/// <summary>
+		/// Alias of <b>TextFont</b>.
+		/// </summary>
+		Font = TextFont,
+		/// <summary>
+		/// Alias of <b>TextFont</b>; the font name is part of the text font.
+		/// </summary>
+		FontName = TextFont,
+		/// <summary>
+		/// Alias of <b>TextFont</b>; the font size is part of the text font.
+		/// </summary>
+		FontSize = TextFont,
+		/// <summary>
+		/// Alias of <b>TextFont</b>; the font style is part of the text font.
+		/// </summary>
+		FontStyle = TextFont,
+		/// <summary>
+		/// Alias of <b>TextAlignment</b>.
+		/// </summary>
+		Alignment = TextAlignment
 	}
 }

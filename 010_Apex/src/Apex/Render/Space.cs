@@ -1,6 +1,5 @@
 namespace Apex.Render
 {
-	using CAD;
 	using SceneGraph;
 
 	/// <summary>
@@ -23,6 +22,22 @@ namespace Apex.Render
 		/// <summary>
 		/// Device (screen/printer) space; i.e. pixel/document coordinates.
 		/// </summary>
-		Device
+		Device,
+		/// <summary>
+		/// Alias of <see cref="Local"/>.
+		/// </summary>
+		World = Local,
+		/// <summary>
+		/// Alias of <see cref="Eye"/>; the space after the local view transform.
+		/// </summary>
+		Projection = Eye,
+		/// <summary>
+		/// Alias of <see cref="Normalized"/>; the space after the projection.
+		/// </summary>
+		Viewport = Normalized,
+		/// <summary>
+		/// Alias of <see cref="Device"/>.
+		/// </summary>
+		Output = Device
 	}
 }

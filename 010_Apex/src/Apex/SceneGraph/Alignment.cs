@@ -47,6 +47,10 @@ namespace Apex.SceneGraph
 		/// <summary>
 		/// Center.
 		/// </summary>
-		Center = 15
+		Center = 15,
+		/// <summary>
+		/// Alias of <see cref="Center"/>.
+		/// </summary>
+		MiddleCenter = Center
 	}
 }

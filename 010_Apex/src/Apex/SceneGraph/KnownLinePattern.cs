@@ -48,6 +48,42 @@ namespace Apex.SceneGraph
 		/// <summary>
 		/// Border2.
 		/// </summary>
-		Border2
+		Border2,
+		/// <summary>
+		/// Alias of <see cref="Continuous"/>.
+		/// </summary>
+		Solid = Continuous,
+		/// <summary>
+		/// Alias of <see cref="Dashed"/>.
+		/// </summary>
+		Dash = Dashed,
+		/// <summary>
+		/// Dash3 line.
+		/// </summary>
+		Dash3 = Border2 + 1,
+		/// <summary>
+		/// Dash3 line with wider spaces.
+		/// </summary>
+		Dash3Space,
+		/// <summary>
+		/// Dot2 line with wider spaces.
+		/// </summary>
+		Dot2Space,
+		/// <summary>
+		/// Dot line with wider spaces.
+		/// </summary>
+		DotSpace,
+		/// <summary>
+		/// Hidden line.
+		/// </summary>
+		Hidden,
+		/// <summary>
+		/// Hidden line with wider spaces.
+		/// </summary>
+		HiddenSpace,
+		/// <summary>
+		/// Hidden line (length of strokes = 2 * Hidden length).
+		/// </summary>
+		HiddenX2
 	}
 }

@@ -55,11 +55,12 @@ namespace Apex.SceneGraph
 		{
 		}
 		/// <summary>
-		/// Gets the base class from which the attributes are inherited if not defined in this instance.
+		/// Gets or sets the base class from which the attributes are inherited if not defined in this instance.
 		/// </summary>
 		public StyleClass Base
 		{
 			get { return Count == 0 ? null : this[0] as StyleClass; }
+			set { if (Base != null) RemoveAt(0); if (value != null) Insert(0, value); }
 		}
 		/// <summary>
 		/// Creates a deep-copy of the style class instance;

@@ -21,15 +21,15 @@ namespace Apex.SceneGraph
         if (Enum.IsDefined(typeof(Alignment), i))
           Cache[i] = new TextAlignment((Alignment)i);
       }
-      Left = Cache[(int)Alignment.CENTER_LEFT];
-      Right = Cache[(int)Alignment.CENTER_RIGHT];
-      Top = Cache[(int)Alignment.TOP_CENTER];
-      Bottom = Cache[(int)Alignment.BOTTOM_CENTER];
-      TopLeft = Cache[(int)Alignment.TOP_LEFT];
-      TopRight = Cache[(int)Alignment.TOP_RIGHT];
-      BottomLeft = Cache[(int)Alignment.BOTTOM_LEFT];
-      BottomRight = Cache[(int)Alignment.BOTTOM_RIGHT];
-      Center = Cache[(int)Alignment.CENTER_CENTER];
+      Left = Cache[(int)Alignment.Left];
+      Right = Cache[(int)Alignment.Right];
+      Top = Cache[(int)Alignment.Top];
+      Bottom = Cache[(int)Alignment.Bottom];
+      TopLeft = Cache[(int)Alignment.TopLeft];
+      TopRight = Cache[(int)Alignment.TopRight];
+      BottomLeft = Cache[(int)Alignment.BottomLeft];
+      BottomRight = Cache[(int)Alignment.BottomRight];
+      Center = Cache[(int)Alignment.Center];
     }
     
     public static readonly TextAlignment Center;

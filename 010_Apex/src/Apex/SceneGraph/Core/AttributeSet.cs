@@ -61,8 +61,8 @@ namespace Apex.SceneGraph.Core
         /// </param>
         public AttributeSet AddSet( AttributeSet attributeSet )
         {
-            foreach( DrawingAttribute attr in attributeSet )
-                Add( attr );
+            foreach( Node n in attributeSet )
+                Add( n as DrawingAttribute );
 
             return this;
         }
