@@ -81,8 +81,7 @@ namespace Apex.CF.COM
 			if (pvarg.vt == VARTYPE.VT_DISPATCH ||
 				pvarg.vt == VARTYPE.VT_UNKNOWN)
 			{
-				// The interface pointer is taken from the low 32 bits of Data.
-				Apex.CF.Replacements.Runtime.InteropServices.Marshal.trackReleaseReference((IntPtr)(int)pvarg.Data);
+				Apex.CF.Replacements.Runtime.InteropServices.Marshal.trackReleaseReference((IntPtr)pvarg.Data);
 			}
 
 			uint hr = VariantClear (ref pvarg);
@@ -109,7 +108,7 @@ namespace Apex.CF.COM
 			if (pvargDest.vt == VARTYPE.VT_DISPATCH ||
 				pvargDest.vt == VARTYPE.VT_UNKNOWN)
 			{
-				Apex.CF.Replacements.Runtime.InteropServices.Marshal.trackAddReference((IntPtr)(int)pvargDest.Data);
+				Apex.CF.Replacements.Runtime.InteropServices.Marshal.trackAddReference((IntPtr)pvargDest.Data);
 			}
 		}
 
@@ -129,7 +128,7 @@ namespace Apex.CF.COM
 			if (pvarDest.vt == VARTYPE.VT_DISPATCH ||
 				pvarDest.vt == VARTYPE.VT_UNKNOWN)
 			{
-				Apex.CF.Replacements.Runtime.InteropServices.Marshal.trackAddReference((IntPtr)(int)pvarDest.Data);
+				Apex.CF.Replacements.Runtime.InteropServices.Marshal.trackAddReference((IntPtr)pvarDest.Data);
 			}
 		}
 
@@ -150,7 +149,7 @@ namespace Apex.CF.COM
 			if (pvargDest.vt == VARTYPE.VT_DISPATCH ||
 				pvargDest.vt == VARTYPE.VT_UNKNOWN)
 			{
-				Apex.CF.Replacements.Runtime.InteropServices.Marshal.trackAddReference((IntPtr)(int)pvargDest.Data);
+				Apex.CF.Replacements.Runtime.InteropServices.Marshal.trackAddReference((IntPtr)pvargDest.Data);
 			}
 		}
 	
@@ -166,7 +165,7 @@ namespace Apex.CF.COM
 			if (pvargDest.vt == VARTYPE.VT_DISPATCH ||
 				pvargDest.vt == VARTYPE.VT_UNKNOWN)
 			{
-				Apex.CF.Replacements.Runtime.InteropServices.Marshal.trackAddReference((IntPtr)(int)pvargDest.Data);
+				Apex.CF.Replacements.Runtime.InteropServices.Marshal.trackAddReference((IntPtr)pvargDest.Data);
 			}
 		}
 	}

@@ -1,11 +1,13 @@
 /*
  * The interop helpers the library calls: most forward to the framework's Marshal; a COM object is
- * created through CoCreateInstance; variants are laid out as Apex.CF.COM.Native.VARIANT, and the
+ * created through CoCreateInstance; variants are laid out as Apex.CF.COM.Native.VARIANT (an
+ * interface in one stands for the wrapper class of its COM class, see GetObjectForInterface), and the
  * interface references held on the managed side are counted by trackAddReference and
  * trackReleaseReference.
  */
 using System;
 using System.Collections;
+using System.Reflection;
 using System.Runtime.InteropServices;
 
 namespace Apex.CF.Replacements.Runtime.InteropServices
@@ -153,6 +155,21 @@ namespace Apex.CF.Replacements.Runtime.InteropServices
 
 		public static void GetNativeVariantForObject(object obj, IntPtr pDstNativeVariant)
 		{
+			// A wrapper of a COM class (its DispatchImpl m_Dispatch) goes as its object's IDispatch.
+			for (System.Type type = obj == null ? null : obj.GetType(); type != null && !(obj is Apex.CF.COM.DispatchImpl); type = type.BaseType)
+			{
+				FieldInfo field = type.GetField("m_Dispatch", BindingFlags.Instance | BindingFlags.NonPublic);
+				if (field != null)
+					obj = field.GetValue(obj);
+			}
+			if (obj is Apex.CF.COM.DispatchImpl)
+			{
+				IntPtr pDispatch;
+				((Apex.CF.COM.DispatchImpl)obj).QueryInterface(ref Apex.CF.COM.DispatchImpl.IID_IDispatch, out pDispatch);
+				System.Runtime.InteropServices.Marshal.WriteInt64(pDstNativeVariant, (long)VarEnum.VT_DISPATCH);
+				System.Runtime.InteropServices.Marshal.WriteIntPtr(pDstNativeVariant, 8, pDispatch);
+				return;
+			}
 			IntPtr scratch = AllocCoTaskMem(2 * VariantSize);
 			try
 			{
@@ -176,7 +193,14 @@ namespace Apex.CF.Replacements.Runtime.InteropServices
 				byte[] bytes = new byte[VariantSize];
 				for (int i = 0; i < cVars; i++)
 				{
-					System.Runtime.InteropServices.Marshal.Copy(new IntPtr(aSrcNativeVariant.ToInt64() + i * VariantSize), bytes, 0, VariantSize);
+					IntPtr pVariant = new IntPtr(aSrcNativeVariant.ToInt64() + i * VariantSize);
+					short vt = System.Runtime.InteropServices.Marshal.ReadInt16(pVariant);
+					if (vt == (short)VarEnum.VT_DISPATCH || vt == (short)VarEnum.VT_UNKNOWN)
+					{
+						objects[i] = GetObjectForInterface(System.Runtime.InteropServices.Marshal.ReadIntPtr(pVariant, 8), vt == (short)VarEnum.VT_DISPATCH);
+						continue;
+					}
+					System.Runtime.InteropServices.Marshal.Copy(pVariant, bytes, 0, VariantSize);
 					System.Runtime.InteropServices.Marshal.Copy(bytes, 0, scratch, VariantSize);
 					objects[i] = System.Runtime.InteropServices.Marshal.GetObjectForNativeVariant(scratch);
 				}
@@ -186,6 +210,39 @@ namespace Apex.CF.Replacements.Runtime.InteropServices
 				FreeCoTaskMem(scratch);
 			}
 			return objects;
+		}
+
+		// class id -> the wrapper class with that [Guid] and a (DispatchImpl) constructor, or null
+		private static Hashtable m_Wrappers = new Hashtable();
+
+		// An IUnknown comes back as an UnknownImpl; an IDispatch as the wrapper class of the object's
+		// class, whose id is the guid of the TKIND_COCLASS type info IDispatch.GetTypeInfo gives, or
+		// else as a DispatchImpl.
+		private static object GetObjectForInterface(IntPtr pUnk, bool dispatch)
+		{
+			if (pUnk == IntPtr.Zero)
+				return null;
+			if (!dispatch)
+				return new Apex.CF.COM.UnknownImpl(pUnk);
+			Apex.CF.COM.DispatchImpl obj = new Apex.CF.COM.DispatchImpl(pUnk);
+			Apex.CF.COM.ITypeInfo typeInfo;
+			IntPtr pTypeAttr;
+			obj.GetTypeInfo(0, 0, out typeInfo);
+			typeInfo.GetTypeAttr(out pTypeAttr);
+			Guid clsid = (Guid)System.Runtime.InteropServices.Marshal.PtrToStructure(pTypeAttr, typeof(Guid));
+			typeInfo.ReleaseTypeAttr(pTypeAttr);
+			lock (m_Wrappers)
+				if (!m_Wrappers.ContainsKey(clsid))
+				{
+					m_Wrappers[clsid] = null;
+					foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+						if (System.Array.Exists(assembly.GetReferencedAssemblies(), name => name.Name == typeof(Marshal).Assembly.GetName().Name))
+							foreach (System.Type type in assembly.GetTypes())
+								if (type.IsClass && type.IsDefined(typeof(GuidAttribute), false) && type.GUID == clsid && type.GetConstructor(new System.Type[] { typeof(Apex.CF.COM.DispatchImpl) }) != null)
+									m_Wrappers[clsid] = type;
+				}
+			System.Type wrapper = (System.Type)m_Wrappers[clsid];
+			return wrapper == null ? obj : System.Activator.CreateInstance(wrapper, new object[] { obj });
 		}
 		#endregion
 	}
