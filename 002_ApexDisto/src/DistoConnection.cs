@@ -338,7 +338,7 @@ namespace Apex.Disto
         /// </remarks>
         public string ConnectionName
         {
-            // Null until a successful open, and null again after CloseConnection.
+            // Null until a successful open, and null again after CloseConnection or a failed probe.
             get{return m_ConnectionName;}
         }
         #endregion
@@ -451,8 +451,8 @@ namespace Apex.Disto
 		public virtual bool OpenConnection(string connectionName)
 		{
 			// Both guards below must pass: no handle may be held and no name may be stored. The
-			// name is set only after a successful native open and is cleared only by
-			// CloseConnection.
+			// name is set only after a successful native open and is cleared by CloseConnection
+			// or by a failed probe.
 			bool result = false;
 
 			// We don't want to try this shutoff or restart it.
@@ -525,8 +525,10 @@ namespace Apex.Disto
 						{
 							// Any exception during detection, including an error reply thrown by
 							// SendCommand or DelayedResponse, replaces the handle with a new
-							// Connection, so IsOpen and IsReady read false afterwards.
+							// Connection, so IsOpen and IsReady read false afterwards, and clears the
+							// name so that a later OpenConnection passes its guard.
 							m_Connection = new Connection();
+							m_ConnectionName = null;
 						}
 						// If we've got a plus, get rid of the extra big
 						//	stuff displayed on the device.

@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using Apex.CF;
+using Win32API = Apex.CF.Win32API;
 
 namespace Apex.Disto
 {
@@ -185,7 +186,7 @@ namespace Apex.Disto
         /// <summary>
         /// API definition of the two different actual physical devices - DistoPro4 and DistoPlus5.
         /// </summary>
-        public enum DistoDeviceType { DDT_None, DDT_DistoPro4 = 'G', DDT_DistoPlus5 = 'I' };
+        public enum DistoDeviceType { DDT_None, DDT_DistoPro4 = 'G', DDT_DistoPlus5 = 'I', DistoPro4 = DDT_DistoPro4, DistoPlus5 = DDT_DistoPlus5, DistoPlus = DDT_DistoPlus5 };
 
         /// <summary>
         /// API definition for a DistoPlus response that contains formatted text and alot of spaces.
@@ -286,6 +287,23 @@ namespace Apex.Disto
             DPl5KC_Pythagoras = 0x0E,
             DPl5KC_Store_Recall_Stack = 0x0F,
             DPl5KC_Bluetooth = 0x25,
+            DistanceMeter5 = DPl5KC_Distance,
+            KEY_DISTANCE = DPl5KC_Distance,
+            KEY_OFF = DPl5KC_On_Off,
+            KEY_MEMORY = DPl5KC_Store_Recall_Stack,
+            // Keys of another keypad that no code above names; their numbers are not the SDK's.
+            KEY_DISPLAY_2D = 0x100,
+            KEY_DISPLAY_3D,
+            KEY_LEVEL_TARGET,
+            KEY_CHECK,
+            KEY_EDIT,
+            KEY_SIZE,
+            KEY_HEIGHT_AREA,
+            KEY_VOLUME_MARK,
+            KEY_COVER_MEASURE,
+            KEY_FACTOR,
+            KEY_ADD_MARK,
+            KEY_MEASURE,
         }
 
         /// <summary>
@@ -313,6 +331,16 @@ namespace Apex.Disto
             DP4KC_Seven = '7',
             DP4KC_Eight = '8',
             DP4KC_Nine = '9',
+            KEY_ON = DP4KC_On_Distance,
+            KEY_1 = DP4KC_One,
+            KEY_2 = DP4KC_Two,
+            KEY_3 = DP4KC_Three,
+            KEY_4 = DP4KC_Four,
+            KEY_6 = DP4KC_Six,
+            KEY_7 = DP4KC_Seven,
+            KEY_8 = DP4KC_Eight,
+            KEY_9 = DP4KC_Nine,
+            KEY_INCH = 0x100,	// no code above names it; the number is not the SDK's
         }
 
         /// <summary>
@@ -326,6 +354,7 @@ namespace Apex.Disto
             RT_Error = 3,
             RT_FormattedText = 4,
             RT_Data = 5,
+            RT_NoResponse = -1,	// SendCommand returned before the device answered
         }
 
         /// <summary>
@@ -382,6 +411,7 @@ namespace Apex.Disto
         /// </summary>
         public enum ResponseDataAttributes
         {
+            RDA_Unknown = 0,
             RDA_NoAttribue = 0x2E,
             RDA_Measured = 0x30,
             RDA_ManuallyEntered = 0x31
@@ -392,6 +422,7 @@ namespace Apex.Disto
         /// </summary>
         public enum ResponseDataUnitsDimensionsLengths
         {
+            RDUDL_Unknown = 0,
             RDUL_NoUnits = 0x2E,
             RDUL_mm = 0x30,
             RDUL_ft = 0x31,
@@ -399,7 +430,15 @@ namespace Apex.Disto
             RDUL_1div32_inches = 0x33,
             RDUL_1div10_mm = 0x36,
             RDUL_ft_in_1div16_in = 0x38,
-            RDUL_ft_in_1div32_in = 0x39
+            RDUL_ft_in_1div32_in = 0x39,
+            MillimeterMode = RDUL_mm,
+            DecimalFeetMeterSystemMode = RDUL_ft,
+            DecimalInchMode = RDUL_1div10_inches,
+            FractionalInchMode = RDUL_1div32_inches,
+            FeetFractionalInchMode = RDUL_ft_in_1div16_in,
+            // Modes that no units code above names; their numbers are not the SDK's.
+            FractionalFeetMeterSystemMode = 0x100,
+            DecimalFeetFeetInchMode,
         }
 
         /// <summary>
@@ -431,6 +470,8 @@ namespace Apex.Disto
             SendKey = 0x04,
             Stay2nd = 0x08,
             Confirm = 0x10,
+            DefaultKeyConfig = OriginalFunction | SendMeasurement,
+            Key2onlyConfig = SendKey,
         };
 
         /// <summary>

@@ -48,7 +48,7 @@ namespace Apex.CE.UI.DocList
 		{
 			get
 			{
-				if ( DocListAPI.DocList_GetNextItem( m_DocumentList.DocListHandle, Index-1, ListViewAPI.ListViewNextItemFlag.SelectedItems ) == Index )
+				if ( DocListAPI.DocList_GetNextItem( m_DocumentList.DocListHandle, Index-1, ListViewAPI.ListViewNextItemFlag.LVNI_SELECTED ) == Index )
 					return true;
 				return false;
 			}
@@ -56,11 +56,11 @@ namespace Apex.CE.UI.DocList
 			{
 				if ( value == true )
 				{
-					DocListAPI.DocList_SetItemState( m_DocumentList.DocListHandle, Index, ListViewAPI.ListViewState.Selected, ListViewAPI.ListViewState.Selected );
+					DocListAPI.DocList_SetItemState( m_DocumentList.DocListHandle, Index, ListViewAPI.ListViewState.LVIS_SELECTED, ListViewAPI.ListViewState.LVIS_SELECTED );
 				}
 				else
 				{
-					DocListAPI.DocList_SetItemState( m_DocumentList.DocListHandle, Index, ListViewAPI.ListViewState.None, ListViewAPI.ListViewState.Selected );
+					DocListAPI.DocList_SetItemState( m_DocumentList.DocListHandle, Index, ListViewAPI.ListViewState.LVIS_NONE, ListViewAPI.ListViewState.LVIS_SELECTED );
 				}
 			}
 		}

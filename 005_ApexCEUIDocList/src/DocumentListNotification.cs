@@ -54,7 +54,7 @@ namespace Apex.CE.UI.DocList
 
 					switch ( (DocListAPI.DocListNotification)nHdr.code )
 					{
-						case DocListAPI.DocListNotification.DOCLIST_ITEM_ACTIVATED:
+						case DocListAPI.DocListNotification.DLN_ITEMACTIVATED:
 						{
 							DocListAPI.DLNHDR dlNHDR = (DocListAPI.DLNHDR)Marshal.PtrToStructure( m.LParam, typeof( DocListAPI.DLNHDR ) );
 							e.Index = dlNHDR.iItem;
@@ -62,7 +62,7 @@ namespace Apex.CE.UI.DocList
 							if ( ItemActivatedHandler != null ) ItemActivatedHandler( e );
 							return;
 						}
-						case DocListAPI.DocListNotification.DOCLIST_ITEM_CHANGED:
+						case DocListAPI.DocListNotification.DLN_ITEMCHANGED:
 						{
 							DocListAPI.DLNHDR dlNHDR = (DocListAPI.DLNHDR)Marshal.PtrToStructure( m.LParam, typeof( DocListAPI.DLNHDR ) );
 							e.Index = dlNHDR.iItem;
@@ -70,7 +70,7 @@ namespace Apex.CE.UI.DocList
 							if ( ItemChangedHandler != null ) ItemChangedHandler( e );
 							return;
 						}
-						case DocListAPI.DocListNotification.DOCLIST_ITEM_CHANGING:
+						case DocListAPI.DocListNotification.DLN_ITEMCHANGING:
 						{
 							DocListAPI.DLNHDR dlNHDR = (DocListAPI.DLNHDR)Marshal.PtrToStructure( m.LParam, typeof( DocListAPI.DLNHDR ) );
 							e.Index = dlNHDR.iItem;
@@ -78,7 +78,7 @@ namespace Apex.CE.UI.DocList
 							if ( ItemChangingHandler != null ) ItemChangingHandler( e );
 							return;
 						}
-						case DocListAPI.DocListNotification.DOCLIST_DELETING_SELECTION:
+						case DocListAPI.DocListNotification.DLN_DELETINGSEL:
 						{
 							DocListAPI.DLNHDR dlNHDR = (DocListAPI.DLNHDR)Marshal.PtrToStructure( m.LParam, typeof( DocListAPI.DLNHDR ) );
 							e.Index = dlNHDR.iItem;
@@ -86,7 +86,7 @@ namespace Apex.CE.UI.DocList
 							if ( DeletingSelectionHandler != null ) DeletingSelectionHandler( e );
 							return;
 						}
-						case DocListAPI.DocListNotification.DOCLIST_FOLDER_CHANGED:
+						case DocListAPI.DocListNotification.DLN_FOLDER:
 						{
 							DocListAPI.DLNHDR dlNHDR = (DocListAPI.DLNHDR)Marshal.PtrToStructure( m.LParam, typeof( DocListAPI.DLNHDR ) );
 							e.Index = dlNHDR.iItem;
@@ -94,7 +94,7 @@ namespace Apex.CE.UI.DocList
 							if ( FolderChangedHandler != null ) FolderChangedHandler( e );
 							return;
 						}
-						case DocListAPI.DocListNotification.DOCLIST_FILE_CHANGE_INFO:
+						case DocListAPI.DocListNotification.DLN_FILECHANGEINFO:
 						{
 							DocListAPI.DLNHDR dlNHDR = (DocListAPI.DLNHDR)Marshal.PtrToStructure( m.LParam, typeof( DocListAPI.DLNHDR ) );
 							e.Index = dlNHDR.iItem;
@@ -102,7 +102,7 @@ namespace Apex.CE.UI.DocList
 							if ( FileChangeInfoHandler != null ) FileChangeInfoHandler( e );
 							return;
 						}
-						case DocListAPI.DocListNotification.DOCLIST_NO_HIT:
+						case DocListAPI.DocListNotification.DLN_NOHIT:
 						{
 							DocListAPI.DLNHDR dlNHDR = (DocListAPI.DLNHDR)Marshal.PtrToStructure( m.LParam, typeof( DocListAPI.DLNHDR ) );
 							e.Index = dlNHDR.iItem;
@@ -110,7 +110,7 @@ namespace Apex.CE.UI.DocList
 							if ( NoHitHandler != null ) NoHitHandler( e );
 							return;
 						}
-						case DocListAPI.DocListNotification.DOCLIST_NO_ITEMS:
+						case DocListAPI.DocListNotification.DLN_NOITEMS:
 						{
 							DocListAPI.DLNHDR dlNHDR = (DocListAPI.DLNHDR)Marshal.PtrToStructure( m.LParam, typeof( DocListAPI.DLNHDR ) );
 							e.Index = dlNHDR.iItem;
@@ -118,7 +118,7 @@ namespace Apex.CE.UI.DocList
 							if ( NoItemsHandler != null ) NoItemsHandler( e );
 							return;
 						}
-						case DocListAPI.DocListNotification.DOCLIST_POST_UPDATE:
+						case DocListAPI.DocListNotification.DLN_POSTUPDATE:
 						{
 							DocListAPI.DLNHDR dlNHDR = (DocListAPI.DLNHDR)Marshal.PtrToStructure( m.LParam, typeof( DocListAPI.DLNHDR ) );
 							e.Index = dlNHDR.iItem;
@@ -126,7 +126,7 @@ namespace Apex.CE.UI.DocList
 							if ( PostUpdateHandler != null ) PostUpdateHandler( e );
 							return;
 						}
-						case DocListAPI.DocListNotification.DOCLIST_PRE_DELETE_SELECTION:
+						case DocListAPI.DocListNotification.DLN_PREDELETESEL:
 						{
 							DocListAPI.DLNHDR dlNHDR = (DocListAPI.DLNHDR)Marshal.PtrToStructure( m.LParam, typeof( DocListAPI.DLNHDR ) );
 							e.Index = dlNHDR.iItem;
@@ -134,7 +134,7 @@ namespace Apex.CE.UI.DocList
 							if ( PreDeleteSelectionHandler != null ) PreDeleteSelectionHandler( e );
 							return;
 						}
-						case DocListAPI.DocListNotification.DOCLIST_PRE_UPDATE:
+						case DocListAPI.DocListNotification.DLN_PREUPDATE:
 						{
 							DocListAPI.DLNHDR dlNHDR = (DocListAPI.DLNHDR)Marshal.PtrToStructure( m.LParam, typeof( DocListAPI.DLNHDR ) );
 							e.Index = dlNHDR.iItem;
@@ -142,7 +142,7 @@ namespace Apex.CE.UI.DocList
 							if ( PreUpdateHandler != null ) PreUpdateHandler( e );
 							return;
 						}
-						case DocListAPI.DocListNotification.DOCLIST_PRINT:
+						case DocListAPI.DocListNotification.DLN_PRINT:
 						{
 							DocListAPI.DLNHDR dlNHDR = (DocListAPI.DLNHDR)Marshal.PtrToStructure( m.LParam, typeof( DocListAPI.DLNHDR ) );
 							e.Index = dlNHDR.iItem;
@@ -150,7 +150,7 @@ namespace Apex.CE.UI.DocList
 							if ( PrintHandler != null ) PrintHandler( e );
 							return;
 						}
-						case DocListAPI.DocListNotification.DOCLIST_UP:
+						case DocListAPI.DocListNotification.DLN_UP:
 						{
 							DocListAPI.DLNHDR dlNHDR = (DocListAPI.DLNHDR)Marshal.PtrToStructure( m.LParam, typeof( DocListAPI.DLNHDR ) );
 							e.Index = dlNHDR.iItem;
@@ -158,7 +158,7 @@ namespace Apex.CE.UI.DocList
 							if ( UpHandler != null ) UpHandler( e );
 							return;
 						}
-						case DocListAPI.DocListNotification.DOCLIST_DOWN:
+						case DocListAPI.DocListNotification.DLN_DOWN:
 						{
 							DocListAPI.DLNHDR dlNHDR = (DocListAPI.DLNHDR)Marshal.PtrToStructure( m.LParam, typeof( DocListAPI.DLNHDR ) );
 							e.Index = dlNHDR.iItem;
@@ -166,7 +166,7 @@ namespace Apex.CE.UI.DocList
 							if ( DownHandler != null ) DownHandler( e );
 							return;
 						}
-						case DocListAPI.DocListNotification.DOCLIST_ESCAPE:
+						case DocListAPI.DocListNotification.DLN_ESCAPE:
 						{
 							DocListAPI.DLNHDR dlNHDR = (DocListAPI.DLNHDR)Marshal.PtrToStructure( m.LParam, typeof( DocListAPI.DLNHDR ) );
 							e.Index = dlNHDR.iItem;
