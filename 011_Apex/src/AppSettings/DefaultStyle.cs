@@ -10,7 +10,7 @@ using System.Drawing;
 using System.Xml;
 using Apex.CF.Replacements;
 using Apex.SceneGraph;
-using Apex.SceneGraph.IO;
+using Type = System.Type;
 
 namespace Apex.AppSettings
 {

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Xml;
 
 using Apex.CF;
-using BrabeDex;
 using Apex.DOM;
 using Apex.SceneGraph;
 

@@ -19,12 +19,12 @@ namespace Apex.AppSettings
         /// <summary>
         /// valid suffixes denoting Meters.
         /// </summary>
-		string[] MeterSuffixes = new string[]{" m"," M"};
+		string[] MetersSuffixes = new string[]{" m"," M"};
 
 		/// <summary>
 		/// Valid suffixes denoting inches.
 		/// </summary>
-		string[] InchSuffixes = new string[]{ " in", " IN", " in.", " IN.", "\""};
+		string[] InchesSuffixes = new string[]{ " in", " IN", " in.", " IN.", "\""};
 
 		#region private attributes
 		XMLAppSettings m_unitSettings;
@@ -55,7 +55,7 @@ namespace Apex.AppSettings
         /// Gets the unit suffixes.
         /// </summary>
         /// <param name="ForUnit">For unit.</param>
-        public IList GetSuffixList(LinearUnits ForUnit )
+        public Suffixes GetSuffixList(LinearUnits ForUnit )
         {
             XmlElement suffixs;
             string unitName;

@@ -56,9 +56,9 @@ namespace Apex.DOM {
 			System.IO.FileStream XMLFileStream;
 			
 			try{
-				XMLFileStream = new FileStream(PathName + "\\appsettings.xml",System.IO.FileMode.Open, FileAccess.Read);
+				XMLFileStream = new FileStream(Path.Combine(PathName, "appsettings.xml"),System.IO.FileMode.Open, FileAccess.Read);
 			}catch(System.IO.FileNotFoundException){
-				XMLFileStream = new FileStream(PathName + "\\appsettings.xml",System.IO.FileMode.CreateNew,System.IO.FileAccess.ReadWrite);
+				XMLFileStream = new FileStream(Path.Combine(PathName, "appsettings.xml"),System.IO.FileMode.CreateNew,System.IO.FileAccess.ReadWrite);
 				XmlTextWriter Writer = new XmlTextWriter(XMLFileStream, null);
 				Writer.Formatting = Formatting.Indented;
 				Writer.WriteStartDocument();
@@ -115,7 +115,7 @@ namespace Apex.DOM {
 				this.FrameWindows[0].SaveSettings();
 			}
 			MRU.Dispose();
-			FileStream SettingsStream = new FileStream(PathName + "\\appsettings.xml",System.IO.FileMode.Create,System.IO.FileAccess.Write);
+			FileStream SettingsStream = new FileStream(Path.Combine(PathName, "appsettings.xml"),System.IO.FileMode.Create,System.IO.FileAccess.Write);
 			m_appsettingsXMLdoc.Save(SettingsStream);
 			SettingsStream.Close();
 			System.Windows.Forms.Application.Exit();

@@ -44,7 +44,7 @@ namespace Apex.DOM
             {
                 if (ReturnVal.IsHard)
                 {
-                    if (ReturnVal.Name == hardLayer.ToString())
+                    if (ReturnVal.Name == Layer.NameOf(hardLayer))
                         return ReturnVal;
                 }
             }

@@ -136,6 +136,10 @@ namespace Apex.DOM
 			{
 				return m_parent as Document;
 			}
+			set
+			{
+				m_parent = value;
+			}
 		}
 
 
@@ -260,7 +264,7 @@ namespace Apex.DOM
 		private float                      m_scale;
 		private SizeF                      m_sizeinunits = SizeF.Empty;
         
-		[NonSerialized()] private LinearUnits      m_WorldStandardUnits = LinearUnits.ApexMeter;
+		[NonSerialized()] private LinearUnits      m_WorldStandardUnits = LinearUnits.Meters;
 		private StringCollection           m_comments;
 
         /// <summary>

@@ -12,6 +12,10 @@ using Apex.Areas;
 using Apex.AppSettings;
 
 using Symbol = Apex.Symbols.Symbol;
+using CAD = TelleZo;
+using AXF_Collection = Apex.DOM.AXF_Collection;
+using IAXF_Collection = Apex.DOM.IAXF_Collection;
+using AreaCodeTable = Apex.Areas.AreaCodeTable;
 
 namespace Apex.ModelConversion
 {
@@ -158,16 +162,16 @@ namespace Apex.ModelConversion
 						switch ((CalcTypes) area.PosNeg)
 						{
 							case CalcTypes.PosFalse:
-								droppedCode.CalcType = AreaCalcType.Exterior;
+								droppedCode.CalcType = AreaCalcType.Negative;
 							break;
 
 							case CalcTypes.PosTrue:
 							default:
-								droppedCode.CalcType = AreaCalcType.Interior;
+								droppedCode.CalcType = AreaCalcType.Positive;
 							break;
 
 							case CalcTypes.PosSubtract:
-								droppedCode.CalcType = AreaCalcType.Subtract;
+								droppedCode.CalcType = AreaCalcType.AutoSubtract;
 							break;
 						}
 

@@ -1,12 +1,5 @@
 using System.Windows.Forms;
 using System.Drawing.Imaging;
-using TelleZo.CADXML;
-using TelleZo.CADLayers;
-using TelleZo.CADTools;
-using TelleZo.CADObjects;
-using AXF_AXSLib;
-using AreaCode;
-using Symbols;
 
 namespace Apex.ModelConversion
 {

@@ -33,10 +33,10 @@ namespace Apex.Areas
 			get
 			{
 				if (Style == null)
-					return Color.Black.ToString();
+					return Color.Black.Name;
 
 				StrokeColor stroke = Style[typeof(StrokeColor)] as StrokeColor;
-				return (stroke == null ? Color.Black : stroke.Value).ToString();
+				return (stroke == null ? Color.Black : stroke.Value).Name;
 			}
 			set
 			{

@@ -2,7 +2,6 @@ using System.Xml.Serialization;
 using Apex.SceneGraph;
 using Apex.Collections;
 using TelleZo;
-using Apex.CE.AXConvert;
 using Apex.CF;
 
 namespace Apex.Areas

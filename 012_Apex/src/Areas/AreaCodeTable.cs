@@ -6,10 +6,8 @@ using System.Text;
 using System.Xml;
 using System.Xml.Serialization;
 using TelleZo;
-using Apex.CE.AXConvert;
 using Apex.Collections;
 using Apex.SceneGraph;
-using Apex.Wrappers;
 
 namespace Apex.Areas
 {
@@ -362,7 +360,7 @@ namespace Apex.Areas
 			float inches = (float) Math.Round(wall, 0);
 
 			double width = Math.Abs(wall - inches) <= .1F ?
-				ConvertUnit.ToFeet(inches, LinearUnits.Inch) : Member.WallWidth;
+				ConvertUnit.ToFeet(inches, LinearUnits.Inches) : Member.WallWidth;
 
 			style.Add(ApexV2.ToStrokeWidth(width));
 			style.Add(ApexV2.ToStrokePattern(Member.SegmentStyle));

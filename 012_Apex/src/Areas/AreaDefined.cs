@@ -3,7 +3,6 @@ using TelleZo;
 using Apex.SceneGraph;
 using Apex.SceneGraph.Core;
 using Apex.CF;
-using Apex.SceneGraph.Geometries;
 
 namespace Apex.Areas
 {
