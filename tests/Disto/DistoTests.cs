@@ -1,13 +1,16 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Runtime.InteropServices;
+using System.Windows.Forms;
 using Apex.Disto;
 using Apex.Disto.DistoSDK;
 using Xunit;
 
 namespace PlusDraw.Tests.Disto
 {
-    // What comes back from the device before any native DistoSDK call decodes it. The distance value
-    // itself (GetResponseDataAsFloatW) and the open/probe path need DistoSDK.dll: left for [B9].
+    // What comes back from the device: the reply layout, the names of its codes, and (through the
+    // DistoSDK.dll stand-in, a file playing the device) the events DistoConnection raises.
     public class DistoTests
     {
         // One data element as DistoSDK.dll writes it into GetResponseDataW's array under Mono x64:
@@ -63,6 +66,61 @@ namespace PlusDraw.Tests.Disto
             Assert.Equal(ResponseDataUnitsDimensionsLengths.DecimalInchMode, (ResponseDataUnitsDimensionsLengths)'2');
             Assert.Equal(ResponseDataUnitsDimensionsLengths.FractionalInchMode, (ResponseDataUnitsDimensionsLengths)'3');
             Assert.Equal(ResponseDataUnitsDimensionsLengths.FeetFractionalInchMode, (ResponseDataUnitsDimensionsLengths)'8');
+        }
+
+        // The device, played by lines appended to the file the port is mapped to, is probed as a
+        // DistoPlus5; each measured, slope, entered or plain distance arrives as its event with its
+        // value in the sketch's unit (metres for mm, inches for 1/10 in), and a key word as its key.
+        [Fact]
+        public void DeviceLinesArriveAsDistanceAndKeyEvents()
+        {
+            string device = Path.GetTempFileName();
+            Environment.SetEnvironmentVariable("PLUSDRAW_DISTO_COM71", device);
+            var seen = new List<string>();
+            using (var disto = new DistoConnection("COM71:"))
+            {
+                Assert.True(disto.IsReady);
+                Assert.Equal(DistoDeviceType.DistoPlus5, disto.DeviceType);
+                DistoConnection.DistoDistanceEventHandler record = (o, e) => seen.Add(string.Format(
+                    System.Globalization.CultureInfo.InvariantCulture, "{0} {1} {2} {3}",
+                    e.Distance.CalculationMethod, e.Distance.Distance, e.Distance.Units, e.Distance.InputMethod));
+                disto.HorizontalDistance += record;
+                disto.SlopeDistance += record;
+                disto.EnteredDistance += record;
+                disto.KeyPress += (o, e) => seen.Add("key " + (int)e.DistoPlus5Key);
+
+                string[,] cases = {
+                    { "32..00+00003456", "HorizontalDistance 3.456 MillimeterMode RDA_Measured" },
+                    { "31..00+00001500 51....+0000+002", "SlopeDistance 1.5 MillimeterMode RDA_Measured" },
+                    { "30..12+00001205", "EnteredDistance 120.5 DecimalInchMode RDA_ManuallyEntered" },
+                    { "2.75", "HorizontalDistance 2.75 MillimeterMode RDA_Measured" },
+                    { "5000..00+00000005", "key " + (int)DistoPlus5KeyCodes.KEY_DISTANCE },
+                };
+                for (int i = 0; i < cases.GetLength(0); i++)
+                {
+                    File.AppendAllText(device, cases[i, 0] + "\r\n");
+                    DateTime end = DateTime.Now.AddSeconds(5);
+                    while (seen.Count <= i && DateTime.Now < end)
+                        Application.DoEvents();
+                    Assert.Equal(cases[i, 1], seen.Count > i ? seen[i] : "nothing");
+                }
+                Assert.True(disto.CloseConnection());
+            }
+            File.Delete(device);
+        }
+
+        // A port that no setting maps, or that maps to no file, does not open; the constructor
+        // (PlusDraw's start) carries on.
+        [Fact]
+        public void PortWithoutDeviceFileStaysClosed()
+        {
+            Environment.SetEnvironmentVariable("PLUSDRAW_DISTO_COM72", Path.Combine(Path.GetTempPath(), "no-such-disto"));
+            foreach (string port in new[] { "COM72:", "COM73:" })
+            {
+                var disto = new DistoConnection(port);
+                Assert.False(disto.IsOpen);
+                Assert.False(disto.IsReady);
+            }
         }
     }
 }
