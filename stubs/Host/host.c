@@ -148,6 +148,7 @@ EXPORT(I, CoreDll, GetTextExtentPoint32W, P, P, I, P)
 EXPORT(P, CoreDll, CreateRectRgn, I, I, I, I)
 EXPORT(I, CoreDll, SelectClipRgn, P, P)
 EXPORT(I, CoreDll, IntersectClipRect, P, I, I, I, I)
+EXPORT(I, CoreDll, GetDIBits, P, P, I, I, P, P, I)
 /* coredll.dll: registry, shell, keys, cursor */
 EXPORT(I, CoreDll, RegOpenKeyExW, P, P, I, I, P)
 EXPORT(I, CoreDll, RegCloseKey, P)

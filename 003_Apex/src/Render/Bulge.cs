@@ -12,7 +12,7 @@ namespace Apex.Render {
     /// </summary>
     public class Bulge {
         public static double FromDegrees(double degrees) {
-            return Radians.ToDegrees(Math.Tan(Degrees.ToRadians(degrees / 4)));
+            return Math.Tan(Degrees.ToRadians(degrees / 4));
         }
 
         public static double FromRadians(double radians) {

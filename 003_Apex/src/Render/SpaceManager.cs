@@ -9,6 +9,7 @@
 using System;
 using System.Collections;
 using System.Drawing;
+using TelleZo;
 
 namespace Apex.Render {
     public class SpaceManager {
@@ -285,6 +286,25 @@ namespace Apex.Render {
             }
         }
 
+        /// <summary>
+        /// The same walks for the geometry's points and vectors, carried through PointF.
+        /// </summary>
+        public void TransformPoints(Space toSpace, Space fromSpace, Point2D[] points) {
+            PointF[] pts = new PointF[points.Length];
+            for (int i = 0; i < points.Length; i++)
+                pts[i] = new PointF((float)points[i].X, (float)points[i].Y);
+            TransformPoints(toSpace, fromSpace, pts);
+            for (int i = 0; i < points.Length; i++)
+                points[i] = new Point2D(pts[i].X, pts[i].Y);
+        }
 
+        public void TransformVectors(Space toSpace, Space fromSpace, Vector2D[] vectors) {
+            PointF[] pts = new PointF[vectors.Length];
+            for (int i = 0; i < vectors.Length; i++)
+                pts[i] = new PointF((float)vectors[i].X, (float)vectors[i].Y);
+            TransformVectors(toSpace, fromSpace, pts);
+            for (int i = 0; i < vectors.Length; i++)
+                vectors[i] = new Vector2D(pts[i].X, pts[i].Y);
+        }
     }
 }

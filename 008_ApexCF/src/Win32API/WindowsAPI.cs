@@ -190,6 +190,8 @@ namespace Apex.CF.Win32API
         public static extern int SelectClipRgn(IntPtr hdc, IntPtr hrgn);
         [DllImport("coredll.dll")]
         public static extern int IntersectClipRect(IntPtr hdc, int left, int top, int right, int bottom);
+        [DllImport("coredll.dll")]
+        public static extern int GetDIBits(IntPtr hdc, IntPtr hbm, uint start, uint cLines, byte[] lpvBits, byte[] lpbmi, uint usage);
         #endregion
 
         #region Windows

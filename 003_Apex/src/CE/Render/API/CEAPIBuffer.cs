@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Windows.Forms;
 using System.Drawing.Imaging;
 using Apex.Render;
@@ -66,6 +67,35 @@ namespace Apex.CE.Render.API
 		private static int BytesPerLine(int nWidth, int nBitsPerPixel)
 		{
 			return (((nWidth * nBitsPerPixel) + 31) & ~31) / 8;
+		}
+
+		// Writes the buffer as a 32 bits per pixel bitmap file: BITMAPFILEHEADER, BITMAPINFOHEADER
+		// and the rows bottom-up, as GetDIBits gives them.
+		public override void Save(string filename)
+		{
+			int sizeImage = BytesPerLine(m_Width, 32) * m_Height;
+			byte[] info = new byte[40];
+			BitConverter.GetBytes(info.Length).CopyTo(info, 0);
+			BitConverter.GetBytes(m_Width).CopyTo(info, 4);
+			BitConverter.GetBytes(m_Height).CopyTo(info, 8);
+			BitConverter.GetBytes((short)1).CopyTo(info, 12);
+			BitConverter.GetBytes((short)32).CopyTo(info, 14);
+			byte[] bits = new byte[sizeImage];
+
+			// the bitmap must not be selected into a DC while its bits are read
+			WindowsAPI.SelectObject(hDC, NullBitmap);
+			WindowsAPI.GetDIBits(hDC, hBitmap, 0, (uint)m_Height, bits, info, 0);
+			WindowsAPI.SelectObject(hDC, hBitmap);
+
+			using (BinaryWriter writer = new BinaryWriter(File.Create(filename)))
+			{
+				writer.Write((ushort)0x4D42);
+				writer.Write(14 + info.Length + sizeImage);
+				writer.Write(0);
+				writer.Write(14 + info.Length);
+				writer.Write(info);
+				writer.Write(bits);
+			}
 		}
 
 		#endregion

@@ -435,7 +435,7 @@ namespace Apex.CE.Render.API
 		{
 			get
 			{
-				return Apex.CE.Render.API.Win32.Instance;
+				return Apex.CE.Render.Win32.Instance;
 			}
 		}
 		public override bool IsDisposed
@@ -825,11 +825,11 @@ namespace Apex.CE.Render.API
 
 
 		#region  Drawing Methods
-		public override void TransformPoints(Space toSpace, Space fromSpace, CAD.Point2D[] points)
+		public override void TransformPoints(Space toSpace, Space fromSpace, TelleZo.Point2D[] points)
 		{
 			m_Space.TransformPoints(toSpace, fromSpace, points);
 		}
-		public override void TransformVectors(Space toSpace, Space fromSpace, CAD.Vector2D[] vectors)
+		public override void TransformVectors(Space toSpace, Space fromSpace, TelleZo.Vector2D[] vectors)
 		{
 			m_Space.TransformVectors(toSpace, fromSpace, vectors);
 		}
