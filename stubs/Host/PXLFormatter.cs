@@ -106,8 +106,7 @@ namespace PlusDraw.Host
 		public static void Write(IntPtr formatter, IntPtr filename)
 		{
 			Book book = GetBook(formatter);
-			// The name is a device path: its backslashes separate folders.
-			string file = CoreDll.Str(filename).Replace('\\', Path.DirectorySeparatorChar);
+			string file = CoreDll.Str(filename);
 			CultureInfo inv = CultureInfo.InvariantCulture;
 			using (XmlWriter w = XmlWriter.Create(file, new XmlWriterSettings { Indent = true, Encoding = new UTF8Encoding(false) }))
 			{
