@@ -3,12 +3,9 @@ namespace Apex.Views
    using System.Runtime.InteropServices;
 
 	using Apex.DOM;
-	using Apex.View;
    using Apex.Views.DrawingTools;
 
-	using Apex.Library;
 	using TelleZo;
-	using Apex.WindowsAndMessaging;
 	
 	/// <summary>
 	/// A base interface for implementing any view within Apex.

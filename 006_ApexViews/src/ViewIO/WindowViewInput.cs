@@ -36,7 +36,7 @@ namespace Apex.Views.ViewIO
             WindowViewInput returnValue;
 
             if (Apex.DOM.Application.theApp.DrawingEnvironment.MouseUsage ==
-                                            AppSettings.MouseUsage.DownMoveUpForClickMenu)
+                                            AppSettings.MouseUsage.DownAndDrag)
             {
                 returnValue = new WindowViewInputDownAndDrag(ActiveView, DimEntry);
             }
@@ -136,7 +136,7 @@ namespace Apex.Views.ViewIO
         {
             base.ViewInput_KeyPress(sender, e);
 
-            if (e.Handled)
+            if (e.Handled || m_dimensionTool == null || m_dimensionTool.Finished)
             {
                 return;
             }
@@ -432,7 +432,7 @@ namespace Apex.Views.ViewIO
             {
                 if (m_IsDrawing == true && m_dimensionTool == null)
                 {
-                    m_dimensionTool = new NewDimensionTool(m_page.Layers[DOM.HardLayer.Drawing]);
+                    m_dimensionTool = new NewDimensionTool(m_page.Layers[DOM.HardLayer.Dimensions]);
 
                     if (this.m_finalDimensionBehaviorOverride != null)
                     {
@@ -533,7 +533,7 @@ namespace Apex.Views.ViewIO
 
                 //label tool stuff
 
-                m_dimensionTool = new NewDimensionTool(m_page.Layers[DOM.HardLayer.Drawing]);
+                m_dimensionTool = new NewDimensionTool(m_page.Layers[DOM.HardLayer.Dimensions]);
 
                 if (this.m_finalDimensionBehaviorOverride != null)
                 {
@@ -558,7 +558,7 @@ namespace Apex.Views.ViewIO
 
             private void On_FinishLine(object sender, EventArgs e)
             {
-                m_dimensionTool = new NewDimensionTool(m_page.Layers[DOM.HardLayer.Drawing]);
+                m_dimensionTool = new NewDimensionTool(m_page.Layers[DOM.HardLayer.Dimensions]);
 
                 if (this.m_finalDimensionBehaviorOverride != null)
                 {

@@ -141,7 +141,7 @@ namespace Apex.Views.ViewIO
         public static WindowViewOutput CreateInstance(IFrameWindowChildView ActiveView,IDimensionEntry DimEntry)
         {
             WindowViewOutput io;
-            if(Apex.DOM.Application.theApp.DrawingEnvironment.SelectionMethod == Apex.AppSettings.SelectionMethod.AutoSelect)
+            if(Apex.DOM.Application.theApp.DrawingEnvironment.SelectionMethod == Apex.AppSettings.SelectionMethod.SingleSelection)
                 io = new WindowViewOutputSingleSelection(ActiveView,DimEntry);
             else
                 io = new WindowViewOutputNoSelection(ActiveView,DimEntry);

@@ -266,7 +266,7 @@ namespace Apex.Views.ViewIO
                 else if (m_entityPath != null && m_entityPath.Count > 0)
                 {
                     DeleteGeometryTool tempLineTool = new DeleteGeometryTool();
-                    tempLineTool.StartDelete((GeometrySet)m_entityPath[0], (IGeometry)m_segmentGeometries[0]);
+                    tempLineTool.StartDelete(((Entity)m_entityPath[0]).Geometry, (IGeometry)m_segmentGeometries[0]);
                     tempLineTool.FinishDelete();
                 }
                 HideSelection();

@@ -131,7 +131,7 @@ namespace Apex.Views.DrawingTools
 		public NewDimensionTool(Layer ActiveLayer):base(ActiveLayer)
 		{
             m_DimBehavior = m_application.DimensionBehavior.Final;
-            if (m_DimBehavior.Placement == AppSettings.DimensionPlacement.Popup)
+            if (m_DimBehavior.Placement == AppSettings.DimensionPlacement.Manual)
             {
                 MustCallFinish = true;
             }
@@ -147,17 +147,17 @@ namespace Apex.Views.DrawingTools
             LDLabel.TrailingZeroesThreshold = m_DimBehavior.StripTrailingZerosThreshold;
             switch(m_DimBehavior.Orientation)
             {
-                case AppSettings.DimensionOrientation.Along:
+                case AppSettings.DimensionOrientation.Auto:
                     m_label.AutoFlip = TriState.On;
                     LDLabel.AutoRotate = TriState.On;
                     break;
                 case AppSettings.DimensionOrientation.Horizontal:
-                    m_label.Rotation = CAD.Angle.Zero;
+                    m_label.Rotation = Angle.Zero;
                     m_label.AutoFlip = TriState.Off;
                     LDLabel.AutoRotate = TriState.Off;
                     break;
                 case AppSettings.DimensionOrientation.Vertical:
-                    m_label.Rotation = CAD.Angle.Right;
+                    m_label.Rotation = Angle.Right;
                     m_label.AutoFlip = TriState.Off;
                     LDLabel.AutoRotate = TriState.Off;
                     break;

@@ -100,14 +100,14 @@ namespace Apex.Views.DrawingTools
             {
                switch (this.m_rubberMode)
                {
-                  case Apex.AppSettings.RubberedLines.Rubber:
+                  case Apex.AppSettings.RubberedLines.Both:
                      AddLine();
                      m_rubberLine.Show();
                      break;
-                  case Apex.AppSettings.RubberedLines.Start:
+                  case Apex.AppSettings.RubberedLines.Temporary:
                      m_rubberLine.Show();
                      break;
-                  case Apex.AppSettings.RubberedLines.Finish:
+                  case Apex.AppSettings.RubberedLines.Permanent:
                      AddLine();
                      break;
                }
@@ -127,14 +127,14 @@ namespace Apex.Views.DrawingTools
             {
                switch (this.m_rubberMode)
                {
-                  case Apex.AppSettings.RubberedLines.Rubber:
+                  case Apex.AppSettings.RubberedLines.Both:
                      RemoveLine();
                      m_rubberLine.Hide();
                      break;
-                  case Apex.AppSettings.RubberedLines.Start:
+                  case Apex.AppSettings.RubberedLines.Temporary:
                      m_rubberLine.Hide();
                      break;
-                  case Apex.AppSettings.RubberedLines.Finish:
+                  case Apex.AppSettings.RubberedLines.Permanent:
                      RemoveLine();
                      break;
                }

@@ -115,14 +115,14 @@ namespace Apex.Views.DrawingTools
             {
                switch (this.m_rubberMode)
                {
-                  case Apex.AppSettings.RubberedLines.Rubber:
+                  case Apex.AppSettings.RubberedLines.Both:
                      this.AddILine();
                      m_rubberLine.Show();
                      break;
-                  case Apex.AppSettings.RubberedLines.Start:
+                  case Apex.AppSettings.RubberedLines.Temporary:
                      m_rubberLine.Show();
                      break;
-                  case Apex.AppSettings.RubberedLines.Finish:
+                  case Apex.AppSettings.RubberedLines.Permanent:
                      this.AddILine();
                      break;
                }
@@ -142,14 +142,14 @@ namespace Apex.Views.DrawingTools
             {
                switch (this.m_rubberMode)
                {
-                  case Apex.AppSettings.RubberedLines.Rubber:
+                  case Apex.AppSettings.RubberedLines.Both:
                      this.RemoveILine();
                      m_rubberLine.Hide();
                      break;
-                  case Apex.AppSettings.RubberedLines.Start:
+                  case Apex.AppSettings.RubberedLines.Temporary:
                      m_rubberLine.Hide();
                      break;
-                  case Apex.AppSettings.RubberedLines.Finish:
+                  case Apex.AppSettings.RubberedLines.Permanent:
                      this.RemoveILine();
                      break;
                }

@@ -1,11 +1,8 @@
 using Apex.AppSettings;
 using TelleZo;
 using Apex.DOM;
-using Apex.Library;
 using Apex.SceneGraph;
 using Apex.SceneGraph.Core;
-using Apex.View;
-using Apex.WindowsAndMessaging;
 
 namespace Apex.Views.DrawingTools
 {
@@ -25,7 +22,7 @@ namespace Apex.Views.DrawingTools
          this.m_iline = line;
 
          var dimBehavior = Apex.DOM.Application.theApp.DimensionBehavior.Initial;
-         this.m_dimLine = new CAD.LinearDimension(this.m_iline);
+         this.m_dimLine = new LinearDimension(this.m_iline);
 
          this.m_dimLine.LabelFormat = dimBehavior.MakeFormat();
          this.m_dimLine.TrailingZeroesThreshold = dimBehavior.StripTrailingZerosThreshold;

@@ -1,10 +1,7 @@
 using Apex.AppSettings;
 using TelleZo;
 using Apex.DOM;
-using Apex.Library;
 using Apex.SceneGraph;
-using Apex.View;
-using Apex.WindowsAndMessaging;
 
 namespace Apex.Views.DrawingTools
 {

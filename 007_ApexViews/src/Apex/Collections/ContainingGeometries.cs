@@ -4,7 +4,7 @@ using TelleZo;
 
 namespace Apex.Collections
 {
-    public class ContainingGeometries : IEnumerable
+    public class ContainingGeometries : System.Collections.IEnumerable
     {
         private Entity m_rootEntity;
 
@@ -31,7 +31,7 @@ namespace Apex.Collections
 
             private object m_obj;
 
-            private IList m_currentPath;
+            private System.Collections.IList m_currentPath;
 
             private int m_currentLevel = 0;
 
@@ -72,7 +72,7 @@ namespace Apex.Collections
                     }
                 }
             }
-            private IList FindNext()
+            private System.Collections.IList FindNext()
             {
                 while (true)
                 {
