@@ -164,6 +164,9 @@ EXPORT(I, CoreDll, GetCursorPos, P)
 EXPORT(I, CoreDll, SetCursorPos, I, I)
 EXPORT(P, CoreDll, LoadImageW, P, P, I, I, I, I)
 
+/* DocList.dll */
+EXPORT(P, DocList, DocList_Create, P)
+
 /* aygshell.dll */
 EXPORT(I, Aygshell, SHInitDialog, P)
 

@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using System.Windows.Forms;
 using Apex.CE.UI.DocList;
 using Xunit;
 
@@ -42,6 +45,55 @@ namespace PlusDraw.Tests.DocList
             Assert.Equal(1, raised);
             Assert.Equal(3, got.Index);
             Assert.Equal("/home/u/My Documents/Apex/Sketch 2.ax2", got.Pathname);
+        }
+
+        // J1 and J3 on a form, over the DocList.dll stand-in: the list names the .ax2 files of
+        // My Documents/Apex (without the extension), and Enter on a selected item raises ItemActivated
+        // with that file's path (the stand-in's WM_NOTIFY to the list's notification window).
+        [Fact]
+        public void ListsTheSketchesAndOpensTheActivatedOne()
+        {
+            string docs = Path.Combine(Path.GetTempPath(), "plusdraw-doclist-" + Guid.NewGuid().ToString("N"));
+            string before = Environment.GetEnvironmentVariable("PLUSDRAW_MYDOCUMENTS");
+            Directory.CreateDirectory(Path.Combine(docs, "Apex"));
+            foreach (string file in new[] { "a.ax2", "b.ax2", "notes.txt" })
+                File.WriteAllText(Path.Combine(docs, "Apex", file), "");
+            Environment.SetEnvironmentVariable("PLUSDRAW_MYDOCUMENTS", docs);   // the stand-in reads it at each call
+            try
+            {
+                using (var form = new Form())
+                {
+                    var list = new DocumentList();
+                    form.Controls.Add(list);
+                    list.Bounds = form.ClientRectangle;
+                    list.Filter = "Apex v2 files (*.ax2)|*.ax2";
+                    list.FilterIndex = 0;
+                    list.Folder = "Apex";
+                    DocumentListNotificationEventArgs opened = null;
+                    list.ItemActivated += e => opened = e;
+                    form.Show();
+                    Application.DoEvents();
+
+                    var names = new List<string>();
+                    foreach (DocumentListItem item in list.Items)
+                        names.Add(item.Name);
+                    names.Sort();
+                    Assert.Equal(new[] { "a", "b" }, names);
+
+                    list.Items[1].Selected = true;
+                    Control window = list.Controls[0];                  // DocList_Create's window, under the list
+                    var enter = Message.Create(window.Handle, 0x0100, (IntPtr)Keys.Enter, IntPtr.Zero);  // WM_KEYDOWN
+                    window.PreProcessControlMessage(ref enter);         // as the message loop hands a key press on
+                    Assert.NotNull(opened);
+                    Assert.Equal(1, opened.Index);
+                    Assert.Equal(Path.Combine(docs, "Apex", list.Items[1].Name + ".ax2"), opened.Pathname);
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PLUSDRAW_MYDOCUMENTS", before);
+                Directory.Delete(docs, true);
+            }
         }
     }
 }
