@@ -63,7 +63,7 @@ namespace Apex.CF.Win32API
             DLM_GETITEMCOUNT,	
             DLM_SELECTALL,	
             DLM_VALIDATEFOLDER,	// DEPRECATED
-            DLM_GETNEXTITEM = 0x1004,
+            DLM_GETNEXTITEM = 0x100C,
             DLM_SETITEMSTATE = 0x102B,	// DEPRECATED
         }
 
