@@ -13,7 +13,7 @@ namespace PlusDraw
             //meter or data not initialized
             if (distance.Units == ResponseDataUnitsDimensionsLengths.MillimeterMode)
             {
-                linearUnit = LinearUnits.Millimeters;
+                linearUnit = LinearUnits.Meters;
             }
             //different feet and inches units
             else if (distance.Units == ResponseDataUnitsDimensionsLengths.DecimalFeetMeterSystemMode ||
@@ -31,7 +31,7 @@ namespace PlusDraw
             }
             else
             {
-                linearUnit = LinearUnits.Millimeters;
+                linearUnit = LinearUnits.Meters;
             }
 
 

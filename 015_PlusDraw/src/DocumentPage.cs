@@ -8,13 +8,11 @@
  * SelectedPageChanged before PageAdded. The move handlers detach the selection handler while
  * reselecting, so reselecting a moved page does not go through SelectedPage.
  */
-using Apex.Views.Sketch;
 using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Apex.CF;
 using Apex.DOM;
-using Apex.Tools.Sketch;
 
 namespace PlusDraw
 {

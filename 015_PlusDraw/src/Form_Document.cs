@@ -8,10 +8,9 @@ using System.Xml;
 using Apex.AppSettings;
 using TelleZo;
 using Apex.CE.Render;
-using Apex.CE.Views;
 using Apex.CF.Replacements;
+using String = System.String;
 using Apex.CF.Win32API;
-using Apex.CF.Windows.Forms;
 using Apex.DOM;
 using Apex.Render;
 using Apex.SceneGraph;
@@ -654,7 +653,7 @@ namespace PlusDraw
                 }
                 string retVal = "";
                 IntPtr hKey = IntPtr.Zero;
-                if (RegistryAPI.RegOpenKeyEx(RegistryAPI.HKeyRoots.HKEY_LOCAL_MACHINE, @"SOFTWARE\Widcomm\BtConfig\Applications\0001", 0, 0, ref hKey) == 0)
+                if (RegistryAPI.RegOpenKeyEx(RegistryAPI.HKeyRoots.HKEY_LOCAL_MACHINE, @"SOFTWARE\Widcomm\BtConfig\Applications\0001", 0, 0, out hKey) == 0)
                 {
                     uint ComPortNumber = 0;
                     if(RegistryAPI.RegQueryDWORD(hKey, "ComPortNumber", IntPtr.Zero, ref ComPortNumber)==0)
@@ -1920,11 +1919,11 @@ namespace PlusDraw
                 int PageNum = 1;
                 foreach (Page page in doc.Pages)
                 {
-                    String filename = sketchFile.DirectoryName + "\\" + sketchFile.Name.Remove(sketchFile.Name.Length-sketchFile.Extension.Length, sketchFile.Extension.Length) + "A ("+PageNum.ToString()+").bmp";
+                    String filename = sketchFile.DirectoryName + Path.DirectorySeparatorChar + sketchFile.Name.Remove(sketchFile.Name.Length-sketchFile.Extension.Length, sketchFile.Extension.Length) + "A ("+PageNum.ToString()+").bmp";
                     ExportEntityAsBitmap(filename, page.PageNode);
                     PageNum++;
                 }
-                ExportToExcel(sketchFile.DirectoryName + "\\" + sketchFile.Name.Remove(sketchFile.Name.Length-sketchFile.Extension.Length, sketchFile.Extension.Length) + ".pxl", doc);
+                ExportToExcel(sketchFile.DirectoryName + Path.DirectorySeparatorChar + sketchFile.Name.Remove(sketchFile.Name.Length-sketchFile.Extension.Length, sketchFile.Extension.Length) + ".pxl", doc);
             }
             else if (e.Button == toolBarButton_WallHeight)
             {

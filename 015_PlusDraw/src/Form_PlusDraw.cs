@@ -14,26 +14,20 @@ using Microsoft.WindowsCE.Forms;
 using Apex;
 
 using Apex.SceneGraph;
-using Apex.CE.Views;
 using Apex.Views.DrawingTools;
-using ApexXP.CAD;
 
 using Apex.CE.Render;
-using Apex.CE.Render.GDIPlus;
 
 using Apex.DOM;
 
 using Apex.Views;
-using Apex.Views.ViewIO.WindowViewInput;
+using static Apex.Views.ViewIO.WindowViewInput;
 
 using Apex.CE.UI;
 using Apex.CE.UI.DocList;
 
-using Apex.CE.Support;
 
-using Apex.CE.Disto;
 
-using AreaCode;
 
 namespace PlusDraw
 {
@@ -82,7 +76,7 @@ namespace PlusDraw
 			// it from throwing an exception
 			//
 			Apex.CF.Replacements.Windows.Forms.Application.ProductName = "PlusDraw";
-			Apex.CF.Replacements.Windows.Forms.Application.ProductVersion = "1.0.0.0";
+			Apex.CF.Replacements.Windows.Forms.Application.ProductVersion = Assembly.GetExecutingAssembly().GetName().Version.ToString();
 
 			//
 			// Required for Windows Form Designer support
@@ -124,8 +118,8 @@ namespace PlusDraw
 
 			System.IO.FileInfo FileInfo = new FileInfo(app.Tables.AreaCodeTableSource);
 			AssemblyName assemblyName = Assembly.GetExecutingAssembly().GetName();
-			FileInfo fi = new FileInfo(assemblyName.CodeBase);
-			app.Tables.AreaCodeTableSource = fi.DirectoryName + "\\" + FileInfo.Name;
+			FileInfo fi = new FileInfo(new Uri(assemblyName.CodeBase).LocalPath);
+			app.Tables.AreaCodeTableSource = Path.Combine(fi.DirectoryName, FileInfo.Name);
 
 			m_About = new PlusDrawAbout();
 
@@ -215,7 +209,12 @@ namespace PlusDraw
 				// The application has been started with a file as the command
 				// line parameter, so just open that file, and run
 				//
+				Apex.CF.Replacements.Windows.Forms.Application.ProductName = "PlusDraw";
+				Apex.CF.Replacements.Windows.Forms.Application.ProductVersion = Assembly.GetExecutingAssembly().GetName().Version.ToString();
 				Apex.DOM.Application app = new Apex.DOM.Application();
+				if(!app.Tables.AreaCodeTableElement.HasAttribute("Source"))
+					app.Tables.AreaCodeTableSource = "axwdda1.xml";
+				app.Tables.AreaCodeTableSource = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), Path.GetFileName(app.Tables.AreaCodeTableSource));
 				
 				document = new Form_Document(null);
 				document.OpenDocument(args[0], false);
@@ -288,7 +287,7 @@ namespace PlusDraw
 			Apex.DOM.Application docApp = Apex.DOM.Application.theApp;
 
 			FileStream outXMLfile = null;
-			string settingsFilePath = docApp.PathName + "\\appsettings.xml";
+			string settingsFilePath = Path.Combine(docApp.PathName, "appsettings.xml");
 			try
 			{
 				outXMLfile = new FileStream(settingsFilePath, FileMode.Create, FileAccess.Write);
@@ -344,10 +343,10 @@ namespace PlusDraw
 
 		public string GenerateNextNumberedFileName(string Prefix, string Suffix)
 		{
-			string pathSpec = @"\My Documents\";
+			string pathSpec = Apex.CF.Replacements.Environment.GetFolderPath(Apex.CF.Replacements.Environment.SpecialFolder.MyDocuments) + Path.DirectorySeparatorChar;
 			if(m_DocList.Folder != "All Folders")
 			{
-				pathSpec += m_DocList.Folder + @"\";
+				pathSpec += m_DocList.Folder + Path.DirectorySeparatorChar;
 			}
 
 			string strToTest = Prefix;

@@ -2,14 +2,10 @@ using System;
 using System.Windows.Forms;
 
 using TelleZo;
-using Apex.Commands;
 using Apex.SceneGraph;
-using Apex.Support;
 using Apex.Views;
 using Apex.Views.ViewIO;
 using Apex.Views.DrawingTools;
-using Apex.Windows.Forms;
-using Apex.Menus;
 using Apex.AppSettings;
 
 namespace PlusDraw

@@ -14,13 +14,13 @@ namespace PlusDraw
 		public MyTraceListener(string fileName)
 		{
 			Assembly ass = Assembly.GetCallingAssembly();
-			FileInfo info = new FileInfo(ass.GetName().CodeBase);
-			m_FileName = info.DirectoryName + "\\" + fileName;
+			FileInfo info = new FileInfo(ass.Location);
+			m_FileName = Path.Combine(info.DirectoryName, fileName);
 		}
 
 		public MyTraceListener(DirectoryInfo directory, string fileName)
 		{
-			m_FileName = directory.FullName + "\\" + fileName;
+			m_FileName = Path.Combine(directory.FullName, fileName);
 		}
 
 		~MyTraceListener()

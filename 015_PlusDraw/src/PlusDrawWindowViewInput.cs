@@ -2,20 +2,14 @@ using System.Windows.Forms;
 
 using Apex;
 using Apex.SceneGraph;
-using Apex.SceneGraph.Attributes;
 using TelleZo;
-using Apex.Selections;
 
-using Apex.CE.Render.GDIPlus;
 
-using Apex.CE.Views;
 using Apex.Views;
 using Apex.Views.DrawingTools;
 using Apex.Views.ViewIO;
-using Apex.Views.ViewIO.ViewRenders;
-using ApexXP.CAD;
 
-using Apex.Views.ViewIO.WindowViewInput;
+using static Apex.Views.ViewIO.WindowViewInput;
 
 namespace PlusDraw
 {
