@@ -13,8 +13,7 @@ namespace PlusDraw.Tests.CF
     // The replacements of framework members that .NET CF lacked (008_ApexCF/src/Replacements and
     // System/Security/Cryptography). IO.BinaryReader/BinaryWriter only hold the framework object
     // they are given, so they have no rule to test. Environment.GetFolderPath for a mapped folder
-    // calls coredll's SHGetSpecialFolderPath, whose stand-in is not there yet: only its refusal of
-    // unmapped folders is tested.
+    // is tested through the host in HostCallersTests.
     public class ReplacementsTests
     {
         [Fact]
