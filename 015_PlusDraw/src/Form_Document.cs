@@ -1562,7 +1562,7 @@ namespace PlusDraw
         private TelleZo.Vector2D ControlToWorldSize(Apex.Render.Device device, Size size)
         {
             TelleZo.Vector2D[] vectors = new TelleZo.Vector2D[1] {new TelleZo.Vector2D(size.Width, size.Height)};
-            device.TransformVectors(Apex.Render.Space.Output, Apex.Render.Space.World, vectors);
+            device.TransformVectors(Apex.Render.Space.World, Apex.Render.Space.Output, vectors);
             return vectors[0];
         }
 
@@ -1597,6 +1597,7 @@ namespace PlusDraw
             
             // coordinate graphics object creation
             TelleZo.CADGraphics gfx = new TelleZo.CADGraphics(device);
+            gfx.UpdateView(new Rectangle(0, 0, Bitmap_Width, Bitmap_Height), 1f, 1f);
 
             TextFont oldFont = (TextFont)entity.Style[typeof(TextFont)];
 
