@@ -205,6 +205,7 @@ namespace PlusDraw
             Apex.CF.Replacements.Windows.Forms.Cursor.Position = PointToScreen(new Point((ClientRectangle.Left + ClientRectangle.Right)/2, (ClientRectangle.Top + ClientRectangle.Bottom)/2));
             Apex.CF.Replacements.Windows.Forms.Cursor.PositionChanged += new EventHandler(Cursor_PositionChanged);
             Apex.CF.Replacements.Windows.Forms.Cursor.CurrentChanged += new EventHandler(Cursor_CurrentChanged);
+            this.VisibleChanged += new EventHandler(Form_Document_VisibleChanged);
             m_KeyboardDimensionEntry = new KeyboardDimensionEntry(m_PlanView, this);
             m_KeyboardDimensionEntry.CurrentView = m_ViewInput;
             m_KeyboardDimensionEntry.DistanceTextChanged += new EventHandler(m_KeyboardDimensionEntry_DistanceTextChanged);
@@ -828,9 +829,10 @@ namespace PlusDraw
                     vScrollBar_Document.LargeChange = m_PlanView.Height;
                     hScrollBar_Document.Maximum = (int)Math.Ceiling(m_PlanView.Width * m_PlanView.Zoom);
                     vScrollBar_Document.Maximum = (int)Math.Ceiling(m_PlanView.Height * m_PlanView.Zoom);
-                    hScrollBar_Document.Value = m_PlanView.WorldToControlPoint(m_PlanView.WorldLocation).X  - m_PlanView.WorldToControlPoint(CADPositionAtZoom1).X;
+                    // below 100 % (no scroll bars) the offsets are negative, which a ScrollBar here refuses
+                    hScrollBar_Document.Value = Math.Max(0, m_PlanView.WorldToControlPoint(m_PlanView.WorldLocation).X  - m_PlanView.WorldToControlPoint(CADPositionAtZoom1).X);
                     int ScrollOffset = m_PlanView.WorldToControlPoint(CADPositionAtZoom1).Y - vScrollBar_Document.Maximum;
-                    vScrollBar_Document.Value = m_PlanView.WorldToControlPoint(m_PlanView.WorldLocation).Y  - m_PlanView.Height - ScrollOffset;
+                    vScrollBar_Document.Value = Math.Max(0, m_PlanView.WorldToControlPoint(m_PlanView.WorldLocation).Y  - m_PlanView.Height - ScrollOffset);
                 }
                 else
                 {
@@ -1424,6 +1426,7 @@ namespace PlusDraw
     
         public void EnableInput(Apex.Views.DrawingTools.LineTool linetool)
         {
+            m_ActiveLineTool = linetool;
             m_ActiveLineTool.Line += lineEventHandler;
             m_ActiveLineTool.ActiveEntityCreated += activeEntityCreated;
             m_ActiveLineTool.POBSnapTolerance = m_PlanView.ControlToWorldSize( new Size(Apex.DOM.Application.theApp.DrawingEnvironment.DefaultTolerance, 0)).X;
@@ -1974,6 +1977,14 @@ namespace PlusDraw
         void Cursor_CurrentChanged(object sender, EventArgs e)
         {
             m_PlanView.Invalidate();
+        }
+
+        // Here the window gets its place on the screen only when shown, after OpenDocument has put the
+        // cursor on the first point of the wall tool: put it there again
+        void Form_Document_VisibleChanged(object sender, EventArgs e)
+        {
+            if (Visible)
+                m_PlanView_WorldViewChanged(m_PlanView, e);
         }
 
         void m_PlanView_Paint(object sender, PaintEventArgs e)

@@ -267,6 +267,15 @@ namespace PlusDraw
 			else if (m_CurrentView is WindowViewOutput)
 			{
 				WindowViewOutput wv = (WindowViewOutput)m_CurrentView;
+				if (wv.MoveVertexTool == null)
+				{
+					// A corner grabbed but not moved yet gets its move tool from a step, taken back: the length moves it
+					System.Drawing.Point cursor = Apex.CF.Replacements.Windows.Forms.Cursor.Position;
+					wv.MoveCursor(Angle.Deg(direction));
+					Apex.CF.Replacements.Windows.Forms.Cursor.Position = cursor;
+					if (wv.MoveVertexTool != null)
+						wv.MoveVertexTool.RubberMove(wv.MoveVertexTool.OriginalPosition);
+				}
 				if (wv.MoveVertexTool != null)
 				{
 					startPoint = (m_Additive ? wv.MoveVertexTool.CurrentPosition : wv.MoveVertexTool.OriginalPosition);

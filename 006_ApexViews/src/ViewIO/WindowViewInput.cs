@@ -522,6 +522,12 @@ namespace Apex.Views.ViewIO
 
             protected override void WindowViewIO_MouseMove(object sender, MouseEventArgs e)
             {
+                // a stylus moves only while down; a mouse also moves up (hovering)
+                if (e.Button != MouseButtons.Left)
+                {
+                    return;
+                }
+
                 CAD.Point2D pt = this.m_view.ControlToWorldPoint(e.X, e.Y);
                 this.m_rubberingGeo.RubberMove(pt);
             }
@@ -530,6 +536,12 @@ namespace Apex.Views.ViewIO
             protected override void Line_Completed(LineTool sender, LineEventArgs e)
             {
                 base.Line_Completed(sender, e);
+
+                // a wall squared off just before (SquareAutoClose) keeps the label it was given
+                if (m_dimensionTool != null && m_dimensionTool.Finished == false)
+                {
+                    m_dimensionTool.FinishLabel();
+                }
 
                 //label tool stuff
 
