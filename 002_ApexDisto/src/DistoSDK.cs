@@ -436,9 +436,9 @@ namespace Apex.Disto
             DecimalInchMode = RDUL_1div10_inches,
             FractionalInchMode = RDUL_1div32_inches,
             FeetFractionalInchMode = RDUL_ft_in_1div16_in,
+            DecimalFeetFeetInchMode = RDUL_ft_in_1div32_in,
             // Modes that no units code above names; their numbers are not the SDK's.
             FractionalFeetMeterSystemMode = 0x100,
-            DecimalFeetFeetInchMode,
         }
 
         /// <summary>

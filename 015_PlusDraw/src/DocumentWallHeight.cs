@@ -39,7 +39,8 @@ namespace PlusDraw
             // Required for Windows Form Designer support
             //
             InitializeComponent();
-            this.m_DistoConnection = distoConnection;
+            // A window without a meter (the command-line start) gets a connection never opened.
+            this.m_DistoConnection = distoConnection ?? new DistoConnection();
             // Made once here so ShowDialog can attach and later detach the same delegate instance.
             this.distanceEventHandler = new DistoConnection.DistoDistanceEventHandler(m_DistoConnection_Distance);
             this.m_InputPanel = new InputPanel();

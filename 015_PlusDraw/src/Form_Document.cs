@@ -707,7 +707,8 @@ namespace PlusDraw
             {
                 DisableDistoConnection();
                 m_Disto = value;
-                EnableDistoConnection();
+                if (Apex.DOM.Application.theApp.ActiveDocument != null)
+                    EnableDistoConnection();
                 m_Form_DocumentWallHeight.DistoConnection = value;
             }
         }
