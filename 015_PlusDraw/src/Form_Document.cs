@@ -306,6 +306,7 @@ namespace PlusDraw
             this.toolBar_Document.Buttons.Add(this.toolBarButton_Arrows);
             this.toolBar_Document.ButtonClick += new System.Windows.Forms.ToolBarButtonClickEventHandler(this.toolBar_Document_ButtonClick);
             this.toolBar_Document.ImageList = this.imageList_Document;
+            this.toolBar_Document.Dock = System.Windows.Forms.DockStyle.Bottom;
             // 
             // toolBarButton_New
             // 
@@ -719,6 +720,21 @@ namespace PlusDraw
             base.OnResize(e);
         }
 
+        // the toolbar takes its height when it is shown
+        protected override void OnLoad(EventArgs e)
+        {
+            ResizeControls();
+            base.OnLoad(e);
+        }
+
+        // shown, a form comes to the front on the device, but not on an X display without a window manager
+        protected override void OnVisibleChanged(EventArgs e)
+        {
+            base.OnVisibleChanged(e);
+            if (Visible)
+                BeginInvoke(new MethodInvoker(BringToFront));
+        }
+
         // override the closed event to close the document
         protected override void OnClosed(EventArgs e)
         {
@@ -847,17 +863,27 @@ namespace PlusDraw
             }
         }
 
+        // On the device the toolbar lies in the menu bar below the client area; here it is docked
+        // at the bottom of the client area, so the controls get the part above it.
+        Rectangle ClientAboveToolBar
+        {
+            get
+            {
+                return new Rectangle(0, 0, ClientSize.Width, ClientSize.Height - toolBar_Document.Height);
+            }
+        }
+
         void ResizeControls()
         {
             if (panel_Document != null)
             {
                 if (m_InputPanel != null && m_InputPanel.Enabled)
                 {
-                    panel_Document.Bounds = RectangleToClient(m_InputPanel.VisibleDesktop);
+                    panel_Document.Bounds = Rectangle.Intersect(RectangleToClient(m_InputPanel.VisibleDesktop), ClientAboveToolBar);
                 }
                 else
                 {
-                    panel_Document.Bounds = ClientRectangle;
+                    panel_Document.Bounds = ClientAboveToolBar;
                 }
                 if (tabControl1 != null)
                 {

@@ -182,6 +182,7 @@ namespace PlusDraw
 			this.toolBar_PlusDraw.Buttons.Add(this.toolBarButton_About);
 			this.toolBar_PlusDraw.ButtonClick += new System.Windows.Forms.ToolBarButtonClickEventHandler(this.toolBar_PlusDraw_ButtonClick);
 			this.toolBar_PlusDraw.ImageList = imageList_PlusDraw;
+			this.toolBar_PlusDraw.Dock = System.Windows.Forms.DockStyle.Bottom;
 
 			this.toolBarButton_FileNew.ImageIndex = 0;
 			this.toolBarButton_COMPortChoose.ImageIndex = 1;
@@ -326,17 +327,27 @@ namespace PlusDraw
 			base.OnClosed(e);
 		}
 
+		// On the device the toolbar lies in the menu bar below the client area; here it is docked
+		// at the bottom of the client area, so the list gets the part above it.
+		private Rectangle ClientAboveToolBar
+		{
+			get
+			{
+				return new Rectangle(0, 0, ClientSize.Width, ClientSize.Height - toolBar_PlusDraw.Height);
+			}
+		}
+
 		private void ResizeForSIP()
 		{
 			if(m_InputPanel != null && m_DocList != null)
 			{
 				if(m_InputPanel.Enabled)
 				{
-					m_DocList.Bounds = this.RectangleToClient(m_InputPanel.VisibleDesktop);
+					m_DocList.Bounds = Rectangle.Intersect(this.RectangleToClient(m_InputPanel.VisibleDesktop), ClientAboveToolBar);
 				}
 				else
 				{
-					m_DocList.Bounds = this.ClientRectangle;
+					m_DocList.Bounds = ClientAboveToolBar;
 				}
 			}
 		}
