@@ -303,6 +303,7 @@ namespace PlusDraw
 			if(outXMLfile != null)
 			{
 				docApp.AppSettingsXMLdocument.Save(outXMLfile);
+				outXMLfile.Close();
 			}
 
 			if(m_Form_Document != null)

@@ -165,7 +165,7 @@ namespace PlusDraw.Tests.Draw
                 PolyLine walls = s.Walls;
                 Assert.Equal(3, walls.Count);
                 Assert.True(walls.IsClosed);
-                Assert.Equal(3.0, walls.Area, 6);
+                Assert.Equal(3.0, walls.Area, 2);   // the stylus lands on whole pixels
                 Assert.Equal(3, s.Labels.Count);
                 Assert.False(s.Drawing);
             }

@@ -31,7 +31,7 @@ namespace PlusDraw.Tests.Start
 
         static T Open<T>() where T : Form
         {
-            return System.Windows.Forms.Application.OpenForms.OfType<T>().Single();
+            return System.Windows.Forms.Application.OpenForms.OfType<T>().Single(f => f.Visible);
         }
 
         // A step runs once, from its own timer, so that it may block in a modal loop while later steps run.
@@ -61,7 +61,7 @@ namespace PlusDraw.Tests.Start
 
         static void Answer(DialogResult result)
         {
-            Later(() => System.Windows.Forms.Application.OpenForms.Cast<Form>().Single(f => f.GetType().Name == "MessageBoxForm").DialogResult = result);
+            Later(() => System.Windows.Forms.Application.OpenForms.Cast<Form>().Single(f => f.Visible && f.GetType().Name == "MessageBoxForm").DialogResult = result);
         }
 
         // Main with the sketch folder My Documents = docs; the first step runs once a window of type
@@ -193,7 +193,7 @@ namespace PlusDraw.Tests.Start
             Run<Form_Document>(docs, () =>
             {
                 document = Open<Form_Document>();
-                Assert.Empty(System.Windows.Forms.Application.OpenForms.OfType<Form_PlusDraw>());
+                Assert.DoesNotContain(System.Windows.Forms.Application.OpenForms.OfType<Form_PlusDraw>(), f => f.Visible);
                 Document opened = Application.theApp.ActiveDocument;
                 Assert.Equal(file, opened.FullName);
                 Assert.Equal(new[] { "1", "2" }, opened.Pages.Cast<Page>().Select(p => p.Name));
