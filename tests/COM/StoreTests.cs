@@ -77,39 +77,35 @@ namespace PlusDraw.Tests.COM
             finally { File.Delete(file); }
         }
 
+        // J24: an area-code table that is not .xml is read through the ACT store.
         [Fact]
-        public void AreaCodeStoreReadsBackWhatItSaved()
+        public void AreaCodeTableIsReadThroughTheAreaCodeStore()
         {
-            string file = Path.GetTempFileName();
+            string file = Path.ChangeExtension(Path.GetTempFileName(), ".dat");
             try
             {
                 Apex.Areas.IACT_Store store = new Apex.Areas.ACT_StoreClass();
                 store.Header.CreatedBy = "PlusDraw";
-                store.Header.CreationDate = 150000u;
                 Apex.Areas.AXF_DefinitionClass gla = new Apex.Areas.AXF_DefinitionClass();
                 gla.AreaCode = "GLA1";
-                gla.CalcType = 1;
+                gla.CalcType = 2;
                 gla.LineColor = 9003;
-                gla.Multiplier = 1.0;
+                gla.SegmentStyle = "Dashed";
+                gla.WallHeight = 8.0;
                 Apex.Areas.AXF_DefinitionClass porch = new Apex.Areas.AXF_DefinitionClass();
                 porch.AreaCode = "P/P";
+                porch.SegmentStyle = "Continuous";
                 gla.Members.Add(porch);
                 store.Definitions.Add(gla);
                 Assert.Equal(0, store.SaveToFile(file));
 
-                Apex.Areas.IACT_Store read = new Apex.Areas.ACT_StoreClass();
-                read.LoadFromFile(file);
-                Assert.Equal("PlusDraw", read.Header.CreatedBy);
-                Assert.Equal(150000u, read.Header.CreationDate);
-                Assert.Equal(1u, read.Definitions.Count);
-                Apex.Areas.IAXF_Definition d = Assert.IsAssignableFrom<Apex.Areas.IAXF_Definition>(read.Definitions.Item(0));
-                Assert.Equal("GLA1", d.AreaCode);
-                Assert.Equal((byte)1, d.CalcType);
-                Assert.Equal((ushort)9003, d.LineColor);
-                Assert.Equal(1.0, d.Multiplier);
-                foreach (Apex.Areas.IAXF_Definition member in d.Members)
-                    Assert.Equal("P/P", member.AreaCode);
-                Assert.Equal(1u, d.Members.Count);
+                Apex.Areas.AreaCodeTable table = Apex.Areas.AreaCodeTable.Load(file);
+                Assert.Equal("PlusDraw", table.Header.CreatedBy);
+                Apex.Areas.AreaCode code = table["GLA1"];
+                Assert.Equal(Apex.Areas.AreaCalcType.AutoSubtract, code.CalcType);
+                Assert.Equal(8.0, code.Height);
+                Assert.Equal("P/P", table["P/P"].AreaCodeKey);
+                Assert.Equal(TelleZo.ApexV2.ToStrokeColor(9003).Value, ((Apex.SceneGraph.StrokeColor)code.Style[typeof(Apex.SceneGraph.StrokeColor)]).Value);
             }
             finally { File.Delete(file); }
         }
