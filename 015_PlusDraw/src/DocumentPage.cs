@@ -6,7 +6,8 @@
  * setter raises SelectedPageChanged. Each button handler edits both collections, reselects an item
  * and then raises its own event, so a listener that tracks the selection usually hears
  * SelectedPageChanged before PageAdded. The move handlers detach the selection handler while
- * reselecting, so reselecting a moved page does not go through SelectedPage.
+ * taking the page out of the list and reselecting it, so a moved page stays SelectedPage. The
+ * Cancel menu item closes without choosing; the title bar's ok closes with OK.
  */
 using System;
 using System.Drawing;
@@ -237,8 +238,8 @@ namespace PlusDraw
             this.listBox1 = new System.Windows.Forms.ListBox();
             this.pictureBox_Page = new System.Windows.Forms.PictureBox();
             this.mainMenu1.MenuItems.Add(this.menuItem1);
-            this.menuItem1.Enabled = false;
-            this.menuItem1.Text = "";
+            this.menuItem1.Text = "Cancel";
+            this.menuItem1.Click += new System.EventHandler(this.menuItem1_Click);
             this.listBox1.Location = new System.Drawing.Point(32, 56);
             this.listBox1.Size = new System.Drawing.Size(138, 156);
             this.pictureBox_Page.Image = ((System.Drawing.Image)(resources.GetObject("pictureBox_Page.Image")));
@@ -286,8 +287,8 @@ namespace PlusDraw
             Page page = document.Pages.Add();
             page.WorldStandardUnits = units;
             // The name is the page count after adding: with 3 pages already, the new one is named
-            // "4".
-            page.Name = document.Pages.Count.ToString();
+            // "4", or the next number no page has yet.
+            page.Name = FreeName(document, document.Pages.Count);
             // Items.Add returns the new item's index; selecting it runs the selection handler, so
             // SelectedPage becomes the new page and SelectedPageChanged fires before PageAdded.
             this.listBox1.SelectedIndex = this.listBox1.Items.Add(page);
@@ -307,10 +308,11 @@ namespace PlusDraw
                 // The position of the item before the deleted one is taken before removal.
                 // Example: deleting the item at 2 later selects the item at 1; deleting the item
                 // at 0 gives -1, clamped below to 0, which selects the page that followed it.
+                // The document goes first: taking the item out of the list clears SelectedPage.
                 int index = this.listBox1.Items.IndexOf(this.SelectedPage) - 1;
-                this.listBox1.Items.Remove(this.SelectedPage);
                 Document document = Apex.DOM.Application.theApp.ActiveDocument;
                 document.Pages.Remove(this.SelectedPage);
+                this.listBox1.Items.Remove(this.SelectedPage);
                 if (index < 0)
                     index = 0;
                 // Reselecting runs the selection handler, so by the time PageRemoved is raised,
@@ -337,8 +339,9 @@ namespace PlusDraw
                 Document document = Apex.DOM.Application.theApp.ActiveDocument;
                 TelleZo.LinearUnits units = document.Pages[0].WorldStandardUnits;
                 // The name is the page count plus one, taken before inserting: with 4 pages the
-                // new one is named "5". Its units are copied from page 0 as in button_Add_Click.
-                Page page = document.Pages.Insert(listBox1.SelectedIndex, new Page((document.Pages.Count + 1).ToString()));
+                // new one is named "5", or the next number no page has yet. Its units are copied
+                // from page 0 as in button_Add_Click.
+                Page page = document.Pages.Insert(listBox1.SelectedIndex, new Page(FreeName(document, document.Pages.Count + 1)));
                 page.WorldStandardUnits = units;
                 // index is the selected page's position before insertion; once the new page is
                 // placed there, selecting index picks the new page rather than the one it pushed
@@ -346,6 +349,9 @@ namespace PlusDraw
                 int index = this.listBox1.Items.IndexOf(this.SelectedPage);
                 this.listBox1.Items.Insert(listBox1.SelectedIndex, page);
                 this.listBox1.SelectedIndex = index;
+                // Mono's list box keeps the selected index through the insert, so the handler
+                // above may not run; the new page is made SelectedPage here as well.
+                this.SelectedPage = page;
                 if (m_PageInserted != null)
                     m_PageInserted(this, new PageEventArgs(page));
             }
@@ -360,14 +366,14 @@ namespace PlusDraw
             if (listBox1.Items.Count > 1 && this.listBox1.SelectedIndex >= 0 && this.listBox1.SelectedIndex + 1 != this.listBox1.Items.Count)
             {
                 int index = this.listBox1.SelectedIndex;
+                // The selection handler is detached while removing and reselecting, so
+                // SelectedPage is not reassigned and SelectedPageChanged is not raised for a page
+                // that is only changing position.
+                this.listBox1.SelectedIndexChanged -= this.selectedHandler;
                 // The page is removed and reinserted one place later. Example: A, B, C with B at 1
                 // becomes A, C and then A, C, B.
                 this.listBox1.Items.Remove(this.SelectedPage);
                 this.listBox1.Items.Insert(index + 1, this.SelectedPage);
-                // The selection handler is detached while reselecting, so SelectedPage is not
-                // reassigned and SelectedPageChanged is not raised for a page that is only
-                // changing position.
-                this.listBox1.SelectedIndexChanged -= this.selectedHandler;
                 this.listBox1.SelectedIndex = index + 1;
                 this.listBox1.SelectedIndexChanged += this.selectedHandler;
                 Document document = Apex.DOM.Application.theApp.ActiveDocument;
@@ -390,9 +396,9 @@ namespace PlusDraw
             if (listBox1.Items.Count > 1 && this.listBox1.SelectedIndex > 0)
             {
                 int index = this.listBox1.SelectedIndex;
+                this.listBox1.SelectedIndexChanged -= this.selectedHandler;
                 this.listBox1.Items.Remove(this.SelectedPage);
                 this.listBox1.Items.Insert(index - 1, this.SelectedPage);
-                this.listBox1.SelectedIndexChanged -= this.selectedHandler;
                 this.listBox1.SelectedIndex = index - 1;
                 this.listBox1.SelectedIndexChanged += this.selectedHandler;
                 Document document = Apex.DOM.Application.theApp.ActiveDocument;
@@ -402,8 +408,25 @@ namespace PlusDraw
                     m_PageMovedUp(this, new PageEventArgs(this.SelectedPage));
             }
         }
+
+        /// <summary>
+        /// The number from n on that no page of the document is named yet, as text.
+        /// </summary>
+        private static string FreeName(Document document, int n)
+        {
+            foreach (Page page in document.Pages)
+                if (page.Name == n.ToString())
+                    return FreeName(document, n + 1);
+            return n.ToString();
+        }
         #endregion
         #region DoEvent
+
+        private void menuItem1_Click(object sender, System.EventArgs e)
+        {
+            this.DialogResult = DialogResult.Cancel;
+            this.Close();
+        }
 
         private void listBox1_SelectedIndexChanged(object sender, System.EventArgs e)
         {

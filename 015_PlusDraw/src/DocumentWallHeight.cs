@@ -5,7 +5,7 @@
  * open, undoing both after the modal call returns. A measurement is written into the text box and
  * starts a 300 ms timer whose tick closes the form. Typed text is rewritten to the current
  * culture's decimal separator, and reverted to the last accepted value when it no longer parses as
- * a number.
+ * a number. The Cancel menu item closes without a result; the title bar's ok closes with OK.
  */
 using Apex.Disto;
 using Apex.Disto.DistoSDK;
@@ -21,6 +21,7 @@ namespace PlusDraw
     {
         #region Windows
         private System.Windows.Forms.MainMenu mainMenu1;
+        private System.Windows.Forms.MenuItem menuItem1;
         private System.Windows.Forms.TextBox textBox1;
         private DistoConnection m_DistoConnection = null;
         private System.Windows.Forms.PictureBox pictureBox1;
@@ -68,8 +69,12 @@ namespace PlusDraw
         {
             System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(DocumentWallHeight));
             this.mainMenu1 = new System.Windows.Forms.MainMenu();
+            this.menuItem1 = new System.Windows.Forms.MenuItem();
             this.textBox1 = new System.Windows.Forms.TextBox();
             this.pictureBox1 = new System.Windows.Forms.PictureBox();
+            this.mainMenu1.MenuItems.Add(this.menuItem1);
+            this.menuItem1.Text = "Cancel";
+            this.menuItem1.Click += new System.EventHandler(this.menuItem1_Click);
             this.textBox1.Location = new System.Drawing.Point(24, 88);
             this.textBox1.Text = "";
             this.textBox1.TextChanged += new System.EventHandler(this.textBox1_TextChanged);
@@ -132,6 +137,12 @@ namespace PlusDraw
             // accepted without reformatting it.
             this.textBox1.Text = e.Distance.Distance.ToString();
             this.m_Timer.Enabled = true;
+        }
+
+        private void menuItem1_Click(object sender, EventArgs e)
+        {
+            this.DialogResult = DialogResult.Cancel;
+            this.Close();
         }
 
         private void m_Timer_Tick(object sender, EventArgs e)

@@ -1883,7 +1883,8 @@ namespace PlusDraw
             else if (e.Button == toolBarButton_Page)
             {
                 m_Form_DocumentPage.SelectedPage = ViewedPage;
-                if (m_Form_DocumentPage.ShowDialog(this) == DialogResult.OK)
+                // a cancelled dialog still moves off a page it deleted
+                if (m_Form_DocumentPage.ShowDialog(this) == DialogResult.OK || !((IList)Apex.DOM.Application.theApp.ActiveDocument.Pages).Contains(ViewedPage))
                 {
                     ViewedPage = m_Form_DocumentPage.SelectedPage;
                 }
@@ -1937,7 +1938,9 @@ namespace PlusDraw
                         height = foundDefine.Height;
                     try
                     {
-                        height = double.Parse(m_Form_DocumentWallHeight.WallHeight);
+                        // the box still showing the rounded label leaves the height as it was
+                        if (m_Form_DocumentWallHeight.WallHeight != label_WallHeight.Text)
+                            height = double.Parse(m_Form_DocumentWallHeight.WallHeight);
                     }
                     catch (Exception error)
                     {

@@ -226,7 +226,9 @@ namespace PlusDraw
 				Form_PlusDraw f = new Form_PlusDraw();
 				f.PreRun();
 
-				System.Windows.Forms.Application.Run(f);
+				// the list window was closed while the first sketch was shown
+				if(!f.IsDisposed)
+					System.Windows.Forms.Application.Run(f);
 			}
 		}
 
@@ -285,6 +287,7 @@ namespace PlusDraw
 
 			// Save the application settings
 			Apex.DOM.Application docApp = Apex.DOM.Application.theApp;
+			docApp.MRU.Dispose();
 
 			FileStream outXMLfile = null;
 			string settingsFilePath = Path.Combine(docApp.PathName, "appsettings.xml");
@@ -302,6 +305,7 @@ namespace PlusDraw
 			if(outXMLfile != null)
 			{
 				docApp.AppSettingsXMLdocument.Save(outXMLfile);
+				outXMLfile.Close();
 			}
 
 			if(m_Form_Document != null)
@@ -397,7 +401,9 @@ namespace PlusDraw
 			if(! AbortedDueToException)
 			{
 				m_Form_Document.ShowDialog(this);
-				m_DocList.Refresh();
+				// the list is gone when the program was closed while the sketch was shown
+				if(m_DocList != null)
+					m_DocList.Refresh();
 			}
 			else
 			{
