@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -44,6 +45,7 @@ namespace PlusDraw.Tests.Doc
         // PlusDraw.exe [file]; a step that fails closes every window, so the program ends, and is thrown here.
         void Start(params string[] args)
         {
+            System.Windows.Forms.Cursor.Position = Point.Empty;             // the mouse rests off the windows: no stray moves
             DateTime end = DateTime.Now.AddSeconds(60);
             When(() => DateTime.Now > end, () => { throw new TimeoutException(); });
             System.Threading.ThreadExceptionEventHandler thrown = (s, e) => failure = failure ?? e.Exception;
