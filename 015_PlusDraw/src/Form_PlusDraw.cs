@@ -227,7 +227,9 @@ namespace PlusDraw
 				Form_PlusDraw f = new Form_PlusDraw();
 				f.PreRun();
 
-				System.Windows.Forms.Application.Run(f);
+				// the list window was closed while the first sketch was shown
+				if(!f.IsDisposed)
+					System.Windows.Forms.Application.Run(f);
 			}
 		}
 
@@ -286,6 +288,7 @@ namespace PlusDraw
 
 			// Save the application settings
 			Apex.DOM.Application docApp = Apex.DOM.Application.theApp;
+			docApp.MRU.Dispose();
 
 			FileStream outXMLfile = null;
 			string settingsFilePath = Path.Combine(docApp.PathName, "appsettings.xml");
@@ -409,7 +412,9 @@ namespace PlusDraw
 			if(! AbortedDueToException)
 			{
 				m_Form_Document.ShowDialog(this);
-				m_DocList.Refresh();
+				// the list is gone when the program was closed while the sketch was shown
+				if(m_DocList != null)
+					m_DocList.Refresh();
 			}
 			else
 			{
