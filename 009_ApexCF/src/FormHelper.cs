@@ -117,7 +117,8 @@ namespace Apex.CF
 				// Let everything button up so that the text is synchronized
 				Application.DoEvents();
 
-				// Attach the closing event to the child form
+				// Attach the closing event to the child form; a close from here on ends the loop below
+				m_ChildDone				= false;
 				m_Child.Closing			+= ClosingEvent;
 				// save off the state of the values, store old ones, push in new ones
 				m_PreviousChildMinimizeBox	= m_Child.MinimizeBox;
@@ -138,8 +139,6 @@ namespace Apex.CF
 				m_Parent.Text			= "";
 				// sync up the text state
 				Application.DoEvents();
-
-				m_ChildDone				= false;
 
 				while( !m_ChildDone )
 				{
