@@ -50,13 +50,19 @@ namespace PlusDraw.Tests.Doc
             When(() => DateTime.Now > end, () => { throw new TimeoutException(); });
             System.Threading.ThreadExceptionEventHandler thrown = (s, e) => failure = failure ?? e.Exception;
             System.Windows.Forms.Application.ThreadException += thrown;     // what Windows Forms would only report
+            int left = -1;
             try { typeof(Form_Document).Assembly.EntryPoint.Invoke(null, new object[] { args }); }
-            finally { System.Windows.Forms.Application.ThreadException -= thrown; Exit(); }
+            finally
+            {
+                System.Windows.Forms.Application.ThreadException -= thrown;
+                Exit();
+                left = pending.Count;           // no step of this test is left to run in the next one
+                pending.ForEach(t => t.Dispose());
+                pending.Clear();
+            }
             if (failure != null)
                 throw new Exception("step failed", failure);
-            Assert.Equal(1, pending.Count);     // every step ran; the watchdog is left
-            pending[0].Dispose();
-            pending.Clear();
+            Assert.Equal(1, left);     // every step ran; the watchdog is left
         }
 
         // The process ends: its document window no longer hears the soft cursor, which outlives it here.
@@ -145,6 +151,7 @@ namespace PlusDraw.Tests.Doc
         public void SketchClosedIsSavedListedAndOpensFromTheListAsItWasDrawn()
         {
             var comments = new[] { "Smith", "Ground", "Kitchen", "North wall damp" };
+            bool shownAndClosed = false;        // the list's step waits for the sketch shown and closed
             InSketch(fd =>
             {
                 DrawSquare(fd);
@@ -154,8 +161,9 @@ namespace PlusDraw.Tests.Doc
                 WallHeight(fd, "2.5", true);
                 Assert.Equal(new[] { "2.5", "20", "10" }, new[] { Label(fd, "label_WallHeight"), Label(fd, "label_WallArea"), Label(fd, "label_Volume") });
                 fd.Close();
+                shownAndClosed = true;
             });
-            When(() => Open<Form_PlusDraw>() != null && Open<Form_PlusDraw>().Visible && Window() != null && !Window().Visible, () =>
+            When(() => shownAndClosed && Open<Form_PlusDraw>() != null && Open<Form_PlusDraw>().Visible && !Window().Visible, () =>
             {
                 var list = Get<Apex.CE.UI.DocList.DocumentList>(Open<Form_PlusDraw>(), "m_DocList");
                 Assert.Equal("Sketch 1", Assert.Single(list.Items.Cast<Apex.CE.UI.DocList.DocumentListItem>()).Name);
