@@ -318,11 +318,11 @@ namespace PlusDraw.Host
 		public static int GetDeviceCaps(IntPtr hdc, int index)
 		{
 			Dc dc = Get(hdc) as Dc;
-			Size size = dc != null && dc.Memory ? dc.Bitmap.Size : Screen.PrimaryScreen.Bounds.Size;
+			Func<Size> size = () => dc != null && dc.Memory ? dc.Bitmap.Size : Screen.PrimaryScreen.Bounds.Size;	// only these two need a screen
 			switch (index)
 			{
-				case 8: return size.Width;		// HORZRES
-				case 10: return size.Height;	// VERTRES
+				case 8: return size().Width;		// HORZRES
+				case 10: return size().Height;	// VERTRES
 				case 12: return 32;				// BITSPIXEL
 				case 14: return 1;				// PLANES
 				case 88: case 90: return 96;	// LOGPIXELSX, LOGPIXELSY

@@ -81,10 +81,10 @@ namespace PlusDraw.Tests.CF
         }
 
         [Fact]
-        public void StringSplitCapsThePiecesAndJoinsTheRestOntoTheLast()
+        public void StringSplitCapsThePiecesAndKeepsTheRestWhole()
         {
             Repl.String s = new Repl.String("a,b,c,d");
-            Assert.Equal(new[] { "a", "bcd" }, s.Split(new[] { ',' }, 2));
+            Assert.Equal(new[] { "a", "b,c,d" }, s.Split(new[] { ',' }, 2));
             Assert.Equal(new[] { "a", "b", "c", "d" }, s.Split(new[] { ',' }, 10));
             Assert.Equal(new[] { "a,b,c,d" }, s.Split(new[] { ',' }, 1));
             Assert.Empty(s.Split(new[] { ',' }, 0));

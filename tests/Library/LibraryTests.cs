@@ -128,10 +128,10 @@ namespace PlusDraw.Tests.Library
             Assert.False(flag.HasOptionData);
             Assert.Null(flag.OptionData);
 
-            var plain = new ParsedOption("plan.ax2");
+            var plain = new ParsedOption("C:/Sketches/My-Plan.ax2");     // a '/' or '-' inside is no prefix
             Assert.Null(plain.Option);
             Assert.False(plain.HasOptionData);
-            Assert.Equal("plan.ax2", plain.OptionData);
+            Assert.Equal("C:/Sketches/My-Plan.ax2", plain.OptionData);
         }
     }
 }

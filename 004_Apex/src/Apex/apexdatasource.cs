@@ -29,8 +29,8 @@ namespace Apex {
         /// Parses a string such as /b:123:name into option and option data
         /// </summary>
         public ParsedOption(string arg) {
-            // Find the option prefix ('/' or '-') and the first ':'
-            int idx = arg.IndexOfAny(new char[] { '/', '-' });
+            // The option prefix ('/' or '-') is the first character; then find the first ':'
+            int idx = arg.IndexOfAny(new char[] { '/', '-' }, 0, Math.Min(1, arg.Length));
             if (idx == -1) {
                 OptionData = arg;
                 return;

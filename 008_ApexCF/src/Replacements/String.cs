@@ -41,18 +41,20 @@ namespace Apex.CF.Replacements
 				return returnStrings;
 			}
 
-			// Extra pieces are joined onto the last kept piece without their separators, so
-			// splitting "a,b,c,d" on ',' with count 2 gives "a" and "bcd".
+			// The last kept piece is the rest of the string with its separators, so
+			// splitting "a,b,c,d" on ',' with count 2 gives "a" and "b,c,d".
 			string[]  substrings = m_WrappedString.Split(separator);
 
 			// If we need to adjust the size of the string array
 			if (substrings.Length > count)
 			{
-				// Append shortfall onto last string
-				for (int i = count; i < substrings.Length; i++)
+				// The last string is the rest, from after the separator that ends the string before it
+				int start = 0;
+				for (int i = 0; i < count-1; i++)
 				{
-					substrings[count-1] += substrings[i];
+					start += substrings[i].Length + 1;
 				}
+				substrings[count-1] = m_WrappedString.Substring(start);
 
 				// Resize array
 				string[] fatSubstrings = new string[count];
