@@ -140,6 +140,13 @@ namespace Apex.CF
 				// sync up the text state
 				Application.DoEvents();
 
+				// The control pressed to show the child (a toolbar acts on the release) keeps the mouse
+				// capture until its handler returns, after this loop: let it go, so the child gets the next press
+				foreach( Control Pressed in m_Parent.Controls )
+				{
+					Pressed.Capture			= false;
+				}
+
 				while( !m_ChildDone )
 				{
 					WindowThreadSleep.Sleep( 10 );

@@ -112,6 +112,15 @@ namespace PlusDraw.Tests.Doc
         {
             Call(Get<ToolBar>(fd, "toolBar_Document"), "OnButtonClick", new ToolBarButtonClickEventArgs(Get<ToolBarButton>(fd, button)));
         }
+        // A mouse click on a toolbar button as Mono's ToolBar gets it: the press takes the mouse capture, the release clicks.
+        static void Mouse(Form_Document fd, string button)
+        {
+            var bar = Get<ToolBar>(fd, "toolBar_Document");
+            Rectangle r = Get<ToolBarButton>(fd, button).Rectangle;
+            var at = (IntPtr)((r.Y + r.Height / 2) << 16 | (r.X + r.Width / 2));
+            Call(bar, "WndProc", Message.Create(bar.Handle, 0x201, (IntPtr)1, at));     // WM_LBUTTONDOWN
+            Call(bar, "WndProc", Message.Create(bar.Handle, 0x202, IntPtr.Zero, at));   // WM_LBUTTONUP
+        }
         static void Press(Form fd, params Keys[] keys)
         {
             foreach (Keys key in keys)
@@ -242,6 +251,20 @@ namespace PlusDraw.Tests.Doc
                 Toolbar(fd, "toolBarButton_Page");
                 Assert.Equal(new[] { "1", "3", "4" }, names());
                 Assert.Same(doc.Pages[2].PageNode, fd.PlanView.Scene);
+                Open<Form_PlusDraw>().Close();
+            });
+            Start();
+        }
+
+        // J12, J20, J2: a toolbar clicks on the release, so the Page dialog waits inside the toolbar's click; the
+        // capture that the press took is let go while it waits, or the next press would go to the toolbar, not the dialog.
+        [Fact]
+        public void DialogOpenedByAToolbarClickGetsTheNextPress()
+        {
+            InSketch(fd =>
+            {
+                InDialog<DocumentPage>(d => { Assert.False(Get<ToolBar>(fd, "toolBar_Document").Capture); d.Close(); });
+                Mouse(fd, "toolBarButton_Page");
                 Open<Form_PlusDraw>().Close();
             });
             Start();
