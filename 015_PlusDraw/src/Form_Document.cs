@@ -247,7 +247,7 @@ namespace PlusDraw
         {
             System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(Form_Document));
             this.mainMenu_Document = new System.Windows.Forms.MainMenu();
-            this.toolBar_Document = new System.Windows.Forms.ToolBar();
+            this.toolBar_Document = new MenuBarToolBar();
             this.toolBarButton_New = new System.Windows.Forms.ToolBarButton();
             this.toolBarButton_Save = new System.Windows.Forms.ToolBarButton();
             this.toolBarButton_Page = new System.Windows.Forms.ToolBarButton();

@@ -173,7 +173,7 @@ namespace PlusDraw
 		private void InitializeComponent()
 		{
 			this.mainMenu_PlusDraw = new System.Windows.Forms.MainMenu();
-			this.toolBar_PlusDraw = new System.Windows.Forms.ToolBar();
+			this.toolBar_PlusDraw = new MenuBarToolBar();
 			this.toolBarButton_FileNew = new System.Windows.Forms.ToolBarButton();
 			this.toolBarButton_COMPortChoose = new System.Windows.Forms.ToolBarButton();
 			this.toolBarButton_About = new System.Windows.Forms.ToolBarButton();

@@ -121,6 +121,19 @@ namespace PlusDraw.Tests.Doc
             Call(bar, "WndProc", Message.Create(bar.Handle, 0x201, (IntPtr)1, at));     // WM_LBUTTONDOWN
             Call(bar, "WndProc", Message.Create(bar.Handle, 0x202, IntPtr.Zero, at));   // WM_LBUTTONUP
         }
+        // Keys as Mono's message loop hands them on: to the control that has the form's focus, a digit's WM_CHAR
+        // (its character is its key code) after its WM_KEYDOWN.
+        static void Type(Form_Document fd, params Keys[] keys)
+        {
+            foreach (Keys key in keys)
+                foreach (int msg in key >= Keys.D0 && key <= Keys.D9 ? new[] { 0x100, 0x102 } : new[] { 0x100 })
+                {
+                    Control focused = fd.ActiveControl;
+                    var m = Message.Create(focused.Handle, msg, (IntPtr)key, IntPtr.Zero);
+                    if (focused.PreProcessControlMessage(ref m) != PreProcessControlState.MessageProcessed)
+                        Call(focused, "WndProc", m);
+                }
+        }
         static void Press(Form fd, params Keys[] keys)
         {
             foreach (Keys key in keys)
@@ -265,6 +278,26 @@ namespace PlusDraw.Tests.Doc
             {
                 InDialog<DocumentPage>(d => { Assert.False(Get<ToolBar>(fd, "toolBar_Document").Capture); d.Close(); });
                 Mouse(fd, "toolBarButton_Page");
+                Open<Form_PlusDraw>().Close();
+            });
+            Start();
+        }
+
+        // J7, J6, J12: a toolbar click leaves the keyboard with the plan view, as the device's menu bar does: after
+        // Square, Enter Enter place the last label; after the Page dialog, a digit is typed.
+        [Fact]
+        public void KeysStillReachThePlanViewAfterAToolbarClick()
+        {
+            InSketch(fd =>
+            {
+                Press(fd, Keys.Right, Keys.Right, Keys.Enter, Keys.Enter, Keys.Up, Keys.Up, Keys.Enter, Keys.Enter);
+                Mouse(fd, "toolBarButton_SquareAutoClose");
+                Type(fd, Keys.Enter, Keys.Enter);
+                Assert.Equal("4", Label(fd, "label_Area"));
+                InDialog<DocumentPage>(d => d.Close());
+                Mouse(fd, "toolBarButton_Page");
+                Type(fd, Keys.D7);
+                Assert.Equal("7", Get<StatusBar>(fd, "statusBar_Document").Text);
                 Open<Form_PlusDraw>().Close();
             });
             Start();
