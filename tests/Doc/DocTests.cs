@@ -112,6 +112,28 @@ namespace PlusDraw.Tests.Doc
         {
             Call(Get<ToolBar>(fd, "toolBar_Document"), "OnButtonClick", new ToolBarButtonClickEventArgs(Get<ToolBarButton>(fd, button)));
         }
+        // A mouse click on a toolbar button as Mono's ToolBar gets it: the press takes the mouse capture, the release clicks.
+        static void Mouse(Form_Document fd, string button)
+        {
+            var bar = Get<ToolBar>(fd, "toolBar_Document");
+            Rectangle r = Get<ToolBarButton>(fd, button).Rectangle;
+            var at = (IntPtr)((r.Y + r.Height / 2) << 16 | (r.X + r.Width / 2));
+            Call(bar, "WndProc", Message.Create(bar.Handle, 0x201, (IntPtr)1, at));     // WM_LBUTTONDOWN
+            Call(bar, "WndProc", Message.Create(bar.Handle, 0x202, IntPtr.Zero, at));   // WM_LBUTTONUP
+        }
+        // Keys as Mono's message loop hands them on: to the control that has the form's focus, a digit's WM_CHAR
+        // (its character is its key code) after its WM_KEYDOWN.
+        static void Type(Form_Document fd, params Keys[] keys)
+        {
+            foreach (Keys key in keys)
+                foreach (int msg in key >= Keys.D0 && key <= Keys.D9 ? new[] { 0x100, 0x102 } : new[] { 0x100 })
+                {
+                    Control focused = fd.ActiveControl;
+                    var m = Message.Create(focused.Handle, msg, (IntPtr)key, IntPtr.Zero);
+                    if (focused.PreProcessControlMessage(ref m) != PreProcessControlState.MessageProcessed)
+                        Call(focused, "WndProc", m);
+                }
+        }
         static void Press(Form fd, params Keys[] keys)
         {
             foreach (Keys key in keys)
@@ -242,6 +264,40 @@ namespace PlusDraw.Tests.Doc
                 Toolbar(fd, "toolBarButton_Page");
                 Assert.Equal(new[] { "1", "3", "4" }, names());
                 Assert.Same(doc.Pages[2].PageNode, fd.PlanView.Scene);
+                Open<Form_PlusDraw>().Close();
+            });
+            Start();
+        }
+
+        // J12, J20, J2: a toolbar clicks on the release, so the Page dialog waits inside the toolbar's click; the
+        // capture that the press took is let go while it waits, or the next press would go to the toolbar, not the dialog.
+        [Fact]
+        public void DialogOpenedByAToolbarClickGetsTheNextPress()
+        {
+            InSketch(fd =>
+            {
+                InDialog<DocumentPage>(d => { Assert.False(Get<ToolBar>(fd, "toolBar_Document").Capture); d.Close(); });
+                Mouse(fd, "toolBarButton_Page");
+                Open<Form_PlusDraw>().Close();
+            });
+            Start();
+        }
+
+        // J7, J6, J12: a toolbar click leaves the keyboard with the plan view, as the device's menu bar does: after
+        // Square, Enter Enter place the last label; after the Page dialog, a digit is typed.
+        [Fact]
+        public void KeysStillReachThePlanViewAfterAToolbarClick()
+        {
+            InSketch(fd =>
+            {
+                Press(fd, Keys.Right, Keys.Right, Keys.Enter, Keys.Enter, Keys.Up, Keys.Up, Keys.Enter, Keys.Enter);
+                Mouse(fd, "toolBarButton_SquareAutoClose");
+                Type(fd, Keys.Enter, Keys.Enter);
+                Assert.Equal("4", Label(fd, "label_Area"));
+                InDialog<DocumentPage>(d => d.Close());
+                Mouse(fd, "toolBarButton_Page");
+                Type(fd, Keys.D7);
+                Assert.Equal("7", Get<StatusBar>(fd, "statusBar_Document").Text);
                 Open<Form_PlusDraw>().Close();
             });
             Start();
