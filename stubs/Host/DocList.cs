@@ -105,13 +105,15 @@ namespace PlusDraw.Host
 				Columns[0].Width = Math.Max(ClientSize.Width - Columns[1].Width - 4, 20);
 			}
 
-			// A double click or Enter on an item.
+			// A double click or Enter on an item. Mono raises a double click from the mouse-up of the list's item
+			// area, which still holds the mouse and counts two clicks until that returns: the parent is told once
+			// the click is done, or the sketch it opens would get no clicks and the next click would open it again.
 			protected override void OnItemActivate(EventArgs e)
 			{
 				base.OnItemActivate(e);
 				ListViewItem item = SelectedItems.Count > 0 ? SelectedItems[0] : FocusedItem;
 				if (item != null)
-					Notify(11000, item.Index);	// DLN_ITEMACTIVATED
+					BeginInvoke(new MethodInvoker(delegate { Notify(11000, item.Index); }));	// DLN_ITEMACTIVATED
 			}
 
 			// WM_NOTIFY to the parent with a DLNHDR { NMHDR { hwndFrom; UINT idFrom; int code; } int iItem; LPCTSTR pszPath; }.

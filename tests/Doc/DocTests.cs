@@ -65,6 +65,26 @@ namespace PlusDraw.Tests.Doc
             Assert.Equal(1, left);     // every step ran; the watchdog is left
         }
 
+        // Start with a timer that throws out of the program's loop after 30 s: a Main that never returns fails the test.
+        void StartBounded()
+        {
+            var bound = new Timer { Interval = 30000 };
+            bound.Tick += (s, e) => { bound.Dispose(); throw new TimeoutException("Main did not return"); };
+            bound.Start();
+            try { Start(); }
+            finally { bound.Dispose(); }
+        }
+
+        // A sketch saved through the AXS store, so that the list window opens first.
+        void Saved(string name)
+        {
+            Apex.CF.Replacements.Windows.Forms.Application.ProductVersion = "1.0.0.0";
+            Document doc = new Application().Documents.Add(Sketch(name));
+            doc.Pages.Add().Name = "1";
+            doc.Save();
+            doc.Close();
+        }
+
         // The process ends: its document window no longer hears the soft cursor, which outlives it here.
         static void Exit()
         {
@@ -120,6 +140,11 @@ namespace PlusDraw.Tests.Doc
         static string Label(Form fd, string name) { return Get<Label>(fd, name).Text; }
         static void Press(Control c, string text) { c.Controls.OfType<Button>().First(b => b.Text == text).PerformClick(); }
         static void Click(object form, string control) { Call(Get<object>(form, control), "OnClick", EventArgs.Empty); }
+        // A mouse message as Mono's X driver hands it to a window: wParam the left button held, lParam the point.
+        static void Mouse(Control window, int msg, Point at)
+        {
+            Call(window, "WndProc", Message.Create(window.Handle, msg, (IntPtr)(msg == 0x202 ? 0 : 1), (IntPtr)(at.Y << 16 | at.X)));
+        }
 
         // Two steps along each side, Enter to fix the wall, Enter to drop its label.
         static void DrawSquare(Form_Document fd)
@@ -317,6 +342,36 @@ namespace PlusDraw.Tests.Doc
             Start();
             Assert.True(File.Exists(Sketch("Sketch 1")));
             Assert.Contains(marker, File.ReadAllText(Path.Combine(bin, "PlusDraw.log")));
+        }
+
+        // J3: a double click on a sketch in the list, as the list's item area receives it, opens the sketch once.
+        // Until the double click's mouse-up is done the item area holds the mouse (every click goes to it) and
+        // counts two clicks; the sketch is opened after that, so a click reaching the item area opens nothing.
+        [Fact]
+        public void DoubleClickOnTheListOpensTheSketchOnce()
+        {
+            Saved("Sketch 1");
+            int opened = 0;
+            When(() => Open<Form_PlusDraw>() != null && Open<Form_PlusDraw>().Visible, () =>
+            {
+                var list = Get<Apex.CE.UI.DocList.DocumentList>(Open<Form_PlusDraw>(), "m_DocList");
+                object notification = Get<object>(list, "m_Notification");       // counted before the program opens the sketch
+                FieldInfo activated = notification.GetType().GetField("ItemActivatedHandler", Any);
+                activated.SetValue(notification, Delegate.Combine(new Apex.CE.UI.DocList.DocumentListNotificationEvent(e => opened++), (Delegate)activated.GetValue(notification)));
+                var window = (ListView)list.Controls[0];
+                var items = (Control)typeof(ListView).GetField("item_control", Any).GetValue(window);
+                Point at = window.Items[0].Bounds.Location + new Size(5, 5);
+                InSketch(fd =>
+                {
+                    When(() => true, () => { Assert.Equal(1, opened); Open<Form_PlusDraw>().Close(); }, 0);
+                    Mouse(items, 0x201, at);
+                    Mouse(items, 0x202, at);
+                });
+                foreach (int msg in new[] { 0x201, 0x202, 0x203, 0x202 })     // down, up, double-click down, up
+                    Mouse(items, msg, at);
+            });
+            StartBounded();
+            Assert.Equal(1, opened);
         }
     }
 }

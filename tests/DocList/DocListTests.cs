@@ -84,6 +84,7 @@ namespace PlusDraw.Tests.DocList
                     Control window = list.Controls[0];                  // DocList_Create's window, under the list
                     var enter = Message.Create(window.Handle, 0x0100, (IntPtr)Keys.Enter, IntPtr.Zero);  // WM_KEYDOWN
                     window.PreProcessControlMessage(ref enter);         // as the message loop hands a key press on
+                    Application.DoEvents();                             // the list tells its parent once the key is handled
                     Assert.NotNull(opened);
                     Assert.Equal(1, opened.Index);
                     Assert.Equal(Path.Combine(docs, "Apex", list.Items[1].Name + ".ax2"), opened.Pathname);
