@@ -95,7 +95,9 @@ namespace Apex.CF
 			private bool				m_PreviousChildMinimizeBox;
 			private bool				m_PreviousChildPreviousMaximizeBox;
 			private System.ComponentModel.CancelEventHandler	ClosingEvent;
+			private System.ComponentModel.CancelEventHandler	ParentClosingEvent;
 			private bool				m_ChildDone;
+			private bool				m_ParentClosing;
 			private DialogResult		m_DialogResult;
 			private Timer				m_Timer;
 
@@ -105,6 +107,7 @@ namespace Apex.CF
 				m_Parent				= parent;
 				m_Child					= child;
 				ClosingEvent			= new System.ComponentModel.CancelEventHandler( m_Child_Closing );
+				ParentClosingEvent		= new System.ComponentModel.CancelEventHandler( m_Parent_Closing );
 			}
 			public void Show()
 			{
@@ -120,6 +123,7 @@ namespace Apex.CF
 				// Attach the closing event to the child form; a close from here on ends the loop below
 				m_ChildDone				= false;
 				m_Child.Closing			+= ClosingEvent;
+				((Form)m_Parent).Closing	+= ParentClosingEvent;
 				// save off the state of the values, store old ones, push in new ones
 				m_PreviousChildMinimizeBox	= m_Child.MinimizeBox;
 				if( m_PreviousChildMinimizeBox )
@@ -143,6 +147,11 @@ namespace Apex.CF
 				while( !m_ChildDone )
 				{
 					WindowThreadSleep.Sleep( 10 );
+				}
+				((Form)m_Parent).Closing	-= ParentClosingEvent;
+				if( m_ParentClosing )
+				{
+					((Form)m_Parent).Close();
 				}
 			}
 
@@ -173,6 +182,19 @@ namespace Apex.CF
 					m_Child.Closing -= ClosingEvent;
 					e.Cancel				= true;
 					Hide();
+				}
+			}
+
+			// A parent closed while the child is shown (and not kept open by a handler before this one) closes the child
+			// first and itself once the loop is done: destroyed in the loop's DoEvents, it would leave an Application.Run
+			// of it waiting for good, as Mono's DoEvents drops the quit message that the destruction posts
+			private void m_Parent_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+			{
+				if( !e.Cancel )
+				{
+					m_ParentClosing			= true;
+					e.Cancel				= true;
+					m_Child.Close();
 				}
 			}
 

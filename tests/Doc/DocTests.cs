@@ -373,5 +373,26 @@ namespace PlusDraw.Tests.Doc
             StartBounded();
             Assert.Equal(1, opened);
         }
+
+        // J26, J2: with the list window in Application.Run, its toolbar's New, a wall, and the list window closed while
+        // the sketch is shown: the sketch and the settings are saved and Main returns.
+        [Fact]
+        public void ExitAfterNewFromTheListSavesTheSketchAndMainReturns()
+        {
+            Saved("Sketch 1");
+            When(() => Open<Form_PlusDraw>() != null && Open<Form_PlusDraw>().Visible, () =>
+            {
+                Form_PlusDraw list = Open<Form_PlusDraw>();
+                InSketch(fd =>
+                {
+                    Press(fd, Keys.Right, Keys.Right, Keys.Enter, Keys.Enter);
+                    list.BeginInvoke(new MethodInvoker(list.Close));     // a message the loop dispatches, as the title-bar close
+                });
+                Call(Get<ToolBar>(list, "toolBar_PlusDraw"), "OnButtonClick", new ToolBarButtonClickEventArgs(Get<ToolBarButton>(list, "toolBarButton_FileNew")));
+            });
+            StartBounded();
+            Assert.True(File.Exists(Sketch("Sketch 2")));
+            Assert.True(File.Exists(Path.Combine(bin, "appsettings.xml")));
+        }
     }
 }
