@@ -217,7 +217,7 @@ namespace PlusDraw
 					app.Tables.AreaCodeTableSource = "axwdda1.xml";
 				app.Tables.AreaCodeTableSource = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), Path.GetFileName(app.Tables.AreaCodeTableSource));
 				
-				document = new Form_Document(null);
+				document = new Form_PlusDraw().m_Form_Document;
 				document.OpenDocument(args[0], false);
 
 				System.Windows.Forms.Application.Run(document);

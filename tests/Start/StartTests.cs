@@ -205,6 +205,39 @@ namespace PlusDraw.Tests.Start
             Directory.Delete(docs, true);
         }
 
+        // J2 and J4: in the window of PlusDraw.exe <file>, New after a wall, answered Yes, saves that file
+        // and opens the next free Sketch N in the same window, the program running on.
+        [Fact]
+        public void NewInTheWindowOfTheCommandLineStartSavesAndOpensTheNextSketch()
+        {
+            string docs = NewFolder(), apex = Path.Combine(docs, "Apex"), file = Path.Combine(apex, "Kitchen.ax2");
+            Directory.CreateDirectory(apex);
+            File.WriteAllText(Path.Combine(apex, "Sketch 1.ax2"), "");
+            Apex.CF.Replacements.Windows.Forms.Application.ProductVersion = "1.0.0.0";
+            Document doc = new Application().Documents.Add(file);
+            doc.Pages.Add().Name = "1";
+            doc.Save();
+            doc.Close();
+            string saved = File.ReadAllText(file);
+            Form_Document document = null;
+            Run<Form_Document>(docs, () =>
+            {
+                document = Open<Form_Document>();
+                Assert.True(document.CurrentView is WindowViewInput);
+                Key(document, Keys.Right);
+                Key(document, Keys.Right);
+                Key(document, Keys.Enter);
+                Answer(DialogResult.Yes);
+                Click(document, "toolBar_Document", "toolBarButton_New");
+                Assert.NotEqual(saved, File.ReadAllText(file));
+                AssertNewSketchDrawing(document, docs, "Sketch 2.ax2");
+                Assert.Same(document, Open<Form_Document>());
+                document.Close();
+            }, file);
+            Assert.True(document.IsDisposed);
+            Directory.Delete(docs, true);
+        }
+
         // J20: the list window's About shows the version of the program's assembly, the one that the
         // start also gives the CF Application (ProductVersion, stamped on every sketch).
         [Fact]
