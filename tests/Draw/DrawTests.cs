@@ -304,6 +304,38 @@ namespace PlusDraw.Tests.Draw
         }
 
         [Fact]
+        public void J5_CtrlArrowPopsTheCursorAndTheRubberWallOntoTheWallBelow()
+        {
+            using (Sketch s = new Sketch())
+            {
+                s.Keys(Keys.Right, Keys.Right, Keys.Right, Keys.Right, Keys.Enter, Keys.Enter, Keys.Up, Keys.Up, Keys.Up, Keys.Enter, Keys.Enter, Keys.Left);
+                Point2D first = s.Walls.V1.Position;
+                Hold(Keys.ControlKey, true);
+                try
+                {
+                    s.Keys(Keys.Down | Keys.Control);
+                }
+                finally
+                {
+                    Hold(Keys.ControlKey, false);
+                }
+                Point2D cursor = s.Form.PlanView.ControlToWorldPoint(s.Form.PlanView.PointToClient(SoftCursor.Position));
+                Assert.Equal(first.Y, cursor.Y, 1);   // on the bottom wall
+                Assert.True(s.Tool.CurrentSegment.V2.Position.Distance(cursor) < 1e-9);
+                s.Keys(Keys.Enter, Keys.Enter);
+                Assert.True(s.Tool.LastSegment.V2.Position.Distance(cursor) < 1e-9);
+            }
+        }
+
+        // A modifier held as Mono's X11 keyboard keeps it, which the host's GetKeyState reads.
+        static void Hold(Keys key, bool down)
+        {
+            object keyboard = typeof(Form).Assembly.GetType("System.Windows.Forms.XplatUIX11").GetField("Keyboard", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            byte[] state = (byte[])keyboard.GetType().GetField("key_state_table", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(keyboard);
+            state[(int)key] = down ? (byte)0x80 : (byte)0;
+        }
+
+        [Fact]
         public void J13_ZoomScalesTheFittedRoomAndTheScrollBarsPanIt()
         {
             using (Sketch s = new Sketch())

@@ -265,6 +265,7 @@ namespace Apex.Views.ViewIO
 					Apex.CF.Replacements.Windows.Forms.Cursor.Position = m_view.PointToScreen(
 						m_view.WorldToControlPoint(
 						m_view.Tools.Pop(wp, Angle.Deg(angle), proxKey)));
+					this.FollowCursor();
 				}
 				else if (((Keys.Shift & Apex.CF.Replacements.Windows.Forms.Control.ModifierKeys) == Keys.Shift) &&
 					 ((Keys.Control & Apex.CF.Replacements.Windows.Forms.Control.ModifierKeys) == Keys.Control))
@@ -272,6 +273,7 @@ namespace Apex.Views.ViewIO
 					Apex.CF.Replacements.Windows.Forms.Cursor.Position = m_view.PointToScreen(
 						m_view.WorldToControlPoint(
 						m_view.Tools.Pop(wp, Angle.Deg(angle), popKey)));
+					this.FollowCursor();
 				}
 				else
 				{
@@ -414,6 +416,16 @@ namespace Apex.Views.ViewIO
 			// step, the offset is (0, -10), which moves the cursor up.
 			screenPoint.Offset(Convert.ToInt32(vDir.X), Convert.ToInt32(vDir.Y) * -1);
 			Apex.CF.Replacements.Windows.Forms.Cursor.Position = screenPoint;
+		}
+
+		/// <summary>
+		/// The pointer moves to a cursor put somewhere, and the view follows it as it follows the
+		/// stylus; a hovering mouse does not.
+		/// </summary>
+		private void FollowCursor()
+		{
+			System.Drawing.Point pt = m_view.PointToClient(Apex.CF.Replacements.Windows.Forms.Cursor.Position);
+			this.WindowViewIO_MouseMove(m_view, new MouseEventArgs(MouseButtons.Left, 0, pt.X, pt.Y, 0));
 		}
 
 		/// <summary>
