@@ -137,9 +137,9 @@ namespace PlusDraw.Tests.Doc
         {
             var bar = Get<ToolBar>(fd, "toolBar_Document");
             Rectangle r = Get<ToolBarButton>(fd, button).Rectangle;
-            var at = (IntPtr)((r.Y + r.Height / 2) << 16 | (r.X + r.Width / 2));
-            Call(bar, "WndProc", Message.Create(bar.Handle, 0x201, (IntPtr)1, at));     // WM_LBUTTONDOWN
-            Call(bar, "WndProc", Message.Create(bar.Handle, 0x202, IntPtr.Zero, at));   // WM_LBUTTONUP
+            Point at = new Point(r.X + r.Width / 2, r.Y + r.Height / 2);
+            Mouse(bar, 0x201, at);     // WM_LBUTTONDOWN
+            Mouse(bar, 0x202, at);     // WM_LBUTTONUP
         }
         // Keys as Mono's message loop hands them on: to the control that has the form's focus, a digit's WM_CHAR
         // (its character is its key code) after its WM_KEYDOWN.
