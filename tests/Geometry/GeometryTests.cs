@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using System.Drawing;
+using System.Drawing.Drawing2D;
 using System.Globalization;
 using System.Threading;
 using Apex.SceneGraph;
@@ -198,6 +200,20 @@ namespace PlusDraw.Tests.Geometry
             var p = (Placement) copy[typeof(Placement)];
             Assert.NotSame(style[typeof(Placement)], p);
             Assert.Equal(Alignment.Top, p.Anchor);
+        }
+
+        [Fact]
+        public void DrawingAttributesGiveTheirStyleSizeAndColor()
+        {
+            Assert.Equal(HatchStyle.SolidDiamond, HatchPattern.Item((int) HatchStyle.SolidDiamond).Value);
+            Assert.Equal(SystemColors.Window.ToArgb(), new FillColor(KnownColor.Window).Value.ToArgb());
+            using (Font font = new TextFont(FontFamily.GenericSansSerif, 0.2f, FontStyle.Bold, GraphicsUnit.Inch).ToFont(2))
+            {
+                Assert.Equal(0.4f, font.Size, 4);
+                Assert.Equal(GraphicsUnit.Inch, font.Unit);
+            }
+            TextOrientation.Item(0f).Value = Angle.Deg(90);
+            Assert.Equal(Angle.Zero, TextOrientation.Default.Value);
         }
     }
 

@@ -56,7 +56,7 @@ namespace Apex.SceneGraph
 
         protected ColorAttribute( KnownColor knownColor )
         {
-            Value = (Color) typeof( Color ).GetProperty( knownColor.ToString() ).GetValue( null, null );
+            Value = Color.FromKnownColor( knownColor );
         }
 
     }
@@ -158,7 +158,7 @@ namespace Apex.SceneGraph
 
         private readonly HatchStyle m_HatchStyle;
 
-        private static readonly HatchPattern[] Cache = new HatchPattern[5];
+        private static readonly HatchPattern[] Cache = new HatchPattern[(int) HatchStyle.SolidDiamond + 1];
 
         public HatchStyle Value
         {

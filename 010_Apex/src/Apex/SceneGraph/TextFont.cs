@@ -46,7 +46,7 @@ namespace Apex.SceneGraph
     //===================================================================================
     public Font ToFont(float zoom)
     {
-      return new Font(m_Family, 8, Style);
+      return new Font(m_Family, m_Size * zoom, Style, Unit);
     }
 
   }

@@ -22,7 +22,7 @@ namespace Apex.SceneGraph
     //===================================================================================
     public static TextOrientation Item(Angle a)
     {
-        return (a == cm_Default.Value) ? cm_Default : new TextOrientation(a);
+        return new TextOrientation(a);
     }
 
     //===================================================================================
