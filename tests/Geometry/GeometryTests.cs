@@ -215,6 +215,33 @@ namespace PlusDraw.Tests.Geometry
             TextOrientation.Item(0f).Value = Angle.Deg(90);
             Assert.Equal(Angle.Zero, TextOrientation.Default.Value);
         }
+
+        [Fact]
+        public void PreorderPathHoldsTheItemsAndMoveUpLeavesTheLevel()
+        {
+            Entity r = new Entity("r"), p = new Entity("p"), a = new Entity("a"), b = new Entity("b"), q = new Entity("q");
+            r.Add(p);
+            r.Add(q);
+            p.Add(a);
+            p.Add(b);
+            a.Add(new Entity("a1"));
+            var pre = new Apex.Collections.PreorderEnumerator(r);
+            for (int i = 0; i < 4; i++)
+                pre.MoveNext();                                             // r, p, a, a1
+            Assert.Equal(2, pre.CurrentPath.IndexOf(p));
+            Assert.True(pre.CurrentPath.Contains(r));
+            Assert.False(pre.CurrentPath.Contains(b));
+
+            // From a (with a child) as from b (without): on to p's next sibling.
+            foreach (int steps in new[] { 3, 5 })
+            {
+                pre.Reset();
+                for (int i = 0; i < steps; i++)
+                    pre.MoveNext();
+                Assert.True(pre.MoveUp());
+                Assert.Same(q, pre.Current);
+            }
+        }
     }
 
     static class ListExtensions

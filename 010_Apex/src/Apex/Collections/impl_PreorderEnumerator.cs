@@ -55,7 +55,7 @@ namespace Apex.Collections {
 		}
 
 		public bool Contains(object value) {
-			return m_Path.Contains(value);
+			return this.IndexOf(value) >= 0;
 		}
 
 		/// <summary>
@@ -64,7 +64,7 @@ namespace Apex.Collections {
 		public int IndexOf(object value) {
 			int i = m_CurrentCount - 1;
 			for(; i >= 0; i--) {
-				if(m_Path[i] == value) {
+				if(((IEnumerator)m_Path[i]).Current == value) {
 					i = m_CurrentCount - i - 1;
 					break;
 				}
@@ -217,6 +217,7 @@ namespace Apex.Collections {
 			if(this.Depth < 0 || m_Path.Count == 0) {
 				return false;
 			}
+			this.PopToCurrent();
 			this.Pop();
 			return this.MoveNext();
 		}
