@@ -2,6 +2,8 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
+using Apex.CE.Render.API;
+using Apex.CF.Win32API;
 using Apex.Render;
 using Apex.SceneGraph;
 using TelleZo;
@@ -44,6 +46,12 @@ namespace PlusDraw.Tests.Render
             Near(40, -40, new Point2D(v[0]), 1e-3);
             sm.TransformVectors(Space.Local, Space.Device, v);
             Near(1, 1, new Point2D(v[0]), 1e-4);
+
+            var turned = new SpaceManager();                            // turned a quarter too: the way back undoes it
+            turned.TransformLocalView(2, 90, 1, 0);
+            turned.TransformPoints(Space.Projection, Space.Local, p);
+            turned.TransformPoints(Space.Local, Space.Projection, p);
+            Near(1, 1, p[0], 1e-4);
         }
 
         [Fact]
@@ -168,6 +176,34 @@ namespace PlusDraw.Tests.Render
             finally
             {
                 File.Delete(file);
+            }
+        }
+
+        // The device's own font is as tall as its size (a cell height in pixels), and a Reset (as
+        // at a resize or Dispose) deletes the font, pen and brush it had selected.
+        [Fact]
+        public void DeviceFontIsAsTallAsItsSizeAndResetDeletesItsFontPenAndBrush()
+        {
+            using (var pb = (CEAPIBuffer)Apex.CE.Render.Win32.Instance.CreatePixelBuffer(400, 300))
+            using (var device = (CEAPIDevice)Apex.CE.Render.Win32.Instance.CreateDevice(pb))
+            {
+                new CADGraphics(device).UpdateView(new Rectangle(0, 0, 400, 300), 1f, 1f);
+                device.FontName = "Tahoma";
+                device.FontSize = 0.5;                                  // 48 pixels
+                Point2D at;
+                Vector2D across, up;
+                device.GetTextWorldInfo(new TextVertex("8", new Point2D(0, 0), 0), out at, out across, out up);
+                Assert.Equal(0.5, up.Length, 1.0 / 96);
+
+                // A stock font, NULL_PEN and NULL_BRUSH lent for a moment show the device's own.
+                IntPtr[] others = { WindowsAPI.GetStockObject(WindowsAPI.StockObject.SYSTEM_FONT),
+                    WindowsAPI.GetStockObject((WindowsAPI.StockObject)8), WindowsAPI.GetStockObject(WindowsAPI.StockObject.NULL_BRUSH) };
+                IntPtr[] made = new IntPtr[3];
+                for (int i = 0; i < 3; i++)
+                    WindowsAPI.SelectObject(pb.DC, made[i] = WindowsAPI.SelectObject(pb.DC, others[i]));
+                device.Reset();
+                foreach (IntPtr h in made)
+                    Assert.Equal(0, WindowsAPI.DeleteObject(h));         // deleted already
             }
         }
 

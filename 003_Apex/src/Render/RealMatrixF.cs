@@ -112,8 +112,8 @@ namespace Apex.Render  {
                         -m[1] / det,
                         -m[2] / det,
                          m[0] / det,
-                (-m[3] * m[4] + m[1] * m[5]) / det,
-                ( m[2] * m[4] - m[0] * m[5]) / det
+                (-m[3] * m[4] + m[2] * m[5]) / det,
+                ( m[1] * m[4] - m[0] * m[5]) / det
                 };
         }
         /// <summary>

@@ -129,17 +129,17 @@ namespace Apex.CE.Render.API
 			{
 				if (m_OldFont != IntPtr.Zero)
 				{
-					WindowsAPI.SelectObject(m_Buffer.DC, m_OldFont);
+					WindowsAPI.DeleteObject(WindowsAPI.SelectObject(m_Buffer.DC, m_OldFont));
 				}
 
 				if (m_OldPen != IntPtr.Zero)
 				{
-					WindowsAPI.SelectObject(m_Buffer.DC, m_OldPen);
+					WindowsAPI.DeleteObject(WindowsAPI.SelectObject(m_Buffer.DC, m_OldPen));
 				}
 
 				if (m_OldBrush != IntPtr.Zero)
 				{
-					WindowsAPI.SelectObject(m_Buffer.DC, m_OldBrush);
+					WindowsAPI.DeleteObject(WindowsAPI.SelectObject(m_Buffer.DC, m_OldBrush));
 				}
 				this.m_OldFont = this.m_OldPen = this.m_OldBrush = IntPtr.Zero;
 
@@ -314,7 +314,7 @@ namespace Apex.CE.Render.API
 			this.m_Space.Transform.TransformVectors(points);
 			Vector2D vector = new Vector2D(points[0].X, points[0].Y);
 
-			m_CachedLogfont.lfHeight = PointSizeFromPixelSize((int)System.Math.Abs(System.Math.Round(vector.Length)));
+			m_CachedLogfont.lfHeight = (int)System.Math.Abs(System.Math.Round(vector.Length));
 
 
 			// non-zero sized objects shouldn't screw up when rounding this off
