@@ -524,11 +524,14 @@ namespace Apex.Disto
 						catch(System.Exception)
 						{
 							// Any exception during detection, including an error reply thrown by
-							// SendCommand or DelayedResponse, replaces the handle with a new
-							// Connection, so IsOpen and IsReady read false afterwards, and clears the
-							// name so that a later OpenConnection passes its guard.
+							// SendCommand or DelayedResponse, closes the native handle and replaces
+							// it with a new Connection, so IsOpen and IsReady read false afterwards,
+							// clears the name so that a later OpenConnection passes its guard, and
+							// stops the polling timer.
+							DistoAPI.CloseConnection(ref m_Connection);
 							m_Connection = new Connection();
 							m_ConnectionName = null;
+							m_Timer.Enabled = false;
 						}
 						// If we've got a plus, get rid of the extra big
 						//	stuff displayed on the device.

@@ -244,7 +244,7 @@ namespace Apex.Disto
             /// </summary>
             public string Data
             {
-                get { return (string)Data1 + Data2; }
+                get { return Data2 == '\0' ? (string)Data1 : (string)Data1 + Data2; }
                 set
                 {
                     Data1 = "";

@@ -52,7 +52,10 @@ namespace Apex.Disto
             if (r.Type == ResponseTypes.RT_Data)
                 return new DistoDistance(r);
             else
+            {
+                r.Dispose();
                 return null;
+            }
         }
         public bool LaserOn()
         {
