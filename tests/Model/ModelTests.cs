@@ -101,6 +101,9 @@ namespace PlusDraw.Tests.Model
             Assert.Equal("GLA1", room.AreaCodeKey);
             Assert.Equal(Color.Black.ToArgb(), ((StrokeColor)room.Style[typeof(StrokeColor)]).Value.ToArgb());
             Assert.Equal("Black", room.LineColor);
+            var tall = new AreaCodeHierarchy("GLA3");                   // no line style in the table, a wall height
+            tall.Height = 8;
+            Assert.Equal(8, new AreaDefined(tall).Height);
 
             // Codes are searched through the hierarchy, and keys stay unique.
             ((AreaCodeHierarchy)gla).SubAreaCodes.Add(new AreaCodeHierarchy("GLA2"));

@@ -29,8 +29,9 @@ namespace Apex.Areas
 			this.DimensionType = AreaCodeSource.DimensionType;
 			this.IncludeSubTotal = AreaCodeSource.IncludeSubTotal;
 			this.Multiplier = AreaCodeSource.Multiplier;
-			this.Style = AreaCodeSource.Style.Clone() as StyleClass;
+			this.Style = AreaCodeSource.Style == null ? new StyleClass() : AreaCodeSource.Style.Clone() as StyleClass;
 			this.SubtractAreaCodeKey = AreaCodeSource.SubtractAreaCodeKey;
+			this.Height = AreaCodeSource.Height;
 		}
 
 		public Entity AreaCodeNode
