@@ -47,7 +47,7 @@ namespace Apex.CF.COM
             uint hresult = CoInitializeEx(IntPtr.Zero, COINIT.COINIT_MULTITHREADED);
             
             // If hresult is S_OK (0x00000000) or S_FALSE (0x00000001) then continue. Else, throw an exceptions.
-            if ( (hresult < 0 ) && ( hresult > 1 ) )
+            if ( hresult > 1 )
                 Apex.CF.Replacements.Runtime.InteropServices.Marshal.ThrowExceptionForHR((int)hresult);
         }
 
