@@ -1,5 +1,10 @@
+using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using Apex.CF.COM;
 using Apex.DOM;
 using Xunit;
 
@@ -75,6 +80,30 @@ namespace PlusDraw.Tests.COM
                 Assert.Equal(1, new AXS_StoreClass().LoadFromFile(file));
             }
             finally { File.Delete(file); }
+        }
+
+        // The enumerator of a foreach over a COM collection gives its object back once collected.
+        [Fact]
+        public void AnEnumeratorReleasesItsObject()
+        {
+            IntPtr enumerator = EnumerateComments();
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            Assert.Equal(0, Marshal.Release(enumerator));
+        }
+
+        // Walks a collection of one comment and returns one more reference to its enumerator.
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static IntPtr EnumerateComments()
+        {
+            IAXS_Store store = new AXS_StoreClass();
+            store.Comments.Add("north wall measured twice");
+            IEnumerator e = store.Comments.GetEnumerator();
+            while (e.MoveNext())
+                Assert.Equal("north wall measured twice", e.Current);
+            IntPtr p;
+            ((UnknownImpl)e).QueryInterface(ref UnknownImpl.IID_IUnknown, out p);
+            return p;
         }
 
         // J24: an area-code table that is not .xml is read through the ACT store.

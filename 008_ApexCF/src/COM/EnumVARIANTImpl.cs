@@ -68,6 +68,20 @@ namespace Apex.CF.COM
         }
         #endregion
 
+        #region Destructor
+        /// <summary>
+        /// Destructor for the class.
+        /// </summary>
+        ~EnumVARIANTImpl()
+        {
+            if (pEnumVARIANT != IntPtr.Zero)
+            {
+                Apex.CF.Replacements.Runtime.InteropServices.Marshal.Release(m_pEnumVARIANT);
+                m_pEnumVARIANT = IntPtr.Zero;
+            }
+        }
+        #endregion
+
         #region IEnumVARIANT methods
         unsafe void IEnumVARIANT.Next(uint celt, out object[] rgVar, out uint pCeltFetched)
         {
