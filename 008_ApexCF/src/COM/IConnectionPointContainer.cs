@@ -10,6 +10,7 @@ using Apex.CF.COM.Native;
 namespace Apex.CF.COM
 {
     [ComImport]
+    [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     [GuidAttribute("B196B284-BAB4-101A-B69C-00AA00341D07")]
     public interface IConnectionPointContainer : IUnknown
     {

@@ -9,6 +9,7 @@ using Apex.CF.COM.Native;
 namespace Apex.CF.COM
 {
     [ComImport]
+    [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     [GuidAttribute("B196B287-BAB4-101A-B69C-00AA00341D07")]
     public interface IEnumConnections : IUnknown
     {

@@ -11,6 +11,7 @@ namespace Apex.CF.COM
 {
     [GuidAttribute("00020404-0000-0000-C000-000000000046")]
     [ComImport()]
+    [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     public interface IEnumVARIANT : IUnknown, IEnumerator
     {
        

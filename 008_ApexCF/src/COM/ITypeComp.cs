@@ -9,6 +9,7 @@ namespace Apex.CF.COM
 {
     [GuidAttribute("00020403-0000-0000-C000-000000000046")]
     [ComImport]
+    [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     public interface ITypeComp : IUnknown
     {
         /// <summary>

@@ -7,6 +7,7 @@ namespace Apex.CF.COM
 {
     [GuidAttribute("00020401-0000-0000-C000-000000000046")]
     [ComImport()]
+    [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     public interface ITypeInfo : IUnknown
     {
 

@@ -10,6 +10,7 @@ namespace Apex.CF.COM
 {
     [GuidAttribute("00020402-0000-0000-C000-000000000046")]
     [ComImport()]
+    [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     public interface ITypeLib : IUnknown
     {
         /// <summary>
