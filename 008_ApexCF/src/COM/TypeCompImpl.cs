@@ -76,9 +76,13 @@ namespace Apex.CF.COM
             if (hresult != 0)
                 throw new COMException("Exception in ITypeComp.Bind", (int)hresult);
 
-            ppTInfo = new TypeInfoImpl(pTInfo_native);
-            Marshal.trackAddReference(pTInfo_native);
-            Marshal.Release(pTInfo_native);
+            ppTInfo = null;
+            if (pTInfo_native != IntPtr.Zero)
+            {
+                ppTInfo = new TypeInfoImpl(pTInfo_native);
+                Marshal.trackAddReference(pTInfo_native);
+                Marshal.Release(pTInfo_native);
+            }
 		}
 		
 		public void BindType(
@@ -103,13 +107,21 @@ namespace Apex.CF.COM
             if (hresult != 0)
                 throw new COMException("Exception in ITypeComp.BindType", (int)hresult);
 
-            ppTInfo = new TypeInfoImpl(pTInfo_native);
-            Marshal.trackAddReference(pTInfo_native);
-            Marshal.Release(pTInfo_native);
+            ppTInfo = null;
+            if (pTInfo_native != IntPtr.Zero)
+            {
+                ppTInfo = new TypeInfoImpl(pTInfo_native);
+                Marshal.trackAddReference(pTInfo_native);
+                Marshal.Release(pTInfo_native);
+            }
 
-            ppTComp = new TypeCompImpl(pTComp_native);
-            Marshal.trackAddReference(pTComp_native);
-            Marshal.Release(pTComp_native);
+            ppTComp = null;
+            if (pTComp_native != IntPtr.Zero)
+            {
+                ppTComp = new TypeCompImpl(pTComp_native);
+                Marshal.trackAddReference(pTComp_native);
+                Marshal.Release(pTComp_native);
+            }
         }
 	}
 }
