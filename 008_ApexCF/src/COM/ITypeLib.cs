@@ -17,6 +17,7 @@ namespace Apex.CF.COM
         /// Returns the count directly instead of through an out parameter, and that count bounds
         /// the index given to GetTypeInfo and GetTypeInfoType.
         /// </summary>
+        [PreserveSig]
         uint GetTypeInfoCount();
         void GetTypeInfo(uint index, out ITypeInfo ppTInfo);
         void GetTypeInfoType(uint index, out Native.TYPEKIND pTKind);
