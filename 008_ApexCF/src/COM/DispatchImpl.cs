@@ -97,7 +97,7 @@ namespace Apex.CF.COM
 			Apex.CF.Replacements.Runtime.InteropServices.Marshal.Release(ptr);
 		}
 
-        public void GetIDsOfNames(ref Guid riid, string[] rgszNames, uint lcid, out Int32[] rgDispId)
+        public void GetIDsOfNames(ref Guid riid, string[] rgszNames, uint cNames, uint lcid, out Int32[] rgDispId)
         {
 			unsafe 
 			{                       
@@ -108,7 +108,7 @@ namespace Apex.CF.COM
 					Names[i] = ((IntPtr)Apex.CF.Replacements.Runtime.InteropServices.Marshal.StringToCoTaskMemUni(rgszNames[i])).ToInt32();
 
 				IntPtr DispIdArray = Apex.CF.Replacements.Runtime.InteropServices.Marshal.AllocCoTaskMem(4 * rgszNames.Length);
-				uint hresult = ax_IDispatch_GetIDsOfNames(pDispatch, ref riid, NamesArray, (uint)rgszNames.Length, lcid, DispIdArray);
+				uint hresult = ax_IDispatch_GetIDsOfNames(pDispatch, ref riid, NamesArray, cNames, lcid, DispIdArray);
 
 				if ( hresult != 0 )
 				{

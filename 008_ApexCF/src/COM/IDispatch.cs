@@ -21,7 +21,7 @@ namespace Apex.CF.COM
         /// The DISPIDs returned here are what Invoke takes as dispIdMember; the standard reserves
         /// riid and expects an empty GUID.
         /// </summary>
-        void GetIDsOfNames(ref Guid riid, [MarshalAs(UnmanagedType.LPArray, ArraySubType = UnmanagedType.LPWStr, SizeParamIndex = 1)] string[] rgszNames, uint lcid, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 1)] out int[] rgDispId);
+        void GetIDsOfNames(ref Guid riid, [MarshalAs(UnmanagedType.LPArray, ArraySubType = UnmanagedType.LPWStr, SizeParamIndex = 2)] string[] rgszNames, uint cNames, uint lcid, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 2)] out int[] rgDispId);
         /// <summary>
         /// On failure, pExcepInfo carries the error details and puArgErr gives the index of the
         /// argument that was rejected.
