@@ -42,8 +42,8 @@ namespace Apex.CF.COM
         /// were found. ppTInfo and rgMemId are filled pairwise.
         /// </summary>
         void FindName([In][MarshalAs(UnmanagedType.LPWStr)]string szNameBuf, uint lHashVal, 
-            [MarshalAs(UnmanagedType.LPArray, ArraySubType = UnmanagedType.Interface, SizeParamIndex = 3)] out ITypeInfo[] ppTInfo,
-            [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 3)] out int[] rgMemId, ref ushort pcFound);
+            [MarshalAs(UnmanagedType.LPArray, ArraySubType = UnmanagedType.Interface, SizeParamIndex = 4)] out ITypeInfo[] ppTInfo,
+            [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 4)] out int[] rgMemId, ref ushort pcFound);
     }
 
 }
