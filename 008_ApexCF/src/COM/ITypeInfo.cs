@@ -26,7 +26,7 @@ namespace Apex.CF.COM
         /// <summary>
         /// cMaxNames caps how many names are returned, and pcNames reports how many were written.
         /// </summary>
-        void GetNames(int memid, [MarshalAs(UnmanagedType.LPArray, ArraySubType = UnmanagedType.LPWStr, SizeParamIndex = 1)] out string[] rgBstrNames, uint cMaxNames, out uint pcNames);
+        void GetNames(int memid, [MarshalAs(UnmanagedType.LPArray, ArraySubType = UnmanagedType.BStr, SizeParamIndex = 2)] out string[] rgBstrNames, uint cMaxNames, out uint pcNames);
         /// <summary>
         /// The returned handle is only meaningful when passed to GetRefTypeInfo on this same
         /// object.
