@@ -22,7 +22,7 @@ namespace Apex.CF.COM
         /// <summary>
         /// Keep pdwCookie, because it is the only handle that Unadvise accepts.
         /// </summary>
-        void Advise([In][MarshalAs(UnmanagedType.Interface)] IntPtr pUnkSink, out uint pdwCookie);
+        void Advise([In] IntPtr pUnkSink, out uint pdwCookie);
         void Unadvise(uint dwCookie);
         void EnumConnections(out IEnumConnections ppEnum);
     }
