@@ -41,7 +41,7 @@ namespace Apex.CF.COM
         void Invoke(IntPtr pvInstance, int memid, ushort wFlags, ref Native.DISPPARAMS pDispParams, out Native.VARIANT pVarResult, out Native.EXCEPINFO pExcepInfo, out uint puArgErr);
 
         void GetDocumentation(int memid, out string pBstrName, out string pBstrDocString, out uint pdwHelpContext, out string pBstrHelpFile);
-        void GetDllEntry(int memid, Native.INVOKEKIND invKind, [MarshalAs(UnmanagedType.LPWStr)] out string pBstrDllName, [MarshalAs(UnmanagedType.LPWStr)] out string pBstrName, out ushort pwOrdinal);
+        void GetDllEntry(int memid, Native.INVOKEKIND invKind, [MarshalAs(UnmanagedType.BStr)] out string pBstrDllName, [MarshalAs(UnmanagedType.BStr)] out string pBstrName, out ushort pwOrdinal);
 
         void GetRefTypeInfo(IntPtr hRefType, out ITypeInfo ppTInfo);
         void AddressOfMember(int memid, Native.INVOKEKIND invKind, out IntPtr ppv);
@@ -50,7 +50,7 @@ namespace Apex.CF.COM
         /// </summary>
         void CreateInstance(IntPtr pUnkOuter, ref Guid riid, out IntPtr ppvObj);
 
-        void GetMops(int memid, [MarshalAs(UnmanagedType.LPWStr)] out string pBstrMops);
+        void GetMops(int memid, [MarshalAs(UnmanagedType.BStr)] out string pBstrMops);
         void GetContainingTypeLib(out ITypeLib ppTLib, out uint pIndex);
         /// <summary>
         /// Every pointer from GetTypeAttr must come back here exactly once, after the caller is

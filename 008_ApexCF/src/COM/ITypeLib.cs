@@ -31,10 +31,10 @@ namespace Apex.CF.COM
         /// types.
         /// </summary>
         void GetDocumentation(int index, 
-            [MarshalAs(UnmanagedType.LPWStr)] out string pBstrName, 
-            [MarshalAs(UnmanagedType.LPWStr)] out string pBstrDocString, 
+            [MarshalAs(UnmanagedType.BStr)] out string pBstrName, 
+            [MarshalAs(UnmanagedType.BStr)] out string pBstrDocString, 
             out uint pdwHelpContext, 
-            [MarshalAs(UnmanagedType.LPWStr)] out string pBstrHelpFile);
+            [MarshalAs(UnmanagedType.BStr)] out string pBstrHelpFile);
         void IsName([In][MarshalAs(UnmanagedType.LPWStr)]string szNameBuf, uint lHashVal, out bool pfName);
 
         /// <summary>
