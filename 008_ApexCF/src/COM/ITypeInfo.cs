@@ -13,15 +13,15 @@ namespace Apex.CF.COM
 
         /// <summary>
         /// Describes one COM type: its attributes, functions, variables, names, implemented
-        /// interfaces, and the type library that contains it. Pointers handed out by GetTypeAttr
-        /// must be given back through the matching Release method. Related types are reached in two
+        /// interfaces, and the type library that contains it. Pointers handed out by GetTypeAttr,
+        /// GetFuncDesc and GetVarDesc must be given back through the matching Release method. Related types are reached in two
         /// steps: GetRefTypeOfImplType returns a handle, and GetRefTypeInfo turns that handle into
         /// a type. Method order matches the native vtable, so members must stay in this sequence.
         /// </summary>
         void GetTypeAttr(out IntPtr ppTypeAttr);
         void GetTypeComp(out ITypeComp ppTComp);
-        void GetFuncDesc(uint index, out Native.FUNCDESC ppFuncDesc);
-        void GetVarDesc(uint index, out Native.VARDESC ppVarDesc);
+        void GetFuncDesc(uint index, out IntPtr ppFuncDesc);
+        void GetVarDesc(uint index, out IntPtr ppVarDesc);
 
         /// <summary>
         /// cMaxNames caps how many names are returned, and pcNames reports how many were written.

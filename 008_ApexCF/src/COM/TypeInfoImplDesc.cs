@@ -1,7 +1,7 @@
 /*
  * The other half of TypeInfoImpl: function and variable descriptions, member names, implemented
- * interface handles and Invoke. A description is copied out of the helper's memory and handed back
- * to it at once, since the managed caller receives it by value.
+ * interface handles and Invoke. A description stays in the helper's memory; the caller reads it
+ * there and hands it back through ReleaseFuncDesc or ReleaseVarDesc.
  */
 using System;
 using System.Runtime.InteropServices;
@@ -27,26 +27,18 @@ namespace Apex.CF.COM
                             IntPtr pThis,
                             IntPtr pVarDesc);
 
-        public unsafe void GetFuncDesc(uint index, out FUNCDESC ppFuncDesc)
+        public void GetFuncDesc(uint index, out IntPtr ppFuncDesc)
         {
-            IntPtr pFuncDesc;
-            uint hresult = ax_ITypeInfo_GetFuncDesc(pTypeInfo, index, out pFuncDesc);
+            uint hresult = ax_ITypeInfo_GetFuncDesc(pTypeInfo, index, out ppFuncDesc);
             if (hresult != 0)
                 throw new COMException("Exception in ITypeInfo.GetFuncDesc", (int)hresult);
-
-            ppFuncDesc = *(FUNCDESC*)pFuncDesc.ToPointer();
-            ReleaseFuncDesc(pFuncDesc);
         }
 
-        public unsafe void GetVarDesc(uint index, out VARDESC ppVarDesc)
+        public void GetVarDesc(uint index, out IntPtr ppVarDesc)
         {
-            IntPtr pVarDesc;
-            uint hresult = ax_ITypeInfo_GetVarDesc(pTypeInfo, index, out pVarDesc);
+            uint hresult = ax_ITypeInfo_GetVarDesc(pTypeInfo, index, out ppVarDesc);
             if (hresult != 0)
                 throw new COMException("Exception in ITypeInfo.GetVarDesc", (int)hresult);
-
-            ppVarDesc = *(VARDESC*)pVarDesc.ToPointer();
-            ReleaseVarDesc(pVarDesc);
         }
 
         public unsafe void GetNames(int memid, out string[] rgBstrNames, uint cMaxNames, out uint pcNames)
