@@ -22,7 +22,7 @@ namespace Apex.CF.COM
         void GetTypeInfo(uint index, out ITypeInfo ppTInfo);
         void GetTypeInfoType(uint index, out Native.TYPEKIND pTKind);
         void GetTypeInfoOfGuid([In] ref Guid guid, out ITypeInfo ppTinfo);
-        void GetLibAttr(out Native.TLIBATTR ppTLibAttr);
+        void GetLibAttr(out IntPtr ppTLibAttr);
 
         void GetTypeComp(out ITypeComp ppTComp);
 
@@ -44,6 +44,12 @@ namespace Apex.CF.COM
         void FindName([In][MarshalAs(UnmanagedType.LPWStr)]string szNameBuf, uint lHashVal, 
             [MarshalAs(UnmanagedType.LPArray, ArraySubType = UnmanagedType.Interface, SizeParamIndex = 4)] out ITypeInfo[] ppTInfo,
             [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 4)] out int[] rgMemId, ref ushort pcFound);
+        /// <summary>
+        /// Every pointer from GetLibAttr must come back here exactly once, after the caller is done
+        /// reading it.
+        /// </summary>
+        [PreserveSig]
+        void ReleaseTLibAttr(IntPtr pTLibAttr);
     }
 
 }

@@ -1,6 +1,6 @@
 /*
- * The other half of TypeLibImpl: the library's attributes, copied out of the helper's memory and
- * handed back to it at once.
+ * The other half of TypeLibImpl: the library's attributes, read by the caller in the helper's memory
+ * and handed back to it through ReleaseTLibAttr.
  */
 using System;
 using System.Runtime.InteropServices;
@@ -11,14 +11,15 @@ namespace Apex.CF.COM
 {
     public partial class TypeLibImpl
     {
-        public unsafe void GetLibAttr(out TLIBATTR ppTLibAttr)
+        public void GetLibAttr(out IntPtr ppTLibAttr)
         {
-            IntPtr pTLibAttr;
-            uint hresult = ax_ITypeLib_GetLibAttr(pTypeLib, out pTLibAttr);
+            uint hresult = ax_ITypeLib_GetLibAttr(pTypeLib, out ppTLibAttr);
             if (hresult != 0)
                 throw new COMException("Exception in ITypeLib.GetLibAttr", (int)hresult);
+        }
 
-            ppTLibAttr = *(TLIBATTR*)pTLibAttr.ToPointer();
+        public void ReleaseTLibAttr(IntPtr pTLibAttr)
+        {
             ax_ITypeLib_ReleaseTLibAttr(pTypeLib, pTLibAttr);
         }
     }
