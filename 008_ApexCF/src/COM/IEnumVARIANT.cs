@@ -19,7 +19,7 @@ namespace Apex.CF.COM
         /// Fetches up to celt values; pCeltFetched gives the actual count, which is lower at the
         /// end.
         /// </summary>
-        void Next(uint celt, out object[] rgVar, out uint pCeltFetched);
+        void Next(uint celt, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 0)] out object[] rgVar, out uint pCeltFetched);
         void Skip(uint celt);
         void Reset();
         void Clone(out IEnumVARIANT ppEnum);
