@@ -10,6 +10,7 @@ using Apex.CF.COM.Native;
 namespace Apex.CF.COM
 {
     [ComImport]
+    [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     [GuidAttribute("B196B286-BAB4-101A-B69C-00AA00341D07")]
     public interface IConnectionPoint : IUnknown
     {
@@ -21,7 +22,7 @@ namespace Apex.CF.COM
         /// <summary>
         /// Keep pdwCookie, because it is the only handle that Unadvise accepts.
         /// </summary>
-        void Advise([In][MarshalAs(UnmanagedType.Interface)] IntPtr pUnkSink, out uint pdwCookie);
+        void Advise([In] IntPtr pUnkSink, out uint pdwCookie);
         void Unadvise(uint dwCookie);
         void EnumConnections(out IEnumConnections ppEnum);
     }
