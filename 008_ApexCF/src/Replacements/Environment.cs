@@ -87,13 +87,12 @@ namespace Apex.CF.Replacements
 
 		public static string GetFolderPath (Environment.SpecialFolder folder)
 		{
-			// The mapping goes by name, not by number: DesktopDirectory (16) goes to CSIDL_DESKTOP
-			// (0) and Favorites (6) to CSIDL_FAVORITES (0x16), while Programs, Personal, Startup
-			// and Recent share their numbers.
+			// The mapping goes by name, not by number: Favorites (6) goes to CSIDL_FAVORITES (0x16),
+			// while DesktopDirectory, Programs, Personal, Startup and Recent share their numbers.
 			switch(folder)
 			{
 				case SpecialFolder.DesktopDirectory:
-					return (GetSpecialFolderLocation(CSIDL.CSIDL_DESKTOP));
+					return (GetSpecialFolderLocation(CSIDL.CSIDL_DESKTOPDIRECTORY));
 				case SpecialFolder.Programs:
 					return (GetSpecialFolderLocation(CSIDL.CSIDL_PROGRAMS));
 				case SpecialFolder.Personal:
