@@ -13,7 +13,7 @@ namespace PlusDraw.Tests.CF
     // The replacements of framework members that .NET CF lacked (008_ApexCF/src/Replacements and
     // System/Security/Cryptography). IO.BinaryReader/BinaryWriter only hold the framework object
     // they are given, so they have no rule to test. Environment.GetFolderPath for a mapped folder
-    // is tested through the host in HostCallersTests.
+    // is tested through the host in HostCallersTests. Win32API's StringPtr buffer is tested here too.
     public class ReplacementsTests
     {
         [Fact]
@@ -139,6 +139,17 @@ namespace PlusDraw.Tests.CF
             Assert.Equal(3, new Repl.Type(typeof(int[,,])).GetArrayRank());
             Assert.Equal(typeof(int[][,]).GetArrayRank(), new Repl.Type(typeof(int[][,])).GetArrayRank());
             Assert.Equal(typeof(int[,][]).GetArrayRank(), new Repl.Type(typeof(int[,][])).GetArrayRank());
+        }
+
+        [Fact]
+        public void StringPtrBufferShorterThanTheStringEndsWithANull()
+        {
+            Apex.CF.Win32API.StringPtr p = new Apex.CF.Win32API.StringPtr("abcdef");
+            p.SetBufferLength(4);
+            Assert.Equal("abc", p.AsString);
+            p.SetBufferLength(10);
+            Assert.Equal("abc", p.AsString);
+            p.Dispose();
         }
 
         [Fact]

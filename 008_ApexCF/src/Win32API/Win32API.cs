@@ -183,9 +183,11 @@ namespace Apex.CF.Win32API
 		{	IntPtr mString = Marshal.AllocHGlobal(Size*2);
 			if (AsString != null)
 			{	char[] val = StringHelper.StringToNullTerminatedCharacterArray(AsString);
-				if (val.Length > 0)
+				if (Size > 0)
 				{	int copyLen = (Size > val.Length)?val.Length:Size;
 
+					// A buffer shorter than the string ends with a null in its last character
+					val[copyLen-1] = '\0';
 					Marshal.Copy(val, 0, mString, copyLen);
 				}
 			}
