@@ -120,7 +120,9 @@ namespace PlusDraw.Tests.CF
 
             Repl.Type stream = new Repl.Type(typeof(MemoryStream));
             Assert.Equal(typeof(IDisposable), stream.GetInterface("System.IDisposable"));
-            Assert.Null(stream.GetInterface("IDisposable"));
+            Assert.Equal(typeof(IDisposable), stream.GetInterface("IDisposable"));
+            Assert.Equal(typeof(System.ComponentModel.IComponent),
+                new Repl.Type(typeof(System.ComponentModel.Component)).GetInterface("System.ComponentModel.IComponent"));
             Assert.Null(stream.GetInterface("System.ICloneable"));
 
             Repl.Type derived = new Repl.Type(typeof(Derived));

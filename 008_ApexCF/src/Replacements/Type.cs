@@ -41,13 +41,11 @@ namespace Apex.CF.Replacements
 			System.Type interfaceType = null;
 
 			System.Type[] interfaceTypes = MyType.GetInterfaces();
-			// The name must resolve through System.Type.GetType; if it doesn't, searchType is
-			// null, nothing matches and null is returned.
-			System.Type searchType = System.Type.GetType(name);
-
+			// The name is the interface's simple name or its full name, from any assembly, as
+			// System.Type.GetInterface takes it.
 			for(int i = 0; i < interfaceTypes.Length; i++)
 			{
-				if (interfaceTypes[i].Equals(searchType))
+				if (interfaceTypes[i].Name == name || interfaceTypes[i].FullName == name)
 				{
 					interfaceType = interfaceTypes[i];
 					// Setting i past the end stops the scan at the first match.
