@@ -128,6 +128,10 @@ namespace PlusDraw.Tests.Library
             Assert.False(flag.HasOptionData);
             Assert.Null(flag.OptionData);
 
+            var dash = new ParsedOption("-");                              // a lone prefix: an option with no letter
+            Assert.Equal("-", dash.Option);
+            Assert.Equal('\0', dash.SingleLetterOption);
+
             var plain = new ParsedOption("C:/Sketches/My-Plan.ax2");     // a '/' or '-' inside is no prefix
             Assert.Null(plain.Option);
             Assert.False(plain.HasOptionData);

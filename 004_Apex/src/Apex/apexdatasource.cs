@@ -36,7 +36,9 @@ namespace Apex {
                 return;
             }
 
-            SingleLetterOption = arg[idx + 1];
+            // A lone prefix ("-" or "/") has no letter
+            if (arg.Length > idx + 1)
+                SingleLetterOption = arg[idx + 1];
 
             int colonIndex = arg.IndexOf(':');
             if (colonIndex != -1) {
