@@ -1,6 +1,9 @@
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.IO;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using Apex;
 using Apex.SceneGraph;
 using TelleZo;
@@ -136,6 +139,29 @@ namespace PlusDraw.Tests.Library
             Assert.Null(plain.Option);
             Assert.False(plain.HasOptionData);
             Assert.Equal("C:/Sketches/My-Plan.ax2", plain.OptionData);
+        }
+    }
+
+    public class EntityStreamTests
+    {
+        [Fact]
+        public void LoadReadsEntitiesAndRefusesOtherTypes()
+        {
+            var room = new Entity("Kitchen");
+            room.Style.Add(new FillColor(Color.Red));
+            room.Style.Add(HatchPattern.None);
+            room.Style.Add(StrokeLineJoin.Round);
+            room.Add(new Entity("Wall"));
+            var file = new MemoryStream();
+            EntityStream.Create(room, file);
+            EntityStream back = EntityStream.Load(new MemoryStream(file.ToArray()));
+            Assert.Equal("Kitchen", back[0].Name);
+            Assert.Equal("Wall", back[0][0].Name);
+
+            var other = new MemoryStream();                                // a stream of a type no entity holds
+            new BinaryFormatter().Serialize(other, new Version(1, 2));
+            other.Position = 0;
+            Assert.Throws<SerializationException>(() => EntityStream.Load(other));
         }
     }
 }

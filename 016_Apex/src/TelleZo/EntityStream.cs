@@ -40,7 +40,9 @@ namespace TelleZo
 		
 		public static EntityStream Load(System.IO.Stream Stream)
 		{
-			EntityStream es = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Deserialize(Stream) as EntityStream;
+			System.Runtime.Serialization.Formatters.Binary.BinaryFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+			formatter.Binder = new EntityBinder();
+			EntityStream es = formatter.Deserialize(Stream) as EntityStream;
 			
 			Stream.Close();
 			
@@ -59,6 +61,36 @@ namespace TelleZo
 		public void Save(System.IO.Stream Stream)
 		{
 			new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(Stream, this);
+		}
+
+		/// <summary>
+		/// Admits only the types an entity stream holds: the types of the assemblies of the entities
+		/// (with their geometries, styles and units) and the framework types these contain. Any other
+		/// type in the stream stops the load.
+		/// </summary>
+		private sealed class EntityBinder : System.Runtime.Serialization.SerializationBinder
+		{
+			private static readonly System.Reflection.Assembly[] EntityAssemblies = new System.Reflection.Assembly[] {
+				typeof(Entity).Assembly, typeof(LinearUnits).Assembly, typeof(EntityStream).Assembly };
+			private static readonly Type[] FrameworkTypes = new Type[] {
+				typeof(System.Collections.ArrayList), typeof(System.Collections.Hashtable), typeof(System.Drawing.Color),
+				typeof(System.Drawing.Drawing2D.HatchStyle), typeof(System.Drawing.Drawing2D.LineJoin) };
+
+			public override Type BindToType(string assemblyName, string typeName)
+			{
+				string name = new System.Reflection.AssemblyName(assemblyName).Name;
+				foreach (System.Reflection.Assembly assembly in EntityAssemblies)
+				{
+					if (assembly.GetName().Name == name && assembly.GetType(typeName) != null)
+						return assembly.GetType(typeName);
+				}
+				foreach (Type type in FrameworkTypes)
+				{
+					if (type.FullName == typeName && type.Assembly.GetName().Name == name)
+						return type;
+				}
+				throw new System.Runtime.Serialization.SerializationException("An entity stream holds no " + typeName + ".");
+			}
 		}
 	}
 }
