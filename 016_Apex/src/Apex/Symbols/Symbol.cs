@@ -47,7 +47,7 @@ namespace Apex.Symbols
 		
 		public override bool Equals(object obj)
 		{
-			return (obj != null && GetHashCode() == obj.GetHashCode());
+			return (obj is Symbol && Name == ((Symbol)obj).Name);
 		}
 		
 		#region IList Members
