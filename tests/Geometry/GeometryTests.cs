@@ -199,6 +199,17 @@ namespace PlusDraw.Tests.Geometry
             Assert.NotSame(style[typeof(Placement)], p);
             Assert.Equal(Alignment.Top, p.Anchor);
         }
+
+        [Fact]
+        public void ACopiedEntityMeasuresAndStylesAsItsSource()
+        {
+            var wall = new Entity("wall");
+            wall.Geometry.Add(new LineSegment(new Vertex(0, 0), new Vertex(4, 3)));
+            var copy = new Entity(wall);
+            Assert.Equal(4.0, copy.Size.X);
+            Assert.Equal(3.0, copy.Size.Y);
+            Assert.Same(wall.Style, copy.Style);
+        }
     }
 
     static class ListExtensions

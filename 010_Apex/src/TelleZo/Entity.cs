@@ -41,6 +41,10 @@ namespace TelleZo
     {
       if (src == null)
         throw new System.ArgumentNullException("src");
+
+      // The style and geometry are shared, as the child entities are.
+      m_Style = src.m_Style;
+      m_Geometry = src.m_Geometry;
     }
 
     internal Entity(StyleClass styleClass, IGeometry geometry, int initialChildCapacity)
