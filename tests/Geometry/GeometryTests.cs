@@ -210,6 +210,46 @@ namespace PlusDraw.Tests.Geometry
             Assert.Equal(3.0, copy.Size.Y);
             Assert.Same(wall.Style, copy.Style);
         }
+
+        // Walls (0,0)-(4,0)-(4,3) with two marks: (1,1)-(1,2) takes no input, and after it
+        // (2,1)-(2,2) has no setting of its own, so it takes the walls' (all input).
+        [Fact]
+        public void PlanViewSnapsAndSelectsEveryKindAndLetsGoOfItsSceneWhenDisposed()
+        {
+            var room = new Entity();
+            room.Geometry.Add(new LineSegment(new Vertex(0, 0), new Vertex(4, 0)));
+            room.Geometry.Add(new LineSegment(new Vertex(4, 0), new Vertex(4, 3)));
+            var off = new Entity();
+            off.Style.Add(InputEnabled.None);
+            off.Geometry.Add(new LineSegment(new Vertex(1, 1), new Vertex(1, 2)));
+            var on = new Entity();
+            var mark = new LineSegment(new Vertex(2, 1), new Vertex(2, 2));
+            on.Geometry.Add(mark);
+            room.Add(off);
+            room.Add(on);
+            var view = new PlanView { Bounds = new System.Drawing.Rectangle(0, 0, 200, 200) };
+            try
+            {
+                view.RenderEngine = Apex.CE.Render.Win32.Instance;
+                view.Scene = room;
+                Assert.Equal(new Point2D(3, 0), view.Tools.Jump(new Point2D(3, -1), Snap.AnyLine));
+                Assert.Equal(new Point2D(4, 0), view.Tools.Jump(new Point2D(5, 0), Snap.Guideline));
+                Assert.Equal(new Point2D(4, 0.5), view.Tools.Pop(new Point2D(3, 0.5), Angle.Deg(0), Snap.AnyPoint));
+
+                Assert.Same(mark.V1, view.FindVertexNear(new Vertex(2, 1), 2));
+                System.Drawing.Point at = view.WorldToControlPoint(new Point2D(2, 1.5));
+                IList entityPath, geometryPath;
+                Assert.True(view.FindSelection(out entityPath, out geometryPath, at.X, at.Y, 4, SelectionFilter.AllGeometriesWType));
+                Assert.Same(on, entityPath[0]);
+            }
+            finally
+            {
+                view.Dispose();
+            }
+            var changed = (Delegate)typeof(Node).GetField("NodeChanged", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+            foreach (Delegate handler in changed == null ? new Delegate[0] : changed.GetInvocationList())
+                Assert.NotSame(view, handler.Target);
+        }
     }
 
     static class ListExtensions

@@ -34,6 +34,9 @@ namespace TelleZo
             {
                 if( m_Device != null )
                     m_Device.Dispose();
+
+                if( m_Scene != null )
+                    Apex.SceneGraph.Node.NodeChanged -= new EventHandler( SceneChanged );
  
                 m_InputScene = null;
                 m_Scene = null;
@@ -317,10 +320,13 @@ namespace TelleZo
 
             while( preorder.MoveNext() )
             {
-                // Adjust 'inputEnabled' for the current node shown in 'previous'.
+                // Adjust 'inputEnabled' for the current node shown in 'previous': the entries of the
+                // previous node and of its finished ancestors go, and it starts from its parent's.
 
                 for( int i = preorder.Depth; i <= top; i++ )
-                    inputEnabled = (Apex.SceneGraph.InputEnabled) stack.Pop();
+                    stack.Pop();
+
+                inputEnabled = ( stack.Count > 0 ) ? (Apex.SceneGraph.InputEnabled) stack.Peek() : Apex.SceneGraph.InputEnabled.All;
 
                 // Iterate current element after adjusting inputEnabled.
 
@@ -400,10 +406,13 @@ namespace TelleZo
 
             while( preorder.MoveNext() )
             {
-                // Adjust 'inputEnabled' for the current node shown in 'current'.
+                // Adjust 'inputEnabled' for the current node shown in 'current': the entries of the
+                // previous node and of its finished ancestors go, and it starts from its parent's.
 
                 for( int i = preorder.Depth; i <= top; i++ )
-                    inputEnabled = (Apex.SceneGraph.InputEnabled) bottom.Pop();
+                    bottom.Pop();
+
+                inputEnabled = ( bottom.Count > 0 ) ? (Apex.SceneGraph.InputEnabled) bottom.Peek() : Apex.SceneGraph.InputEnabled.All;
 
                 // Iterate current element after adjusting inputEnabled.
 

@@ -69,8 +69,24 @@ namespace TelleZo
 
             double mindist = Double.PositiveInfinity;
 
-            foreach( Point2D snap in GetSnaps( toNearest ) )
+            foreach( object obj in GetSnaps( toNearest ) )
             {
+                // A segment offers its point nearest the reference point, a guide point its location.
+
+                Point2D snap;
+                LineSegment ls = obj as LineSegment;
+
+                if( ls != null )
+                {
+                    Vector2D d = ls.Direction;
+                    double u = ( d.LengthSquared == 0.0 ) ? 0.0 : new Vector2D( ls.V1.Position, fromPoint ).Dot( d ) / d.LengthSquared;
+                    snap = ls.V1.Position.Interpolate( ls.V2.Position, Math.Max( 0.0, Math.Min( 1.0, u ) ) );
+                }
+                else if( obj is GuidePoint )
+                    snap = ((GuidePoint) obj).Point;
+                else
+                    snap = (Point2D) obj;
+
                 double testdist = fromPoint.DistanceSquared( snap );
 
                 if( testdist < mindist && testdist > 0.0 )
@@ -111,7 +127,7 @@ namespace TelleZo
                 {
                     // Else, type doesn't matter, its location does:
 
-                    Point2D p = ((GuidePoint) obj).Point;
+                    Point2D p = ( obj is GuidePoint ) ? ((GuidePoint) obj).Point : (Point2D) obj;
                     switch( dir )
                     {
                     case 000:
