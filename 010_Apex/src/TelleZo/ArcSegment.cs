@@ -106,7 +106,7 @@ namespace TelleZo
 				if (value != m_Bulge)
 				{
 					double formerValue = m_Bulge;
-					m_Bulge = (float)value;
+					m_Bulge = value;
 
 					// If Validate throws, the former bulge is restored, so OnChanged runs only for
 					// accepted values.

@@ -92,7 +92,7 @@ namespace TelleZo
 		/// </summary>
 		public static Placement Default
 		{
-			get { return new Placement(Alignment.Top, TriState.True, TriState.True); }
+			get { return new Placement(); }
 		}
 		private Alignment m_Anchor;
 		private TriState m_AutoFlip;
