@@ -95,14 +95,22 @@ namespace TelleZo
 		#endregion
 
 		/// <summary>
-		/// Gets the distance from a point to the nearest point of the segment.
+		/// Gets the point of the segment nearest to a point.
 		/// </summary>
-		internal double Distance(Point2D p)
+		internal Point2D NearestPoint(Point2D p)
 		{
 			Vector2D d = this.Direction;
 			double sqrLength = d.LengthSquared;
 			double t = (sqrLength == 0.0) ? 0.0 : new Vector2D(m_V1.Position, p).Dot(d) / sqrLength;
-			return p.Distance(m_V1.Position.Interpolate(m_V2.Position, Math.Max(0.0, Math.Min(1.0, t))));
+			return m_V1.Position.Interpolate(m_V2.Position, Math.Max(0.0, Math.Min(1.0, t)));
+		}
+
+		/// <summary>
+		/// Gets the distance from a point to the nearest point of the segment.
+		/// </summary>
+		internal double Distance(Point2D p)
+		{
+			return p.Distance(NearestPoint(p));
 		}
 	}
 }

@@ -74,14 +74,9 @@ namespace TelleZo
                 // A segment offers its point nearest the reference point, a guide point its location.
 
                 Point2D snap;
-                LineSegment ls = obj as LineSegment;
 
-                if( ls != null )
-                {
-                    Vector2D d = ls.Direction;
-                    double u = ( d.LengthSquared == 0.0 ) ? 0.0 : new Vector2D( ls.V1.Position, fromPoint ).Dot( d ) / d.LengthSquared;
-                    snap = ls.V1.Position.Interpolate( ls.V2.Position, Math.Max( 0.0, Math.Min( 1.0, u ) ) );
-                }
+                if( obj is LineSegment )
+                    snap = ((LineSegment) obj).NearestPoint( fromPoint );
                 else if( obj is GuidePoint )
                     snap = ((GuidePoint) obj).Point;
                 else
