@@ -74,10 +74,20 @@ namespace PlusDraw.Tests.Model
             Assert.Equal(5, env.DefaultTolerance);
             Assert.Equal(0, env.DrawingMethods.IndexOf("Drawing"));
 
-            // Changed, saved as the program saves them, and read at the next start.
+            // A unit with no suffixes in the settings gives none.
+            Assert.Empty(units.GetSuffixList(LinearUnits.Undefined));
+
+            // Changed, saved as the program saves them, and read at the next start: also inputs
+            // excluded from methods (one whose name is set again), and colours that have no name.
             units.DefaultUnit = LinearUnits.Meters;
             final.DecimalPlaces = 2;
             env.StepSize = 0.5;
+            env.DrawingMethods["Drawing"].Excludes.Add("Mouse");
+            DrawingMethod edit = env.DrawingMethods["Edit"];
+            edit.Excludes.Add("Keys");
+            edit.Name = "Edit";
+            app.DefaultStyles["Dimension"].StrokeColor = new StrokeColor(Color.FromArgb(10, 20, 30));
+            app.DefaultStyles["Dimension"].FillColor = new FillColor(Color.FromArgb(40, 50, 60));
             app.AppSettingsXMLdocument.Save(file);
             app = NewApp(false);
             Assert.Equal(LinearUnits.Meters, app.UnitSettings.DefaultUnit);
@@ -85,6 +95,11 @@ namespace PlusDraw.Tests.Model
             Assert.Equal(0.5, app.DrawingEnvironment.StepSize);
             Assert.Equal(" in", app.UnitSettings.GetSuffixList(LinearUnits.Inches)[0]);
             Assert.Equal(3, app.DrawingEnvironment.DrawingMethods.Count);
+            Assert.True(app.DrawingEnvironment.DrawingMethods["Drawing"].Excludes.Contains("Mouse"));
+            Assert.True(app.DrawingEnvironment.DrawingMethods["Edit"].Excludes.Contains("Keys"));
+            StyleClass dims = app.DefaultStyles["Dimension"].Style;
+            Assert.Equal(Color.FromArgb(10, 20, 30).ToArgb(), ((StrokeColor)dims[typeof(StrokeColor)]).Value.ToArgb());
+            Assert.Equal(Color.FromArgb(40, 50, 60).ToArgb(), ((FillColor)dims[typeof(FillColor)]).Value.ToArgb());
         }
 
         [Fact]

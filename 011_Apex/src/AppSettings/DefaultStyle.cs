@@ -7,6 +7,7 @@
  */
 using System;
 using System.Drawing;
+using System.Globalization;
 using System.Xml;
 using Apex.CF.Replacements;
 using Apex.SceneGraph;
@@ -62,7 +63,8 @@ namespace Apex.AppSettings
 		
 		protected void InitStyle()
 		{
-			m_style.Add(new StrokeColor(CF.Replacements.Drawing.Color.FromName(m_StrokeColorElement.InnerText)));
+			string strokeText = m_StrokeColorElement.InnerText;
+			m_style.Add(new StrokeColor(strokeText.StartsWith("#")?FromArgbText(strokeText):CF.Replacements.Drawing.Color.FromName(strokeText)));
 			
 			// A stored width of "0" stands for a hairline, and the StrokeWidth setter writes "0"
 			// for hairlines, so the round trip holds. float.Parse throws on non-numeric text.
@@ -74,16 +76,40 @@ namespace Apex.AppSettings
 			
 			m_style.Add(StrokePattern.Item((KnownLinePattern)CF.Replacements.Enum.Parse(KnownPatternType,m_StrokePatternElement.InnerText)));
 			
-			// Fill colour is stored as a KnownColor name. "Transparent" maps to FillColor.None,
-			// matching the setter, which writes Transparent when IsNone is true.
-			KnownColor fillColor = (KnownColor) CF.Replacements.Enum.Parse(KnownColorType, m_FillColorElement.InnerText);
-			if (fillColor == KnownColor.Transparent)
-				m_style.Add(FillColor.None);
-			else
-				m_style.Add(new FillColor(fillColor));
+			// Fill colour is stored as a KnownColor name, or as ARGB text when it has none.
+			// "Transparent" maps to FillColor.None, matching the setter, which writes Transparent
+			// when IsNone is true.
+			string fillText = m_FillColorElement.InnerText;
+			if (fillText.StartsWith("#"))
+				m_style.Add(new FillColor(FromArgbText(fillText)));
+			else {
+				KnownColor fillColor = (KnownColor) CF.Replacements.Enum.Parse(KnownColorType, fillText);
+				if (fillColor == KnownColor.Transparent)
+					m_style.Add(FillColor.None);
+				else
+					m_style.Add(new FillColor(fillColor));
+			}
 			
 			// byte.Parse accepts only 0 to 255, so any other stored opacity throws here.
 			m_style.Add(new FillOpacity(byte.Parse(m_FillOpacityElement.InnerText)));
+		}
+		
+		/// <summary>
+		/// The text a colour is stored as: the name of its KnownColor, or "#" and its ARGB value
+		/// in hex when no KnownColor has that value.
+		/// </summary>
+		static string ColorText(Color color)
+		{
+			KnownColor known = new CF.Replacements.Drawing.Color(color).ToKnownColor();
+			return known==0?"#" + color.ToArgb().ToString("X8"):known.ToString();
+		}
+		
+		/// <summary>
+		/// Reads back the "#" ARGB text that ColorText writes.
+		/// </summary>
+		static Color FromArgbText(string text)
+		{
+			return Color.FromArgb(int.Parse(text.Substring(1), NumberStyles.HexNumber));
 		}
 		
 		/// <summary>
@@ -110,8 +136,8 @@ namespace Apex.AppSettings
 				if (m_StrokeColorElement==null)
 					m_StrokeColorElement=InitElement("StrokeColor", new CF.Replacements.Drawing.Color(StrokeColor.Value).ToKnownColor().ToString());
 				// The colour is stored as the name of its KnownColor, which InitStyle reads back
-				// through Color.FromName.
-				m_StrokeColorElement.InnerText = new CF.Replacements.Drawing.Color(value.Value).ToKnownColor().ToString();
+				// through Color.FromName, or as ARGB text when it has none.
+				m_StrokeColorElement.InnerText = ColorText(value.Value);
 				m_style.Add(value);
 			}
 		}
@@ -144,9 +170,8 @@ namespace Apex.AppSettings
 				if (m_FillColorElement==null)
 					m_FillColorElement=InitElement("FillColor", FillColor.Value.ToString());
 				// A fill that IsNone is stored as Transparent. Any other fill is stored as its
-				// KnownColor name.
-				KnownColor fillColor = value.IsNone?KnownColor.Transparent:new CF.Replacements.Drawing.Color(value.Value).ToKnownColor();
-				m_FillColorElement.InnerText = fillColor.ToString();
+				// KnownColor name, or as ARGB text when it has none.
+				m_FillColorElement.InnerText = value.IsNone?KnownColor.Transparent.ToString():ColorText(value.Value);
 				m_style.Add(value);
 			}
 		}

@@ -456,11 +456,34 @@ namespace Apex.AppSettings
         /// <summary>
         /// Gets or sets the name of the m_method.
         /// </summary>
-        /// <value>The name of the m_method.</value>
+        /// <value>The name of the m_method: the element's own text, not that of its ExcludeInputMethods child.</value>
         public string Name
         {
-            get { return m_Element.InnerText; }
-            set { m_Element.InnerText= value; }
+            get { XmlText text = NameText; return text == null ? "" : text.Value; }
+            set
+            {
+                XmlText text = NameText;
+                if (text == null)
+                    m_Element.PrependChild(m_Element.OwnerDocument.CreateTextNode(value));
+                else
+                    text.Value = value;
+            }
+        }
+
+        /// <summary>
+        /// The element's text node holding the name, or null when it has none.
+        /// </summary>
+        XmlText NameText
+        {
+            get
+            {
+                foreach (XmlNode node in m_Element.ChildNodes)
+                {
+                    if (node is XmlText)
+                        return (XmlText)node;
+                }
+                return null;
+            }
         }
 
         /// <summary>

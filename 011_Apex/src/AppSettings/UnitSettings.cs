@@ -92,12 +92,12 @@ namespace Apex.AppSettings
 
             reader.MoveToContent();
             reader.ReadStartElement(unitName);
-            do
+            while (reader.IsStartElement())
             {
                 reader.ReadStartElement();
                 listOSuffixes.AddToCollectionOnly(reader.ReadString());
                 reader.ReadEndElement();
-            } while (reader.NodeType != XmlNodeType.EndElement);
+            }
             reader.Close();
             m_suffixLists.Add(listOSuffixes);
             return listOSuffixes;
