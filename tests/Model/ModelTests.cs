@@ -195,8 +195,10 @@ namespace PlusDraw.Tests.Model
             text.Geometry.Add(new TextVertex("Kitchen", 2, 3, 90));
             page.Layers[HardLayer.Text].LayerNode.Add(text);
             page.Comments.Add("Owner: Smith");
-            doc.Pages.Add().Name = "2";
-            doc.Comments.Add("Measured twice");
+            Page garage = doc.Pages.Add();
+            garage.Name = "2";
+            garage.Comment = "Garage";
+            doc.Comment = "Measured twice";
             doc.Save();
             Assert.True(doc.Saved);
             doc.Close();
@@ -225,7 +227,9 @@ namespace PlusDraw.Tests.Model
             Assert.Equal(new Point2D(2, 3), kitchen.V.Position);
             Assert.Equal(new[] { "Owner: Smith" }, new[] { p.Comments[0] });
             Assert.Equal(0, back.Pages[1].AreaCodes.Count);
+            Assert.Equal("Garage", back.Pages[1].Comment);
             Assert.Equal("Measured twice", back.Comments[0]);
         }
+
     }
 }

@@ -114,8 +114,11 @@ namespace Apex.DOM {
 			return false;
 		}
 		public string Comment {
-			get { return m_comments[0]; }
-			set { m_comments[0] = value; }
+			get { return m_comments.Count == 0 ? "" : m_comments[0]; }
+			set {
+				if(m_comments.Count == 0) m_comments.Add(value);
+				else m_comments[0] = value;
+			}
 		}
 		public StringCollection Comments {
 			get { return m_comments; }

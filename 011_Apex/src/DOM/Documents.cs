@@ -68,7 +68,7 @@ namespace Apex.DOM {
 		}
 		public Document New() { return New("temp" + Application.GetNextDocNumber()); }
 		public Document New(string DocumentName) { Document D = Add(DocumentName); D.NewPage(); return D; }
-		public void Close() { base.Clear(); }
+		public void Close() { base.Clear(); CheckForActiveDocument(); }
 		public Document this[int Index] {
 			get {
 				if(Index > Count - 1 || Index < 0)

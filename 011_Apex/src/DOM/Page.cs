@@ -219,11 +219,14 @@ namespace Apex.DOM
         {
             get 
             {
-                return  this.Comments[0];
+                return this.Comments.Count == 0 ? "" : this.Comments[0];
             }
             set 
             {
-               this.Comments[0] = value;
+                if (this.Comments.Count == 0)
+                    this.Comments.Add(value);
+                else
+                    this.Comments[0] = value;
             }
         }
 

@@ -45,7 +45,7 @@ namespace Apex.DOM
 
 		public override void Remove(int Index)
 		{
-			Document.Views.Remove(Index);
+			Document.Views.Remove(this[Index]);
 		}
 		public override void Remove(IView view)
 		{
