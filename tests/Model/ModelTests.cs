@@ -231,5 +231,47 @@ namespace PlusDraw.Tests.Model
             Assert.Equal("Measured twice", back.Comments[0]);
         }
 
+        [Fact]
+        public void Ax2FileWithFreeLinesAndNestedBlocksOpensWithThem()
+        {
+            Application app = NewApp();
+            string file = Path.Combine(Path.GetTempPath(), "PlusDraw v2 " + Guid.NewGuid().ToString("N") + ".ax2");
+            AXS_StoreClass store = new AXS_StoreClass();
+            AXF_PageClass page = new AXF_PageClass();
+            page.Scale = 12;
+            AXF_BlockClass leaf = new AXF_BlockClass(), door = new AXF_BlockClass();
+            leaf.Blockname = "Leaf";
+            leaf.Entities.Add(Line(0, 0, 3, 0));
+            door.Blockname = "Door";
+            door.Entities.Add(Insert("Leaf"));
+            page.Blocks.Add(leaf);
+            page.Blocks.Add(door);
+            page.Entities.Add(Line(0, 0, 10, 0));
+            page.Entities.Add(Insert("Door"));
+            store.Pages.Add(page);
+            Assert.Equal(0, store.SaveToFile(file));
+
+            Document back = app.Documents.Open(file);
+            File.Delete(file);
+            Entity line = (Entity)back.Pages[0].Layers[HardLayer.FreeForm].LayerNode[0];
+            Assert.Equal(new Point2D(10, 0), ((LineSegment)line.Geometry[0]).V2.Position);
+            SymbolInsert insert = (SymbolInsert)back.Pages[0].Layers[HardLayer.Symbol].LayerNode[0];
+            Assert.Equal("Leaf", ((SymbolInsert)insert.Symbol[0]).Symbol.Name);
+        }
+
+        static AXF_Line_EntityClass Line(double x1, double y1, double x2, double y2)
+        {
+            AXF_Line_EntityClass line = new AXF_Line_EntityClass();
+            line.Start.x = x1; line.Start.y = y1; line.End.x = x2; line.End.y = y2;
+            return line;
+        }
+
+        static AXF_Insert_EntityClass Insert(string block)
+        {
+            AXF_Insert_EntityClass insert = new AXF_Insert_EntityClass();
+            insert.Name = block;
+            insert.Scale.x = insert.Scale.y = 1;
+            return insert;
+        }
     }
 }

@@ -105,6 +105,7 @@ namespace Apex.ModelConversion
 				this.Symbols[0].Add(pageSymbol);
 
 				Entity[] pageGraph = new Entity[p.Entities.Count];
+				bool[] areaOutlines = new bool[pageGraph.Length];
 				
 				for (int k = 0; k < p.Entities.Count; k++)
 				{
@@ -132,6 +133,7 @@ namespace Apex.ModelConversion
 						AreaDefined droppedCode = new AreaDefined(code);
 						
 						Entity entity = pageGraph[area.EntityIndex];
+						areaOutlines[area.EntityIndex] = true;
 						StyleClass s = entity.Style;
 						droppedCode.AreaCodeNode = entity;
 						entity.Style = s;
@@ -182,6 +184,16 @@ namespace Apex.ModelConversion
 
 						CurrentPage.AreaCodes.Add(droppedCode);
 						definedLayer.LayerNode.Add(droppedCode.AreaCodeNode);
+					}
+				}
+
+				// The entities that outline no area: inserts go on the symbol layer, the other
+				// lines and arcs on the free-form layer.
+				for (int k = 0; k < pageGraph.Length; k++)
+				{
+					if (pageGraph[k] != null && !areaOutlines[k])
+					{
+						CurrentPage.Layers[pageGraph[k] is SymbolInsert ? HardLayer.Symbol : HardLayer.FreeForm].LayerNode.Add(pageGraph[k]);
 					}
 				}
 
@@ -338,7 +350,7 @@ namespace Apex.ModelConversion
 
 			foreach (IAXF_Block block in blocks)
 			{
-                Entity blockSymbol = ConvertBlock(block);
+                Entity blockSymbol = ConvertBlock(block, symbols);
 				symbols.Add(blockSymbol);
 			}
 
@@ -346,7 +358,10 @@ namespace Apex.ModelConversion
 			return symbols;
 		}
 
-		private Symbol ConvertBlock(IAXF_Block block)
+		/// <summary>
+		/// Converts one block; an insert in it names a block among the symbols converted before it.
+		/// </summary>
+		private Symbol ConvertBlock(IAXF_Block block, Entity symbols)
 		{
 			m_Tracer.WriteVerbose("ConvertBlock {", 1);
 
@@ -364,7 +379,7 @@ namespace Apex.ModelConversion
 
 			foreach (IAXF_Entity v2entity in block.Entities)
 			{
-				Entity v3entity = ConvertEntity(v2entity, null);
+				Entity v3entity = ConvertEntity(v2entity, symbols);
                 
 				if (v3entity != null)
 				{
