@@ -74,10 +74,20 @@ namespace PlusDraw.Tests.Model
             Assert.Equal(5, env.DefaultTolerance);
             Assert.Equal(0, env.DrawingMethods.IndexOf("Drawing"));
 
-            // Changed, saved as the program saves them, and read at the next start.
+            // A unit with no suffixes in the settings gives none.
+            Assert.Empty(units.GetSuffixList(LinearUnits.Undefined));
+
+            // Changed, saved as the program saves them, and read at the next start: also inputs
+            // excluded from methods (one whose name is set again), and colours that have no name.
             units.DefaultUnit = LinearUnits.Meters;
             final.DecimalPlaces = 2;
             env.StepSize = 0.5;
+            env.DrawingMethods["Drawing"].Excludes.Add("Mouse");
+            DrawingMethod edit = env.DrawingMethods["Edit"];
+            edit.Excludes.Add("Keys");
+            edit.Name = "Edit";
+            app.DefaultStyles["Dimension"].StrokeColor = new StrokeColor(Color.FromArgb(10, 20, 30));
+            app.DefaultStyles["Dimension"].FillColor = new FillColor(Color.FromArgb(40, 50, 60));
             app.AppSettingsXMLdocument.Save(file);
             app = NewApp(false);
             Assert.Equal(LinearUnits.Meters, app.UnitSettings.DefaultUnit);
@@ -85,6 +95,11 @@ namespace PlusDraw.Tests.Model
             Assert.Equal(0.5, app.DrawingEnvironment.StepSize);
             Assert.Equal(" in", app.UnitSettings.GetSuffixList(LinearUnits.Inches)[0]);
             Assert.Equal(3, app.DrawingEnvironment.DrawingMethods.Count);
+            Assert.True(app.DrawingEnvironment.DrawingMethods["Drawing"].Excludes.Contains("Mouse"));
+            Assert.True(app.DrawingEnvironment.DrawingMethods["Edit"].Excludes.Contains("Keys"));
+            StyleClass dims = app.DefaultStyles["Dimension"].Style;
+            Assert.Equal(Color.FromArgb(10, 20, 30).ToArgb(), ((StrokeColor)dims[typeof(StrokeColor)]).Value.ToArgb());
+            Assert.Equal(Color.FromArgb(40, 50, 60).ToArgb(), ((FillColor)dims[typeof(FillColor)]).Value.ToArgb());
         }
 
         [Fact]
@@ -183,8 +198,10 @@ namespace PlusDraw.Tests.Model
             text.Geometry.Add(new TextVertex("Kitchen", 2, 3, 90));
             page.Layers[HardLayer.Text].LayerNode.Add(text);
             page.Comments.Add("Owner: Smith");
-            doc.Pages.Add().Name = "2";
-            doc.Comments.Add("Measured twice");
+            Page garage = doc.Pages.Add();
+            garage.Name = "2";
+            garage.Comment = "Garage";
+            doc.Comment = "Measured twice";
             doc.Save();
             Assert.True(doc.Saved);
             doc.Close();
@@ -213,7 +230,51 @@ namespace PlusDraw.Tests.Model
             Assert.Equal(new Point2D(2, 3), kitchen.V.Position);
             Assert.Equal(new[] { "Owner: Smith" }, new[] { p.Comments[0] });
             Assert.Equal(0, back.Pages[1].AreaCodes.Count);
+            Assert.Equal("Garage", back.Pages[1].Comment);
             Assert.Equal("Measured twice", back.Comments[0]);
+        }
+
+        [Fact]
+        public void Ax2FileWithFreeLinesAndNestedBlocksOpensWithThem()
+        {
+            Application app = NewApp();
+            string file = Path.Combine(Path.GetTempPath(), "PlusDraw v2 " + Guid.NewGuid().ToString("N") + ".ax2");
+            AXS_StoreClass store = new AXS_StoreClass();
+            AXF_PageClass page = new AXF_PageClass();
+            page.Scale = 12;
+            AXF_BlockClass leaf = new AXF_BlockClass(), door = new AXF_BlockClass();
+            leaf.Blockname = "Leaf";
+            leaf.Entities.Add(Line(0, 0, 3, 0));
+            door.Blockname = "Door";
+            door.Entities.Add(Insert("Leaf"));
+            page.Blocks.Add(leaf);
+            page.Blocks.Add(door);
+            page.Entities.Add(Line(0, 0, 10, 0));
+            page.Entities.Add(Insert("Door"));
+            store.Pages.Add(page);
+            Assert.Equal(0, store.SaveToFile(file));
+
+            Document back = app.Documents.Open(file);
+            File.Delete(file);
+            Entity line = (Entity)back.Pages[0].Layers[HardLayer.FreeForm].LayerNode[0];
+            Assert.Equal(new Point2D(10, 0), ((LineSegment)line.Geometry[0]).V2.Position);
+            SymbolInsert insert = (SymbolInsert)back.Pages[0].Layers[HardLayer.Symbol].LayerNode[0];
+            Assert.Equal("Leaf", ((SymbolInsert)insert.Symbol[0]).Symbol.Name);
+        }
+
+        static AXF_Line_EntityClass Line(double x1, double y1, double x2, double y2)
+        {
+            AXF_Line_EntityClass line = new AXF_Line_EntityClass();
+            line.Start.x = x1; line.Start.y = y1; line.End.x = x2; line.End.y = y2;
+            return line;
+        }
+
+        static AXF_Insert_EntityClass Insert(string block)
+        {
+            AXF_Insert_EntityClass insert = new AXF_Insert_EntityClass();
+            insert.Name = block;
+            insert.Scale.x = insert.Scale.y = 1;
+            return insert;
         }
     }
 }
