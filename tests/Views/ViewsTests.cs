@@ -192,16 +192,32 @@ namespace PlusDraw.Tests.Views
             {
                 PolyLine walls = DrawSquare(window);
                 ILine bottom = walls[0];
+                IGeometry deleted = null;
+                ((WindowViewOutputSingleSelection)window.CurrentView).OnDeleteSelection += (sender, e) => deleted = e.SelectedGeometry;
                 window.Stylus("MouseDown", bottom.V1.Position + new Vector2D(0.5, 0));
                 window.Stylus("MouseUp", bottom.V1.Position + new Vector2D(0.5, 0));
                 window.Key(Keys.Delete);
 
                 Assert.Equal(3, walls.Count);
                 Assert.Equal(-1, walls.IndexOf(bottom));
+                Assert.Same(bottom, deleted);
                 Entity labels = window.ViewedPage.Layers[HardLayer.Dimensions].LayerNode;
                 Assert.Equal(3, labels.Count);
                 foreach (LinearDimension label in labels)
                     Assert.NotSame(bottom, label.Line);
+
+                // A lone segment selected, then its end clicked: Delete still takes it from its entity.
+                Entity lone = new Entity();
+                LineSegment wall = new LineSegment(new Vertex(bottom.V1.Position + new Vector2D(0, -1)), new Vertex(bottom.V1.Position + new Vector2D(2, -1)));
+                lone.Geometry.Add(wall);
+                window.ViewedPage.Layers[HardLayer.Drawing].LayerNode.Add(lone);
+                window.Stylus("MouseDown", wall.V1.Position + new Vector2D(1, 0));
+                window.Stylus("MouseUp", wall.V1.Position + new Vector2D(1, 0));
+                window.Stylus("MouseDown", wall.V2.Position);
+                window.Stylus("MouseUp", wall.V2.Position);
+                window.Key(Keys.Delete);
+                Assert.Equal(0, lone.Geometry.Count);
+                Assert.Same(wall, deleted);
             }
         }
     }

@@ -230,7 +230,8 @@ namespace Apex.Views.ViewIO
 
         public void ButtonDownHandler(int x, int y)
         {
-            if (m_segmentGeometries != null && m_view.FindSelection(out m_entityPath, out m_selectedGeometries, x, y, 8, SelectionFilter.VextorPtWType))
+            IList vertexEntityPath;
+            if (m_segmentGeometries != null && m_view.FindSelection(out vertexEntityPath, out m_selectedGeometries, x, y, 8, SelectionFilter.VextorPtWType))
             {
                 m_clickedV = (IVertex)m_selectedGeometries[0];
                 base.ButtonDownHandler();
@@ -269,10 +270,12 @@ namespace Apex.Views.ViewIO
                     tempLineTool.StartDelete(((Entity)m_entityPath[0]).Geometry, (IGeometry)m_segmentGeometries[0]);
                     tempLineTool.FinishDelete();
                 }
+                SelectingTool deletedSelectingTool = this.m_selectingTool;
+                IList deletedGeometries = this.m_segmentGeometries;
                 HideSelection();
                 if(OnDeleteSelection!= null)
                 {
-                    OnDeleteSelection(this, new SingleSelectionEventArgs(this.m_selectingTool,this.m_segmentGeometries));
+                    OnDeleteSelection(this, new SingleSelectionEventArgs(deletedSelectingTool, deletedGeometries));
                 }
             }
         }
