@@ -182,6 +182,18 @@ namespace PlusDraw.Tests.Views
                 Assert.True(walls.IsClosed);
                 Assert.True(walls.V1.Position.Distance(to) < 0.02);
                 Assert.Equal(5.0, walls.Area, 1);
+
+                // The end-vertex move started on the outline itself (a room read from a file holds it bare), undone and redone.
+                Point2D topLeft = walls[2].V2.Position;
+                Commands commands = window.ViewedPage.OwnerDocument.Commands;
+                MoveEndVertexTool tool = new MoveEndVertexTool(window.ViewedPage);
+                tool.StartMove(walls, (LineSegment)walls[1], walls[1].V2);
+                tool.RubberMove(new Vector2D(0, 1));
+                tool.FinishMove();
+                commands.UnDo();
+                Assert.True(walls[2].V2.Position.Distance(topLeft) < 1e-9);
+                commands.ReDo();
+                Assert.True(walls[2].V2.Position.Distance(topLeft + new Vector2D(0, 1)) < 1e-9);
             }
         }
 

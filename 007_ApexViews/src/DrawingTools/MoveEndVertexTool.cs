@@ -120,7 +120,7 @@ namespace Apex.Views.DrawingTools
             {
                 foreach (LineList LinePair in m_linePairs)
                 {
-                    Apex.Views.DrawingTools.MoveEndVertexTool.MoveV2ofSegment(((Line)LinePair[0]).Current as PolyLine, LinePair[1], m_newVector);
+                    Apex.Views.DrawingTools.MoveEndVertexTool.MoveV2ofSegment(LinePair[0] is Line ? ((Line)LinePair[0]).Current as PolyLine : (PolyLine)LinePair[0], LinePair[1], m_newVector);
                 }
             }
             public override void Unexecute()
@@ -128,7 +128,7 @@ namespace Apex.Views.DrawingTools
                 PolyLine IPL;
                 foreach (LineList LinePair in m_linePairs)
                 {
-                    IPL = ((Line)LinePair[0]).Current as PolyLine;
+                    IPL = LinePair[0] is Line ? ((Line)LinePair[0]).Current as PolyLine : (PolyLine)LinePair[0];
                     Apex.Views.DrawingTools.MoveEndVertexTool.MoveV2ofSegment(IPL, LinePair[1], m_newVector * -1);
                 }
                 if (m_document != null)
