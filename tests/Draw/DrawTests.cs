@@ -145,6 +145,14 @@ namespace PlusDraw.Tests.Draw
                 Assert.False(s.Drawing);
                 Assert.Equal("4", s.Text("label_Area"));
             }
+            // Labels not placed by hand: each wall gets its label as it is fixed.
+            using (Sketch s = new Sketch("<Dimensions><Final Placement=\"AutoOutside\" /></Dimensions>"))
+            {
+                s.Keys(Keys.Right, Keys.NumPad6, Keys.Enter, Keys.Up, Keys.Enter);
+                Assert.Equal(2, s.Labels.Count);
+                Assert.Equal("2.0 ft", ((LinearDimension)s.Labels[0]).Text);
+                Assert.Equal("1.0 ft", ((LinearDimension)s.Labels[1]).Text);
+            }
         }
 
         [Fact]

@@ -172,7 +172,7 @@ namespace Apex.Views.DrawingTools
                 LDLabel.AlignToLine(m_DimBehavior.Alignment);
                 FinishLabel();
             }
-            return m_label.V.Position;
+            return LDLabel.V.Position;
         }
         public override void FinishLabel()
         {
