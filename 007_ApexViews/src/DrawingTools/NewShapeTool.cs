@@ -302,7 +302,7 @@ namespace Apex.Views.DrawingTools
                {
                   m_iline = null;
                   this.StartLine(m_EndVertex.Position);
-                  this.FinishLine();
+                  return this.FinishLine();
                }
             }
             else

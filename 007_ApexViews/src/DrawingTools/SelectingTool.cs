@@ -80,12 +80,18 @@ namespace Apex.Views.DrawingTools
 		/// </summary>
 		public void Show()
 		{
+			// Shown already: the items are in the entity once.
+			if (m_visible)
+			{
+				return;
+			}
 			// Every item must implement IGeometry, or the foreach cast throws partway through and
 			// leaves the earlier items already added.
 			foreach (IGeometry geometry in m_geometryList)
 			{
 				m_entity.Geometry.Add(geometry);
 			}
+			m_visible = true;
 		}
 
 		/// <summary>
@@ -99,6 +105,7 @@ namespace Apex.Views.DrawingTools
 			{
 				m_entity.Geometry.Remove(geometry);
 			}
+			m_visible = false;
 		}
 		#endregion
 
@@ -109,8 +116,8 @@ namespace Apex.Views.DrawingTools
 		/// </summary>
 		public bool Visible
 		{
-			// Returns m_visible, which is protected so derived classes can set it; nothing in this
-			// class assigns it.
+			// Returns m_visible, set by Show and cleared by Hide; it is protected so derived classes
+			// can set it too.
 			get { return m_visible; }
 		}
 
