@@ -182,6 +182,18 @@ namespace PlusDraw.Tests.Views
                 Assert.True(walls.IsClosed);
                 Assert.True(walls.V1.Position.Distance(to) < 0.02);
                 Assert.Equal(5.0, walls.Area, 1);
+
+                // The end-vertex move started on the outline itself (a room read from a file holds it bare), undone and redone.
+                Point2D topLeft = walls[2].V2.Position;
+                Commands commands = window.ViewedPage.OwnerDocument.Commands;
+                MoveEndVertexTool tool = new MoveEndVertexTool(window.ViewedPage);
+                tool.StartMove(walls, (LineSegment)walls[1], walls[1].V2);
+                tool.RubberMove(new Vector2D(0, 1));
+                tool.FinishMove();
+                commands.UnDo();
+                Assert.True(walls[2].V2.Position.Distance(topLeft) < 1e-9);
+                commands.ReDo();
+                Assert.True(walls[2].V2.Position.Distance(topLeft + new Vector2D(0, 1)) < 1e-9);
             }
         }
 
@@ -192,16 +204,32 @@ namespace PlusDraw.Tests.Views
             {
                 PolyLine walls = DrawSquare(window);
                 ILine bottom = walls[0];
+                IGeometry deleted = null;
+                ((WindowViewOutputSingleSelection)window.CurrentView).OnDeleteSelection += (sender, e) => deleted = e.SelectedGeometry;
                 window.Stylus("MouseDown", bottom.V1.Position + new Vector2D(0.5, 0));
                 window.Stylus("MouseUp", bottom.V1.Position + new Vector2D(0.5, 0));
                 window.Key(Keys.Delete);
 
                 Assert.Equal(3, walls.Count);
                 Assert.Equal(-1, walls.IndexOf(bottom));
+                Assert.Same(bottom, deleted);
                 Entity labels = window.ViewedPage.Layers[HardLayer.Dimensions].LayerNode;
                 Assert.Equal(3, labels.Count);
                 foreach (LinearDimension label in labels)
                     Assert.NotSame(bottom, label.Line);
+
+                // A lone segment selected, then its end clicked: Delete still takes it from its entity.
+                Entity lone = new Entity();
+                LineSegment wall = new LineSegment(new Vertex(bottom.V1.Position + new Vector2D(0, -1)), new Vertex(bottom.V1.Position + new Vector2D(2, -1)));
+                lone.Geometry.Add(wall);
+                window.ViewedPage.Layers[HardLayer.Drawing].LayerNode.Add(lone);
+                window.Stylus("MouseDown", wall.V1.Position + new Vector2D(1, 0));
+                window.Stylus("MouseUp", wall.V1.Position + new Vector2D(1, 0));
+                window.Stylus("MouseDown", wall.V2.Position);
+                window.Stylus("MouseUp", wall.V2.Position);
+                window.Key(Keys.Delete);
+                Assert.Equal(0, lone.Geometry.Count);
+                Assert.Same(wall, deleted);
             }
         }
     }
