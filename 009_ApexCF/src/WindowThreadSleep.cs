@@ -11,12 +11,17 @@ namespace Apex.CF
 		static public void Sleep( int millisecondsTimeOut )
 		{
 			CurLevel++;
-			LastLevel = CurLevel;
-			System.Windows.Forms.Application.DoEvents();
-			if( LastLevel == CurLevel )
+			int Start = System.Environment.TickCount;
+			do
 			{
-				System.Threading.Thread.Sleep( millisecondsTimeOut );
+				LastLevel = CurLevel;
+				System.Windows.Forms.Application.DoEvents();
+				if( LastLevel == CurLevel )
+				{
+					System.Threading.Thread.Sleep( System.Math.Min( millisecondsTimeOut, 10 ) );
+				}
 			}
+			while( System.Environment.TickCount - Start < millisecondsTimeOut );
 			CurLevel--;
 		}
 	}

@@ -103,5 +103,21 @@ namespace PlusDraw.Tests.CF
                 }
             }
         }
+
+        // Beside the cursor, two other CF helpers of 009_ApexCF: WindowThreadSleep keeps the window
+        // answering while it waits, and a SubclassHelper with no handler hands the window its message back.
+        [Fact]
+        public void SleepPumpsMessagesUntilItsTimeoutEnds()
+        {
+            Application.DoEvents();
+            int ticks = 0;
+            using (Timer timer = new Timer { Interval = 50 })
+            {
+                timer.Tick += (s, e) => ticks++;
+                timer.Start();
+                Apex.CF.WindowThreadSleep.Sleep(500);
+            }
+            Assert.True(ticks > 0);
+        }
     }
 }
