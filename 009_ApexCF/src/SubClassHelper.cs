@@ -110,6 +110,7 @@ namespace Apex.CF
 		public new void Dispose()
 		{
 			Dispose(true);
+			GC.SuppressFinalize(this);
 		}
 
 		private void Dispose( bool disposing )
@@ -147,6 +148,10 @@ namespace Apex.CF
 					{
 						m.Result		= (IntPtr)ax_CF_SubClassHelper_CallSubClass( m_NativeSubClassHelper, msg.HWnd, (uint)msg.Msg, msg.WParam, msg.LParam );
 					}
+				}
+				else
+				{
+					m.Result		= (IntPtr)ax_CF_SubClassHelper_CallSubClass( m_NativeSubClassHelper, msg.HWnd, (uint)msg.Msg, msg.WParam, msg.LParam );
 				}
 				// message handling complete
 				return;

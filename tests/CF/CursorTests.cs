@@ -119,5 +119,25 @@ namespace PlusDraw.Tests.CF
             }
             Assert.True(ticks > 0);
         }
+
+        class Spy : Form
+        {
+            public int Moves;
+            protected override void WndProc(ref Message m) { if (m.Msg == 0x47) Moves++; base.WndProc(ref m); }
+        }
+
+        [Fact]
+        public void SubclassHelperWithoutHandlerPassesTheMessageToTheWindow()
+        {
+            using (Spy form = new Spy())
+            {
+                Apex.CF.SubclassHelper helper = new Apex.CF.SubclassHelper(form);
+                form.WindowState = FormWindowState.Minimized;
+                form.Moves = 0;
+                typeof(Form).GetMethod("OnResize", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(form, new object[] { EventArgs.Empty });
+                helper.Dispose();
+                Assert.Equal(1, form.Moves);
+            }
+        }
     }
 }
