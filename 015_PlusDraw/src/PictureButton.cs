@@ -177,7 +177,8 @@ namespace PlusDraw
 			{
 				Rectangle rect = new Rectangle( 0, 0, this.Width-1, this.Height-1 );
 				e.Graphics.DrawRectangle( m_BorderPen, rect );
-                PaintImage(this.m_Image, e.Graphics);
+				if (m_Image != null)
+                    PaintImage(this.m_Image, e.Graphics);
 			}
 		}
 

@@ -305,5 +305,17 @@ namespace PlusDraw.Tests.Start
             });
             Directory.Delete(docs, true);
         }
+
+        // A picture button (the page dialog's buttons) painted before its image is set shows its border.
+        [Fact]
+        public void PictureButtonWithoutImagePaintsItsBorder()
+        {
+            using (PictureButton button = new PictureButton())
+            using (Bitmap shot = new Bitmap(button.Width, button.Height))
+            {
+                button.DrawToBitmap(shot, button.ClientRectangle);
+                Assert.Equal(Color.Black.ToArgb(), shot.GetPixel(0, 0).ToArgb());
+            }
+        }
     }
 }
