@@ -407,6 +407,7 @@ namespace PlusDraw
 			if (success)
 			{
 				Distance = placeHolder;
+				returnValue = true;
 			}
 			return returnValue;
 		}
