@@ -544,9 +544,10 @@ namespace Apex.CE.UI.DocList
 				{
 					if ( Index >= 0 )
 					{
-						--Index;
-						if ( DocListAPI.DocList_GetNextWaveFile( m_Parent.DocListHandle, ref Index ) )
-							return new DocumentListItem( m_Parent, Index );
+						// the Index-th wave file, counted from the first
+						int index = -1;
+						while ( DocListAPI.DocList_GetNextWaveFile( m_Parent.DocListHandle, ref index ) )
+							if ( Index-- == 0 ) return new DocumentListItem( m_Parent, index );
 					}
 					throw new IndexOutOfRangeException();
 				}
@@ -556,10 +557,10 @@ namespace Apex.CE.UI.DocList
 			{
 				get
 				{
-					int index = -1;
+					int index = -1, count = 0;
 					if ( m_Parent.DocListHandle != IntPtr.Zero )
-						while ( DocListAPI.DocList_GetNextWaveFile( m_Parent.DocListHandle, ref index ) ) ;
-					return index+1;
+						while ( DocListAPI.DocList_GetNextWaveFile( m_Parent.DocListHandle, ref index ) ) ++count;
+					return count;
 				}
 			}
 		}

@@ -158,6 +158,9 @@ namespace PlusDraw.Host
 						m_Folder = CoreDll.Str(m.LParam) ?? "";
 						Fill();
 						return;
+					case 1634:	// DLM_GETNEXTWAVE: lParam int*, the item to search on from (-1 for the first)
+						m.Result = (IntPtr)NextWave(m.LParam);
+						return;
 					case 1638:	// DLM_GETFILTERINDEX
 						m.Result = (IntPtr)m_FilterIndex;
 						return;
@@ -195,6 +198,18 @@ namespace PlusDraw.Host
 					if (((flags & 1) == 0 || Items[i].Focused) && ((flags & 2) == 0 || Items[i].Selected))	// LVNI_FOCUSED, LVNI_SELECTED
 						return i;
 				return -1;
+			}
+
+			// The next item after *pIndex that is a .wav file: its index goes to *pIndex (1), or there is none (0).
+			int NextWave(IntPtr pIndex)
+			{
+				for (int i = Math.Max(Marshal.ReadInt32(pIndex) + 1, 0); i < Items.Count; i++)
+					if (((string)Items[i].Tag).EndsWith(".wav", StringComparison.OrdinalIgnoreCase))
+					{
+						Marshal.WriteInt32(pIndex, i);
+						return 1;
+					}
+				return 0;
 			}
 
 			// LVITEM { UINT mask; int iItem, iSubItem; UINT state, stateMask; LPTSTR pszText; int cchTextMax; ... }

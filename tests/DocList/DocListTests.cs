@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
@@ -56,8 +57,12 @@ namespace PlusDraw.Tests.DocList
             string docs = Path.Combine(Path.GetTempPath(), "plusdraw-doclist-" + Guid.NewGuid().ToString("N"));
             string before = Environment.GetEnvironmentVariable("PLUSDRAW_MYDOCUMENTS");
             Directory.CreateDirectory(Path.Combine(docs, "Apex"));
-            foreach (string file in new[] { "a.ax2", "b.ax2", "notes.txt" })
-                File.WriteAllText(Path.Combine(docs, "Apex", file), "");
+            string[] files = { "a.ax2", "x.wav", "b.ax2", "y.wav", "notes.txt" };
+            for (int i = 0; i < files.Length; i++)                              // newest first: waves between the sketches
+            {
+                File.WriteAllText(Path.Combine(docs, "Apex", files[i]), "");
+                File.SetLastWriteTime(Path.Combine(docs, "Apex", files[i]), DateTime.Now.AddMinutes(-i));
+            }
             Environment.SetEnvironmentVariable("PLUSDRAW_MYDOCUMENTS", docs);   // the stand-in reads it at each call
             try
             {
@@ -66,7 +71,7 @@ namespace PlusDraw.Tests.DocList
                     var list = new DocumentList();
                     form.Controls.Add(list);
                     list.Bounds = form.ClientRectangle;
-                    list.Filter = "Apex v2 files (*.ax2)|*.ax2";
+                    list.Filter = "Apex v2 files (*.ax2)|*.ax2|Sketches and sounds|*.ax2;*.wav";
                     list.FilterIndex = 0;
                     list.Folder = "Apex";
                     DocumentListNotificationEventArgs opened = null;
@@ -88,6 +93,15 @@ namespace PlusDraw.Tests.DocList
                     Assert.NotNull(opened);
                     Assert.Equal(1, opened.Index);
                     Assert.Equal(Path.Combine(docs, "Apex", list.Items[1].Name + ".ax2"), opened.Pathname);
+
+                    // The second filter lists the wave files too: each wave file once, the selected one once.
+                    list.FilterIndex = 1;
+                    names.Clear();
+                    foreach (DocumentListItem item in list.WaveFileItems)
+                        names.Add(item.Name);
+                    Assert.Equal(new[] { "x", "y" }, names);
+                    list.WaveFileItems[1].Selected = true;
+                    Assert.Equal(new object[] { 3 }, list.SelectedWaveFileIndices.Cast<object>());
                 }
             }
             finally
