@@ -103,5 +103,41 @@ namespace PlusDraw.Tests.CF
                 }
             }
         }
+
+        // Beside the cursor, two other CF helpers of 009_ApexCF: WindowThreadSleep keeps the window
+        // answering while it waits, and a SubclassHelper with no handler hands the window its message back.
+        [Fact]
+        public void SleepPumpsMessagesUntilItsTimeoutEnds()
+        {
+            Application.DoEvents();
+            int ticks = 0;
+            using (Timer timer = new Timer { Interval = 50 })
+            {
+                timer.Tick += (s, e) => ticks++;
+                timer.Start();
+                Apex.CF.WindowThreadSleep.Sleep(500);
+            }
+            Assert.True(ticks > 0);
+        }
+
+        class Spy : Form
+        {
+            public int Moves;
+            protected override void WndProc(ref Message m) { if (m.Msg == 0x47) Moves++; base.WndProc(ref m); }
+        }
+
+        [Fact]
+        public void SubclassHelperWithoutHandlerPassesTheMessageToTheWindow()
+        {
+            using (Spy form = new Spy())
+            {
+                Apex.CF.SubclassHelper helper = new Apex.CF.SubclassHelper(form);
+                form.WindowState = FormWindowState.Minimized;
+                form.Moves = 0;
+                typeof(Form).GetMethod("OnResize", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(form, new object[] { EventArgs.Empty });
+                helper.Dispose();
+                Assert.Equal(1, form.Moves);
+            }
+        }
     }
 }
