@@ -6,7 +6,7 @@ using Cursor = Apex.CF.Replacements.Windows.Forms.Cursor;
 
 namespace PlusDraw.Tests.CF
 {
-    // The software cursor (009_ApexCF Replacements/Windows/Forms/Cursor.cs).
+    // The software cursor (Apex.CF.Windows src/Replacements/Windows/Forms/Cursor.cs).
     public class CursorTests
     {
         [Fact]
@@ -104,7 +104,7 @@ namespace PlusDraw.Tests.CF
             }
         }
 
-        // Beside the cursor, two other CF helpers of 009_ApexCF: WindowThreadSleep keeps the window
+        // Beside the cursor, two other CF helpers of Apex.CF.Windows: WindowThreadSleep keeps the window
         // answering while it waits, and a SubclassHelper with no handler hands the window its message back.
         [Fact]
         public void SleepPumpsMessagesUntilItsTimeoutEnds()

@@ -10,7 +10,7 @@ using Repl = Apex.CF.Replacements;
 
 namespace PlusDraw.Tests.CF
 {
-    // The replacements of framework members that .NET CF lacked (008_ApexCF/src/Replacements and
+    // The replacements of framework members that .NET CF lacked (Apex.CF/src/Replacements and
     // System/Security/Cryptography). IO.BinaryReader/BinaryWriter only hold the framework object
     // they are given, so they have no rule to test. Environment.GetFolderPath for a mapped folder
     // is tested through the host in HostCallersTests. Win32API's StringPtr buffer is tested here too.

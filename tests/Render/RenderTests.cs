@@ -11,7 +11,7 @@ using Xunit;
 
 namespace PlusDraw.Tests.Render
 {
-    // The CE render engine (003_Apex): SpaceManager, Splitter, and CEAPIDevice/CEAPIBuffer drawing
+    // The CE render engine (Apex.CE.Render): SpaceManager, Splitter, and CEAPIDevice/CEAPIBuffer drawing
     // through coredll's GDI, reached the way the program reaches it (CADGraphics, PlanView).
     public class RenderTests
     {
