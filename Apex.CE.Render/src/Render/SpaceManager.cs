@@ -132,15 +132,15 @@ namespace Apex.Render {
         /// (0,0) and (1,-1) at (200,100).
         /// </summary>
         public void SetViewportAsRect(Rectangle viewport) {
-            RealMatrixF Def = m_FlipMove.Clone();
-            Def.Multiply(
+            RealMatrixF viewportMatrix = m_FlipMove.Clone();
+            viewportMatrix.Multiply(
                new RealMatrixF(
                 (float)(viewport.Width / 2), 0.0f,
                 0.0f, (float)(viewport.Height / 2),
                 viewport.X, viewport.Y
                ), System.Drawing.Drawing2D.MatrixOrder.Append
                );
-            Viewport = Def;
+            Viewport = viewportMatrix;
         }
 
         /// <summary>
@@ -168,15 +168,15 @@ namespace Apex.Render {
         /// Example: with A, B, C pushed in that order, count 2 restores B.
         /// </summary>
         public void PopLocalView(int count) {
-            RealMatrixF Def = null;
+            RealMatrixF localView = null;
             for (int i = 0; i < count; i++) {
                 if (m_LocalViewStack.Count != 0){
-                    Def = (RealMatrixF)m_LocalViewStack.Pop();
+                    localView = (RealMatrixF)m_LocalViewStack.Pop();
                 }
             }
 
-            if (Def != null) {
-                LocalView = Def;
+            if (localView != null) {
+                LocalView = localView;
             }
         }
 
