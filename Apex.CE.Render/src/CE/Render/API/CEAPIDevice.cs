@@ -1096,7 +1096,7 @@ namespace Apex.CE.Render.API
 			if (!(m_CachedLogfont.lfHeight > 0)) return;
 
 			// properly position text being rotated
-			TextVertex TextVertex = ((TelleZo.TextVertex)textVertex);
+			TextVertex TextVertex = textVertex;
 			TextVertex = new TextVertex(TextVertex.Text, TextVertex.V.Position, TextVertex.Rotation);
 			bool ctrOneEighty = false;
 			bool ctrAlignment = false;
