@@ -48,7 +48,7 @@ namespace Apex.CE.UI.DocList
 			{
 				WindowsAPI.NMHDR nHdr =(WindowsAPI.NMHDR)Marshal.PtrToStructure( m.LParam, typeof( WindowsAPI.NMHDR ) );
 
-				if ( (uint)nHdr.idFrom == DocumentListID )
+				if ( nHdr.idFrom == DocumentListID )
 				{
 					DocumentListNotificationEventArgs e = new DocumentListNotificationEventArgs();
 
