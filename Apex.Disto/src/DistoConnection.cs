@@ -486,14 +486,14 @@ namespace Apex.Disto
                             m_DeviceType = DistoDeviceType.DDT_None;
                             // SendCommand does not call ThrowOnUnready, which lets the probe run
                             // before a model is known; the public commands could not be used here.
-                            DistoResponse distoResponse = SendCommand("c");
+                            DistoResponse distoResponse = SendCommand(DistoAPI.OfflineCommands.OFFLINE_STOP_CLEAR);
                             // A reply not yet available comes back as RT_NoResponse;
                             // DelayedResponse then waits 200 ms and takes the next queued reply
                             // instead.
                             if (distoResponse.Type == ResponseTypes.RT_NoResponse)
                                 distoResponse = DelayedResponse(200);
                             if (distoResponse.Type == ResponseTypes.RT_Error)
-                                distoResponse = SendCommand("c");
+                                distoResponse = SendCommand(DistoAPI.OfflineCommands.OFFLINE_STOP_CLEAR);
                             if (distoResponse.Type == ResponseTypes.RT_NoResponse)
                                 distoResponse = DelayedResponse(200);
                             if (distoResponse.Type == ResponseTypes.RT_Error)
@@ -501,7 +501,7 @@ namespace Apex.Disto
 
                             // Requests the instrument type and software version; the first int of
                             // that data element becomes the model.
-                            distoResponse = SendCommand("N00N");
+                            distoResponse = SendCommand(DistoAPI.OfflineCommands.OFFLINE_SOFTWARE_VERSION);
                             if (distoResponse.Type == ResponseTypes.RT_NoResponse)
                             distoResponse = DelayedResponse(200);
 							// Picks the instrument-type element out of all data elements in the
@@ -606,7 +606,7 @@ namespace Apex.Disto
             ThrowOnUnready();
 			if(m_Connection.DistoConnection != System.IntPtr.Zero && m_OnlineMode == true)
 			{
-				DistoResponse commandResponse = SendCommand("B");
+				DistoResponse commandResponse = SendCommand(DistoAPI.OnlineCommands.ONLINE_QUIT_ONLINE_MODE);
                 if (commandResponse.Type == ResponseTypes.RT_NoResponse)
                 {
                     // The empty reply is released before it is replaced, so only the delayed reply
@@ -630,7 +630,7 @@ namespace Apex.Disto
             ThrowOnUnready();
 			if(m_Connection.DistoConnection != System.IntPtr.Zero && m_OnlineMode == false)
 			{
-				DistoResponse commandResponse = SendCommand("A");
+				DistoResponse commandResponse = SendCommand(DistoAPI.OfflineCommands.OFFLINE_ONLINE);
                 if (commandResponse.Type == ResponseTypes.RT_NoResponse)
                 {
                     commandResponse.Dispose();
@@ -701,7 +701,7 @@ namespace Apex.Disto
             ThrowOnUnready();
 			int vers = 0;
 			DeviceType = DistoDeviceType.DDT_None;
-			DistoResponse distoResponse = SendCommand("N00N");
+			DistoResponse distoResponse = SendCommand(DistoAPI.OfflineCommands.OFFLINE_SOFTWARE_VERSION);
 			ResponseData responseData = DistoResponse.GetResponseDataType(DistoResponse.GetResponseData(distoResponse),
 				ResponseDataTypes.RDT_IntrumentTypeAndSWVersion);
 			if(responseData.Type == ResponseDataTypes.RDT_IntrumentTypeAndSWVersion)
@@ -733,9 +733,9 @@ namespace Apex.Disto
             ThrowOnUnready();
 			DistoResponse distoDistanceResponse;
 			if(OnlineMode)
-				distoDistanceResponse = SendCommand("G");
+				distoDistanceResponse = SendCommand(DistoAPI.OnlineCommands.ONLINE_DISTANCE_MEASUREMENT);
 			else
-				distoDistanceResponse = SendCommand("g");
+				distoDistanceResponse = SendCommand(DistoAPI.OfflineCommands.OFFLINE_DISTANCE_MEASUREMENT);
 			// Any non-error reply is wrapped, so a reply that is not data still yields a
 			// DistoDistance object instead of null.
 			return new DistoDistance(distoDistanceResponse);
@@ -749,9 +749,9 @@ namespace Apex.Disto
             ThrowOnUnready();
 			DistoResponse distoDistanceResponse;
 			if(OnlineMode)
-				distoDistanceResponse = SendCommand("H");
+				distoDistanceResponse = SendCommand(DistoAPI.OnlineCommands.ONLINE_TRACKING);
 			else
-				distoDistanceResponse = SendCommand("h");
+				distoDistanceResponse = SendCommand(DistoAPI.OfflineCommands.OFFLINE_TRACKING);
 			// Unlike DistanceMeasurement, only a data reply is wrapped; any other non-error reply
 			// yields null, so callers must check for it.
 			if(distoDistanceResponse.Type == ResponseTypes.RT_Data)
@@ -820,7 +820,7 @@ namespace Apex.Disto
 										//	If we don't do this, plus's just go offline after the first button press.
 
 										if(m_DeviceType == DistoDeviceType.DDT_DistoPlus5)
-											this.SendCommand("cfm");
+											this.SendCommand(DistoAPI.PlusDrawCommands.DPLUS_CONFIRM);
 
 										// The element's value is unboxed as a single int, and the
 										// model passed along is the one detected at open.

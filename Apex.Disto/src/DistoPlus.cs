@@ -82,7 +82,7 @@ namespace Apex.Disto
 			m_Connection.ThrowOnUnready();
 
 			m_Connection.GoOffline();
-			return DistoResponse.CheckReady(m_Connection.SendCommand("sto"));
+			return DistoResponse.CheckReady(m_Connection.SendCommand(DistoAPI.PlusDrawCommands.DPLUS_STOREKEYCONFIG));
 		}
 
 		/// <summary>
@@ -98,11 +98,11 @@ namespace Apex.Disto
 			switch(beepState)
 			{
 				case BlueToothBeep.Off:
-					return DistoResponse.CheckReady(m_Connection.SendCommand("cfb 0"));
+					return DistoResponse.CheckReady(m_Connection.SendCommand(DistoAPI.PlusDrawCommands.DPLUS_BEEPOFF));
 				case BlueToothBeep.On:
-					return DistoResponse.CheckReady(m_Connection.SendCommand("cfb 1"));
+					return DistoResponse.CheckReady(m_Connection.SendCommand(DistoAPI.PlusDrawCommands.DPLUS_BEEPON));
 				case BlueToothBeep.Twice:
-					return DistoResponse.CheckReady(m_Connection.SendCommand("cfb 2"));
+					return DistoResponse.CheckReady(m_Connection.SendCommand(DistoAPI.PlusDrawCommands.DPLUS_BEEPDOUBLE));
 				default: return false;
 			}
 		}
@@ -127,7 +127,7 @@ namespace Apex.Disto
 			m_Connection.ThrowOnUnready();
 
 			m_Connection.GoOffline();
-			return DistoResponse.CheckReady(m_Connection.SendCommand("cfm"));
+			return DistoResponse.CheckReady(m_Connection.SendCommand(DistoAPI.PlusDrawCommands.DPLUS_CONFIRM));
 		}
 
 		/// <summary>

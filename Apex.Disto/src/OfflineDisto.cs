@@ -24,31 +24,31 @@ namespace Apex.Disto
         {
             m_Connection.ThrowOnUnready();
             m_Connection.GoOffline();
-            return DistoResponse.CheckReady(m_Connection.SendCommand("a"));
+            return DistoResponse.CheckReady(m_Connection.SendCommand(DistoAPI.OfflineCommands.OFFLINE_ON));
         }
         public void PowerOff()
         {
             m_Connection.ThrowOnUnready();
             m_Connection.GoOffline();
-            m_Connection.SendCommand("b");
+            m_Connection.SendCommand(DistoAPI.OfflineCommands.OFFLINE_OFF);
         }
         public bool Stop_Clear()
         {
             m_Connection.ThrowOnUnready();
             m_Connection.GoOffline();
-            return DistoResponse.CheckReady(m_Connection.SendCommand("c"));
+            return DistoResponse.CheckReady(m_Connection.SendCommand(DistoAPI.OfflineCommands.OFFLINE_STOP_CLEAR));
         }
         public DistoDistance DistanceMeasurement()
         {
             m_Connection.ThrowOnUnready();
             m_Connection.GoOffline();
-            return new DistoDistance(m_Connection.SendCommand("g"));
+            return new DistoDistance(m_Connection.SendCommand(DistoAPI.OfflineCommands.OFFLINE_DISTANCE_MEASUREMENT));
         }
         public DistoDistance TrackDistance()
         {
             m_Connection.ThrowOnUnready();
             m_Connection.GoOffline();
-            DistoResponse r = m_Connection.SendCommand("h");
+            DistoResponse r = m_Connection.SendCommand(DistoAPI.OfflineCommands.OFFLINE_TRACKING);
             if (r.Type == ResponseTypes.RT_Data)
                 return new DistoDistance(r);
             else
@@ -61,13 +61,13 @@ namespace Apex.Disto
         {
             m_Connection.ThrowOnUnready();
             m_Connection.GoOffline();
-            return DistoResponse.CheckReady(m_Connection.SendCommand("o"));
+            return DistoResponse.CheckReady(m_Connection.SendCommand(DistoAPI.OfflineCommands.OFFLINE_LASER_ON));
         }
         public bool LaserOff()
         {
             m_Connection.ThrowOnUnready();
             m_Connection.GoOffline();
-            return DistoResponse.CheckReady(m_Connection.SendCommand("p"));
+            return DistoResponse.CheckReady(m_Connection.SendCommand(DistoAPI.OfflineCommands.OFFLINE_LASER_OFF));
         }
         public int GetSoftwareVersion(out DistoDeviceType DeviceType)
         {
@@ -79,7 +79,7 @@ namespace Apex.Disto
         {
             m_Connection.ThrowOnUnready();
             m_Connection.GoOffline();
-            DistoResponse r = m_Connection.SendCommand("N01N");
+            DistoResponse r = m_Connection.SendCommand(DistoAPI.OfflineCommands.OFFLINE_HARDWARE_VERSION);
             int ret = (int)DistoResponse.GetData(DistoResponse.GetResponseDataType(DistoResponse.GetResponseData(r), ResponseDataTypes.RDT_HardwareVersion));
             r.Dispose();
             return ret;
@@ -88,7 +88,7 @@ namespace Apex.Disto
         {
             m_Connection.ThrowOnUnready();
             m_Connection.GoOffline();
-            DistoResponse r = m_Connection.SendCommand("N02N");
+            DistoResponse r = m_Connection.SendCommand(DistoAPI.OfflineCommands.OFFLINE_SERIAL_NUMBER);
             int ret = (int)DistoResponse.GetData(DistoResponse.GetResponseDataType(DistoResponse.GetResponseData(r), ResponseDataTypes.RDT_PrintSerialNumber));
             r.Dispose();
             return ret;
@@ -97,7 +97,7 @@ namespace Apex.Disto
         {
             m_Connection.ThrowOnUnready();
             m_Connection.GoOffline();
-            DistoResponse r = m_Connection.SendCommand("N03N");
+            DistoResponse r = m_Connection.SendCommand(DistoAPI.OfflineCommands.OFFLINE_DATE_OF_PRODUCTION);
             int ret = (int)DistoResponse.GetData(DistoResponse.GetResponseDataType(DistoResponse.GetResponseData(r), ResponseDataTypes.RDT_DateOfProduction));
             r.Dispose();
             return ret;
@@ -106,7 +106,7 @@ namespace Apex.Disto
         {
             m_Connection.ThrowOnUnready();
             m_Connection.GoOffline();
-            DistoResponse r = m_Connection.SendCommand("v");
+            DistoResponse r = m_Connection.SendCommand(DistoAPI.OfflineCommands.OFFLINE_CHECK_BATTERY_CHARGE);
             int ret = (int)DistoResponse.GetData(DistoResponse.GetResponseDataType(DistoResponse.GetResponseData(r), ResponseDataTypes.RDT_BatteryCharge));
             r.Dispose();
             return ret;

@@ -23,12 +23,12 @@ namespace Apex.Disto
         public DistoDistance DistanceMeasurement()
         {
             m_Connection.GoOnline();
-            return new DistoDistance(m_Connection.SendCommand("G"));
+            return new DistoDistance(m_Connection.SendCommand(DistoAPI.OnlineCommands.ONLINE_DISTANCE_MEASUREMENT));
         }
         public DistoDistance TrackDistance()
         {
             m_Connection.GoOnline();
-            DistoResponse r = m_Connection.SendCommand("H");
+            DistoResponse r = m_Connection.SendCommand(DistoAPI.OnlineCommands.ONLINE_TRACKING);
             if (r.Type == ResponseTypes.RT_Data)
                 return new DistoDistance(r);
             else
