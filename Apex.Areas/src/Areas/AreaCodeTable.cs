@@ -118,27 +118,26 @@ namespace Apex.Areas
 			{
 				XmlTextReader reader = new XmlTextReader(Filename);
 				reader.XmlResolver = null;
-				AreaCodes = Load(reader);
-				return AreaCodes;
+				return Load(reader);
 			}
 
 			AreaCodes = new AreaCodeTable();
 			IACT_Store store = new ACT_StoreClass();
 			store.LoadFromFile(Filename);
-			IAXF_Header AreaCodesHeader = store.Header;
+			IAXF_Header StoreHeader = store.Header;
 
-			AreaCodes.m_Header.ApexVersion = AreaCodesHeader.ApexVersion;
-			AreaCodes.m_Header.CreatedBy = AreaCodesHeader.CreatedBy;
-			AreaCodes.m_Header.CreatedByVersion = AreaCodesHeader.CreatedByVersion;
-			AreaCodes.m_Header.CreationTime = DateTimeConversion.ToDateTime(AreaCodesHeader.CreationDate, AreaCodesHeader.CreationTime);
-			AreaCodes.m_Header.FileVersion = AreaCodesHeader.FileVersion;
-			AreaCodes.m_Header.Flags = AreaCodesHeader.Flags;
-			AreaCodes.m_Header.LastModifiedBy = AreaCodesHeader.LastModifiedBy;
-			AreaCodes.m_Header.ModifiedByVersion = AreaCodesHeader.ModifiedByVersion;
-			AreaCodes.m_Header.ModifiedTime = DateTimeConversion.ToDateTime(AreaCodesHeader.ModifiedDate, AreaCodesHeader.ModifiedTime);
-			AreaCodes.m_Header.ProgramVersionSignature = AreaCodesHeader.ProgramVersionSignature;
-			AreaCodes.m_Header.Signature = AreaCodesHeader.Signature;
-			AreaCodes.m_Header.Type = AreaCodesHeader.Type;
+			AreaCodes.m_Header.ApexVersion = StoreHeader.ApexVersion;
+			AreaCodes.m_Header.CreatedBy = StoreHeader.CreatedBy;
+			AreaCodes.m_Header.CreatedByVersion = StoreHeader.CreatedByVersion;
+			AreaCodes.m_Header.CreationTime = DateTimeConversion.ToDateTime(StoreHeader.CreationDate, StoreHeader.CreationTime);
+			AreaCodes.m_Header.FileVersion = StoreHeader.FileVersion;
+			AreaCodes.m_Header.Flags = StoreHeader.Flags;
+			AreaCodes.m_Header.LastModifiedBy = StoreHeader.LastModifiedBy;
+			AreaCodes.m_Header.ModifiedByVersion = StoreHeader.ModifiedByVersion;
+			AreaCodes.m_Header.ModifiedTime = DateTimeConversion.ToDateTime(StoreHeader.ModifiedDate, StoreHeader.ModifiedTime);
+			AreaCodes.m_Header.ProgramVersionSignature = StoreHeader.ProgramVersionSignature;
+			AreaCodes.m_Header.Signature = StoreHeader.Signature;
+			AreaCodes.m_Header.Type = StoreHeader.Type;
 
 			IAXF_Collection AXF_AreaCodes = store.Definitions;
 			for(int area = 0; area < AXF_AreaCodes.Count; area ++)
@@ -155,21 +154,21 @@ namespace Apex.Areas
 			XmlAreaCodesReader.MoveToContent();
 
 			MemoryStream xmlstream = new MemoryStream();
-			XmlWriter temp = new XmlTextWriter(xmlstream, null);
+			XmlWriter headerWriter = new XmlTextWriter(xmlstream, null);
 
-			temp.WriteStartDocument();
+			headerWriter.WriteStartDocument();
 			XmlAreaCodesReader.ReadStartElement();
-			temp.WriteStartElement(XmlAreaCodesReader.Name);
+			headerWriter.WriteStartElement(XmlAreaCodesReader.Name);
 			do
 			{
 				XmlAreaCodesReader.ReadStartElement();
-				string i = XmlAreaCodesReader.ReadString();
-				temp.WriteElementString(XmlAreaCodesReader.Name, i);
+				string value = XmlAreaCodesReader.ReadString();
+				headerWriter.WriteElementString(XmlAreaCodesReader.Name, value);
 				XmlAreaCodesReader.ReadEndElement();
 			} while (XmlAreaCodesReader.NodeType != XmlNodeType.EndElement);
-			temp.WriteEndElement();
-			temp.WriteEndDocument();
-			temp.Flush();
+			headerWriter.WriteEndElement();
+			headerWriter.WriteEndDocument();
+			headerWriter.Flush();
 
 			XmlAreaCodesReader.Read();
 			XmlSerializer serializer = new XmlSerializer(typeof(AreaCodeTable));
@@ -367,7 +366,7 @@ namespace Apex.Areas
 			AreaCode.Style = style;
 			AreaCode.Height = Member.WallHeight;
 
-			foreach (object member in (IAXF_Collection) Member.Members)
+			foreach (object member in Member.Members)
 			{
 				AreaCode.SubAreaCodes.Add(MakeV3AreaCode(member, AreaNumber));
 			}
