@@ -31,13 +31,12 @@ namespace Apex.Areas {
         [DispId(-1)]
         public IEnumerator GetEnumerator() {
             UnknownImpl EnumVar = (UnknownImpl)m_Dispatch.Prop_get(-4);
-            EnumVARIANTImpl rtval = new EnumVARIANTImpl(EnumVar);
-            return rtval;
+            return new EnumVARIANTImpl(EnumVar);
         }
 
         [DispId(0)]
         public object Item(object index) {
-            return (object)m_Dispatch.Invoke(0, index);
+            return m_Dispatch.Invoke(0, index);
         }
 
         [DispId(1)]
