@@ -537,7 +537,7 @@ namespace Apex.Disto
 						//	stuff displayed on the device.
 						if(DeviceType == DistoDeviceType.DDT_DistoPlus5)
 						{
-							SendCommand(DistoAPI.PlusDrawCommands.DPLUS_SELECT_MAP(MapMode.MpMd_Standard));
+							SendCommand(DistoAPI.DistoPlusCommands.DPLUS_SELECT_MAP(MapMode.MpMd_Standard));
 						}
 
 						// True reports only that the native open succeeded. It does not confirm
@@ -820,7 +820,7 @@ namespace Apex.Disto
 										//	If we don't do this, plus's just go offline after the first button press.
 
 										if(m_DeviceType == DistoDeviceType.DDT_DistoPlus5)
-											this.SendCommand(DistoAPI.PlusDrawCommands.DPLUS_CONFIRM);
+											this.SendCommand(DistoAPI.DistoPlusCommands.DPLUS_CONFIRM);
 
 										// The element's value is unboxed as a single int, and the
 										// model passed along is the one detected at open.

@@ -57,7 +57,7 @@ namespace Apex.Disto
 			m_Connection.ThrowOnUnready();
 
 			m_Connection.GoOffline();
-			return DistoResponse.CheckReady(m_Connection.SendCommand(DistoAPI.PlusDrawCommands.DPLUS_SELECT_MAP(mode)));
+			return DistoResponse.CheckReady(m_Connection.SendCommand(DistoAPI.DistoPlusCommands.DPLUS_SELECT_MAP(mode)));
 		}
 		/// <summary>
 		/// Changes the flag for a given key setting or resetting each of the options
@@ -71,7 +71,7 @@ namespace Apex.Disto
 			m_Connection.ThrowOnUnready();
 
 			m_Connection.GoOffline();
-			return DistoResponse.CheckReady(m_Connection.SendCommand(DistoAPI.PlusDrawCommands.DPLUS_SETKEYCONFIGFLAG(key, flags)));
+			return DistoResponse.CheckReady(m_Connection.SendCommand(DistoAPI.DistoPlusCommands.DPLUS_SETKEYCONFIGFLAG(key, flags)));
 		}
 		/// <summary>
 		/// This stores the current key configuration in flash ROM.
@@ -82,7 +82,7 @@ namespace Apex.Disto
 			m_Connection.ThrowOnUnready();
 
 			m_Connection.GoOffline();
-			return DistoResponse.CheckReady(m_Connection.SendCommand(DistoAPI.PlusDrawCommands.DPLUS_STOREKEYCONFIG));
+			return DistoResponse.CheckReady(m_Connection.SendCommand(DistoAPI.DistoPlusCommands.DPLUS_STOREKEYCONFIG));
 		}
 
 		/// <summary>
@@ -98,11 +98,11 @@ namespace Apex.Disto
 			switch(beepState)
 			{
 				case BlueToothBeep.Off:
-					return DistoResponse.CheckReady(m_Connection.SendCommand(DistoAPI.PlusDrawCommands.DPLUS_BEEPOFF));
+					return DistoResponse.CheckReady(m_Connection.SendCommand(DistoAPI.DistoPlusCommands.DPLUS_BEEPOFF));
 				case BlueToothBeep.On:
-					return DistoResponse.CheckReady(m_Connection.SendCommand(DistoAPI.PlusDrawCommands.DPLUS_BEEPON));
+					return DistoResponse.CheckReady(m_Connection.SendCommand(DistoAPI.DistoPlusCommands.DPLUS_BEEPON));
 				case BlueToothBeep.Twice:
-					return DistoResponse.CheckReady(m_Connection.SendCommand(DistoAPI.PlusDrawCommands.DPLUS_BEEPDOUBLE));
+					return DistoResponse.CheckReady(m_Connection.SendCommand(DistoAPI.DistoPlusCommands.DPLUS_BEEPDOUBLE));
 				default: return false;
 			}
 		}
@@ -116,7 +116,7 @@ namespace Apex.Disto
 			m_Connection.ThrowOnUnready();
 
 			m_Connection.GoOffline();
-			return DistoResponse.CheckReady(m_Connection.SendCommand(DistoAPI.PlusDrawCommands.DPLUS_SETDEVICENAME(deviceName)));
+			return DistoResponse.CheckReady(m_Connection.SendCommand(DistoAPI.DistoPlusCommands.DPLUS_SETDEVICENAME(deviceName)));
 		}
 		/// <summary>
 		/// This command emulates the mode key, which in this instance is the confirmation key.
@@ -127,7 +127,7 @@ namespace Apex.Disto
 			m_Connection.ThrowOnUnready();
 
 			m_Connection.GoOffline();
-			return DistoResponse.CheckReady(m_Connection.SendCommand(DistoAPI.PlusDrawCommands.DPLUS_CONFIRM));
+			return DistoResponse.CheckReady(m_Connection.SendCommand(DistoAPI.DistoPlusCommands.DPLUS_CONFIRM));
 		}
 
 		/// <summary>

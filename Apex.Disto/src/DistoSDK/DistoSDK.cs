@@ -144,7 +144,7 @@ namespace Apex.Disto
                 private const string PREFIX_ONLINE_READ_MEMORY = "GETDATA ";
             }
 
-            public class PlusDrawCommands
+            public class DistoPlusCommands
             {
                 // below commands assume that the atrribute for the char* is LPArray, and so it will try to free the memory.
                 // since these are constants, we're not allocating memory, so we must work around this.
