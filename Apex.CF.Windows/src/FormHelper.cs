@@ -93,7 +93,7 @@ namespace Apex.CF
 			private string				m_PreviousParentText;
 			private string				m_PreviousChildText;
 			private bool				m_PreviousChildMinimizeBox;
-			private bool				m_PreviousChildPreviousMaximizeBox;
+			private bool				m_PreviousChildMaximizeBox;
 			private System.ComponentModel.CancelEventHandler	ClosingEvent;
 			private System.ComponentModel.CancelEventHandler	ParentClosingEvent;
 			private bool				m_ChildDone;
@@ -130,8 +130,8 @@ namespace Apex.CF
 				{
 					m_Child.MinimizeBox		= false;
 				}
-				m_PreviousChildPreviousMaximizeBox	= m_Child.MaximizeBox;
-				if( m_PreviousChildPreviousMaximizeBox )
+				m_PreviousChildMaximizeBox	= m_Child.MaximizeBox;
+				if( m_PreviousChildMaximizeBox )
 				{
 					m_Child.MaximizeBox		= false;
 				}
@@ -169,9 +169,9 @@ namespace Apex.CF
 				{
 					m_Child.MinimizeBox		= m_PreviousChildMinimizeBox;
 				}
-				if( m_Child.MaximizeBox != m_PreviousChildPreviousMaximizeBox )
+				if( m_Child.MaximizeBox != m_PreviousChildMaximizeBox )
 				{
-					m_Child.MaximizeBox		= m_PreviousChildPreviousMaximizeBox;
+					m_Child.MaximizeBox		= m_PreviousChildMaximizeBox;
 				}
 				m_Parent.Text			= m_PreviousParentText;
 				m_Parent.Show();
