@@ -146,12 +146,12 @@ namespace Apex.CF
 					}
 					else
 					{
-						m.Result		= (IntPtr)ax_CF_SubClassHelper_CallSubClass( m_NativeSubClassHelper, msg.HWnd, (uint)msg.Msg, msg.WParam, msg.LParam );
+						m.Result		= ax_CF_SubClassHelper_CallSubClass( m_NativeSubClassHelper, msg.HWnd, (uint)msg.Msg, msg.WParam, msg.LParam );
 					}
 				}
 				else
 				{
-					m.Result		= (IntPtr)ax_CF_SubClassHelper_CallSubClass( m_NativeSubClassHelper, msg.HWnd, (uint)msg.Msg, msg.WParam, msg.LParam );
+					m.Result		= ax_CF_SubClassHelper_CallSubClass( m_NativeSubClassHelper, msg.HWnd, (uint)msg.Msg, msg.WParam, msg.LParam );
 				}
 				// message handling complete
 				return;
