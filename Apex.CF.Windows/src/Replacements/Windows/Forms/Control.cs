@@ -9,15 +9,15 @@ namespace Apex.CF.Replacements.Windows.Forms
 			get
 			{
 				Keys keys = Keys.None;
-				if ((Replacements.Windows.Forms.Win32.GetKeyState(0x10) & 0x8000) == 0x8000)
+				if ((Replacements.Windows.Forms.Win32.GetKeyState((int)Keys.ShiftKey) & 0x8000) == 0x8000)
 				{
 					keys |= Keys.Shift;
 				}
-				if ((Replacements.Windows.Forms.Win32.GetKeyState(0x12) & 0x8000) == 0x8000)
+				if ((Replacements.Windows.Forms.Win32.GetKeyState((int)Keys.Menu) & 0x8000) == 0x8000)
 				{
 					keys |= Keys.Alt;
 				}
-				if ((Replacements.Windows.Forms.Win32.GetKeyState(0x11) & 0x8000) == 0x8000)
+				if ((Replacements.Windows.Forms.Win32.GetKeyState((int)Keys.ControlKey) & 0x8000) == 0x8000)
 				{
 					keys |= Keys.Control;
 				}
