@@ -79,9 +79,9 @@ namespace Apex.CF.Replacements
 		{
 			// The buffer holds 260 characters, the MAX_PATH length, and fCreate 0 asks the shell
 			// not to create a missing folder.
-			char[] sARGH = new char[260];
-			SHGetSpecialFolderPath(IntPtr.Zero, sARGH, nFolder, 0);
-			return StringHelper.NullTerminatedCharacterArrayToString(sARGH);
+			char[] sPath = new char[WindowsAPI.MAX_PATH];
+			SHGetSpecialFolderPath(IntPtr.Zero, sPath, nFolder, 0);
+			return StringHelper.NullTerminatedCharacterArrayToString(sPath);
 		}
 
 
