@@ -98,7 +98,7 @@ namespace Apex.CF.COM
 				try
 				{
 					MI.Invoke(m_WrappedObject, args);
-					rc = 0; /* S_OK */
+					rc = (uint)Native.HRESULT.S_OK;
 				}
 				catch ( Exception e )
 				{
@@ -133,7 +133,7 @@ namespace Apex.CF.COM
 			}
 			else
 			{
-				rc = 2147614723; /* DISP_E_MEMBERNOTFOUND */
+				rc = (uint)Native.HRESULT.DISP_E_MEMBERNOTFOUND;
 			}
 
 			return rc;
