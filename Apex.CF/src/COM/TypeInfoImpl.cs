@@ -33,7 +33,7 @@ namespace Apex.CF.COM
         private static extern uint ax_ITypeInfo_GetVarDesc(
                             IntPtr pThis,
                             uint index,
-                            out IntPtr ppFuncDesc);
+                            out IntPtr ppVarDesc);
 
         [DllImport("COMHelper.dll")]
         private static extern uint ax_ITypeInfo_GetNames(
