@@ -105,7 +105,7 @@ namespace Apex.CF.COM
 				int* Names = (int*) NamesArray.ToPointer();
 
 				for ( int i = 0; i < rgszNames.Length; i++ )
-					Names[i] = ((IntPtr)Apex.CF.Replacements.Runtime.InteropServices.Marshal.StringToCoTaskMemUni(rgszNames[i])).ToInt32();
+					Names[i] = Apex.CF.Replacements.Runtime.InteropServices.Marshal.StringToCoTaskMemUni(rgszNames[i]).ToInt32();
 
 				IntPtr DispIdArray = Apex.CF.Replacements.Runtime.InteropServices.Marshal.AllocCoTaskMem(4 * rgszNames.Length);
 				uint hresult = ax_IDispatch_GetIDsOfNames(pDispatch, ref riid, NamesArray, cNames, lcid, DispIdArray);

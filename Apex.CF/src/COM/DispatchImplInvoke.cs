@@ -31,7 +31,7 @@ namespace Apex.CF.COM
 				throw new COMException(pExcepInfo.bstrDescription != null ? pExcepInfo.bstrDescription : "Exception in IDispatch.Invoke", (int)hresult);
 
 			if ( VarResult.vt == VARTYPE.VT_DISPATCH || VarResult.vt == VARTYPE.VT_UNKNOWN )
-				Apex.CF.Replacements.Runtime.InteropServices.Marshal.trackAddReference(new IntPtr((long)VarResult.Data));
+				Apex.CF.Replacements.Runtime.InteropServices.Marshal.trackAddReference(new IntPtr(VarResult.Data));
 
 			unsafe
 			{

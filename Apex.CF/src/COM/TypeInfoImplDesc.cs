@@ -92,7 +92,7 @@ namespace Apex.CF.COM
                 throw new COMException("Exception in ITypeInfo.Invoke", (int)hresult);
 
             if (pVarResult.vt == VARTYPE.VT_DISPATCH || pVarResult.vt == VARTYPE.VT_UNKNOWN)
-                Marshal.trackAddReference(new IntPtr((long)pVarResult.Data));
+                Marshal.trackAddReference(new IntPtr(pVarResult.Data));
         }
 
         public void ReleaseFuncDesc(IntPtr pFuncDesc)

@@ -187,7 +187,7 @@ namespace Apex.CF.COM
             uint lHashVal,
             out bool pfName)
         {
-            IntPtr szNameBuf_native = Marshal.StringToCoTaskMemUni((string)szNameBuf);
+            IntPtr szNameBuf_native = Marshal.StringToCoTaskMemUni(szNameBuf);
             int pfName_native;
             uint hresult = ax_ITypeLib_IsName(
                 pTypeLib,
@@ -212,7 +212,7 @@ namespace Apex.CF.COM
             out int[] rgMemId,
             ref ushort pcFound)
         {
-            IntPtr szNameBuf_native = Marshal.StringToCoTaskMemUni((string)szNameBuf);
+            IntPtr szNameBuf_native = Marshal.StringToCoTaskMemUni(szNameBuf);
             IntPtr ppTInfo_native = Marshal.AllocCoTaskMem((sizeof(IntPtr) * (int)pcFound));
             IntPtr rgMemId_native = Marshal.AllocCoTaskMem((sizeof(int) * (int)pcFound));
             uint hresult = ax_ITypeLib_FindName(
