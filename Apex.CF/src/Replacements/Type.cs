@@ -146,8 +146,7 @@ namespace Apex.CF.Replacements
 			arrayRank = arrayRank.Remove (arrayRank.LastIndexOf (']'), 1);
 			// The rank is one more than the number of commas in the last bracket pair; a name
 			// ending "[,,]" leaves ",," once the brackets are removed, giving 3.
-			int rank = 1 + arrayRank.Length;
-			return rank;
+			return 1 + arrayRank.Length;
 		}
 	}
 }
