@@ -57,9 +57,9 @@ namespace Apex.CF.Replacements
 				substrings[count-1] = m_WrappedString.Substring(start);
 
 				// Resize array
-				string[] fatSubstrings = new string[count];
-				Array.Copy(substrings, 0, fatSubstrings, 0, count);
-				substrings = fatSubstrings;
+				string[] keptSubstrings = new string[count];
+				Array.Copy(substrings, 0, keptSubstrings, 0, count);
+				substrings = keptSubstrings;
 			}
 
 			return (substrings);
