@@ -71,9 +71,8 @@ namespace Apex.Views.ViewIO
 		public WindowViewIO(IFrameWindowChildView ActiveView, IDimensionEntry DimEntry)
 		{
 			this.m_application = Apex.DOM.Application.theApp;
-			// The cast throws if the active view is not an IPageView. The page must be set before
-			// the owner document is read from it.
-			this.m_page = ((IPageView)ActiveView).ViewedPage;
+			// The page must be set before the owner document is read from it.
+			this.m_page = ActiveView.ViewedPage;
 			this.m_document = m_page.OwnerDocument;
 			this.m_view = ActiveView.PlanView;
 			this.m_windowview = ActiveView;

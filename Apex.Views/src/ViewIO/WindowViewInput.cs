@@ -145,15 +145,15 @@ namespace Apex.Views.ViewIO
             {
                 case 'r':
                     // rotate during drag dimension
-                    ((LabelTool)m_dimensionTool).Rotate();
+                    m_dimensionTool.Rotate();
                     break;
                 case '+':
                     // increase font size
-                    ((LabelTool)m_dimensionTool).AdjustFontSize(true);
+                    m_dimensionTool.AdjustFontSize(true);
                     break;
                 case '-':
                     // decrease font size
-                    ((LabelTool)m_dimensionTool).AdjustFontSize(false);
+                    m_dimensionTool.AdjustFontSize(false);
                     break;
                 default:
                     // nothing

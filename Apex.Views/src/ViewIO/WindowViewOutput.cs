@@ -134,7 +134,7 @@ namespace Apex.Views.ViewIO
         {
             base.WorldViewChanged (sender, e);
             if(m_moveVertexTool != null)
-                ((POBSnappableTool)m_moveVertexTool).POBSnapTolerance = this.Pixel2WorldTolerance;
+                m_moveVertexTool.POBSnapTolerance = this.Pixel2WorldTolerance;
         }
 
 

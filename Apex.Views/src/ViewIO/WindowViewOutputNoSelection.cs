@@ -25,7 +25,7 @@ namespace Apex.Views.ViewIO
 				ButtonUpHandler();
 				return;
 			}
-			System.Drawing.Point cursor = ((System.Windows.Forms.Control)m_view).PointToClient(Apex.CF.Replacements.Windows.Forms.Cursor.Position);
+			System.Drawing.Point cursor = m_view.PointToClient(Apex.CF.Replacements.Windows.Forms.Cursor.Position);
 			ButtonDownHandler(cursor.X, cursor.Y);
 		}
 		public void ButtonDownHandler(int x, int y)
@@ -44,7 +44,7 @@ namespace Apex.Views.ViewIO
 			// the drag threshold is checked.
 			if ((m_clickedV != null && m_moveVertexTool == null)) {
 				base.MoveCursor(angle);
-				System.Drawing.Point cursor = ((System.Windows.Forms.Control)m_view).PointToClient(Apex.CF.Replacements.Windows.Forms.Cursor.Position);
+				System.Drawing.Point cursor = m_view.PointToClient(Apex.CF.Replacements.Windows.Forms.Cursor.Position);
 				MoveHandler(cursor.X, cursor.Y);
 				return;
 			}
@@ -61,7 +61,7 @@ namespace Apex.Views.ViewIO
 					} else {
 						this.m_moveVertexTool = new MoveVertexTool(m_page);
 					}
-					((POBSnappableTool)m_moveVertexTool).POBSnapTolerance = Pixel2WorldTolerance;
+					m_moveVertexTool.POBSnapTolerance = Pixel2WorldTolerance;
 					m_moveVertexTool.StartMove(m_clickedV);
 				}
 			}

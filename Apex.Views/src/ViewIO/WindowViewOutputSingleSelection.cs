@@ -107,7 +107,7 @@ namespace Apex.Views.ViewIO
                 {
                     m_moveVertexTool = new MoveVertexTool(this.m_page);
                     m_moveVertexTool.POBSnapTolerance = this.Pixel2WorldTolerance;
-                    if ((object)m_moveVertexTool is MoveEndVertexTool)
+                    if (m_moveVertexTool is MoveEndVertexTool)
                     {
                         IVertex preVertex;
                         v = (IVertex)m_selectedGeometries[0];
@@ -133,9 +133,9 @@ namespace Apex.Views.ViewIO
                         #endregion
 
                         if (preVertex != null && m_segmentGeometries.Count == 3)
-                            ((MoveEndVertexTool)(object)m_moveVertexTool).StartMove((Line)m_segmentGeometries[2], lS, preVertex);
+                            ((MoveEndVertexTool)m_moveVertexTool).StartMove((Line)m_segmentGeometries[2], lS, preVertex);
                         else if (preVertex != null && m_segmentGeometries.Count == 2)
-                            ((MoveEndVertexTool)(object)m_moveVertexTool).StartMove(pl, lS, preVertex);
+                            ((MoveEndVertexTool)m_moveVertexTool).StartMove(pl, lS, preVertex);
                         else
                         {
                             m_moveVertexTool.Dispose();
