@@ -105,9 +105,7 @@ namespace Apex.Views.ViewIO
 
         protected override void ViewIO_KeyDown(object sender, KeyEventArgs e)
         {
-            Keys eKeys = e.KeyCode;
-
-            switch (eKeys)
+            switch (e.KeyCode)
             {
                 case Keys.Escape:
                     // end algorithm
