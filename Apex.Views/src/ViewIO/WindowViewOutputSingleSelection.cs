@@ -238,8 +238,7 @@ namespace Apex.Views.ViewIO
                 return;
             }
             HideSelection();
-            bool b = m_windowview.PlanView.FindSelection(out m_entityPath, out m_segmentGeometries, x, y, 4, SelectionFilter.AllGeometriesWType);
-            if (b)
+            if (m_windowview.PlanView.FindSelection(out m_entityPath, out m_segmentGeometries, x, y, 4, SelectionFilter.AllGeometriesWType))
             {
                 ArrayList allSelections = new ArrayList();
                 allSelections.Add(m_segmentGeometries[0]);
