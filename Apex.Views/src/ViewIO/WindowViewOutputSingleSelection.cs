@@ -259,15 +259,15 @@ namespace Apex.Views.ViewIO
             {
                 if (this.m_segmentGeometries.Count > 1)
                 {	//The line is only one of the polyline segments
-                    DeleteSegmentTool tempLineTool = new DeleteSegmentTool(m_page);
-                    tempLineTool.StartDelete((PolyLine)(m_segmentGeometries[1]), (ILine)m_segmentGeometries[0]);
-                    tempLineTool.FinishDelete();
+                    DeleteSegmentTool deleteTool = new DeleteSegmentTool(m_page);
+                    deleteTool.StartDelete((PolyLine)(m_segmentGeometries[1]), (ILine)m_segmentGeometries[0]);
+                    deleteTool.FinishDelete();
                 }
                 else if (m_entityPath != null && m_entityPath.Count > 0)
                 {
-                    DeleteGeometryTool tempLineTool = new DeleteGeometryTool();
-                    tempLineTool.StartDelete(((Entity)m_entityPath[0]).Geometry, (IGeometry)m_segmentGeometries[0]);
-                    tempLineTool.FinishDelete();
+                    DeleteGeometryTool deleteTool = new DeleteGeometryTool();
+                    deleteTool.StartDelete(((Entity)m_entityPath[0]).Geometry, (IGeometry)m_segmentGeometries[0]);
+                    deleteTool.FinishDelete();
                 }
                 SelectingTool deletedSelectingTool = this.m_selectingTool;
                 IList deletedGeometries = this.m_segmentGeometries;
