@@ -46,7 +46,7 @@ namespace Apex.Views.DrawingTools
                 else if (FirstLinePart != null && Geo is Line && ((Line)Geo).Current is PolyLine)
                 {
                     LineList LinePair = new LineList();
-                    LinePair.Add((Line)Geo as Line);
+                    LinePair.Add((Line)Geo);
                     LinePair.Add(FirstLinePart);
                     m_linePairs.Add(LinePair);
                     FirstLinePart = null;

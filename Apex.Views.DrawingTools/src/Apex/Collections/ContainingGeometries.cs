@@ -43,7 +43,7 @@ namespace Apex.Collections
             }
             public void Reset()
             {
-                ((Traverser)m_enumerator).Reset();
+                m_enumerator.Reset();
             }
             public object Current
             {
@@ -78,16 +78,16 @@ namespace Apex.Collections
                 {
                     if (m_preOrderGeometrySet == null)
                     {
-                        if (!((Traverser)m_enumerator).MoveNext()) return null;
+                        if (!m_enumerator.MoveNext()) return null;
                         m_preOrderGeometrySet =
-                            new PreorderEnumerator(((Entity)((Traverser)m_enumerator).Current).Geometry);
+                            new PreorderEnumerator(((Entity)m_enumerator.Current).Geometry);
                     }
-                    if (((Traverser)(m_preOrderGeometrySet)).MoveNext())
+                    if (m_preOrderGeometrySet.MoveNext())
                     {
-                        if (((Traverser)(m_preOrderGeometrySet)).Current == m_outer.m_geo)
+                        if (m_preOrderGeometrySet.Current == m_outer.m_geo)
                         {
                             m_currentLevel = 0;
-                            return ((Traverser)m_preOrderGeometrySet).CurrentPath;
+                            return m_preOrderGeometrySet.CurrentPath;
                         }
                     }
                     else
