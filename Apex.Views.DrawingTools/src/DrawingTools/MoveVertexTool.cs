@@ -149,11 +149,11 @@ namespace Apex.Views.DrawingTools
 
         public virtual void FinishMove()
         {
-            Command insertVertex = new VertexMoveCommand(this);
-            insertVertex.Execute();
+            Command moveCommand = new VertexMoveCommand(this);
+            moveCommand.Execute();
             if (m_document != null)
             {
-                m_document.Commands.Add(insertVertex);
+                m_document.Commands.Add(moveCommand);
             }
             FinishCleanup();
         }
