@@ -27,20 +27,20 @@ namespace Apex.Views.DrawingTools
             m_Index = m_parentList.IndexOf(m_removedLine);
             // Delete any attached linear dimensions first
 
-            ArrayList RELUsToDelete = new ArrayList();
+            ArrayList DimensionsToDelete = new ArrayList();
             Apex.DOM.Layer PageLayer = m_page.Layers[Apex.DOM.HardLayer.DrawingLayer3];
-            foreach (LinearDimension RootEntity in PageLayer.LayerNode)
+            foreach (LinearDimension AttachedDimension in PageLayer.LayerNode)
             {
-                if (RootEntity.Line == m_removedLine)
+                if (AttachedDimension.Line == m_removedLine)
                 {
-                    RELUsToDelete.Add(RootEntity);
+                    DimensionsToDelete.Add(AttachedDimension);
                 }
             }
 
             // We need to do this because you can't delete items from a collection you're iterating through
-            foreach (LinearDimension RELU in RELUsToDelete)
+            foreach (LinearDimension AttachedDimension in DimensionsToDelete)
             {
-                PageLayer.LayerNode.Remove(RELU);
+                PageLayer.LayerNode.Remove(AttachedDimension);
             }
 
             if(m_Index == 0 && m_parentList.IsClosed)
