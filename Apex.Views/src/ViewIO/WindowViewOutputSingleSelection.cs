@@ -107,7 +107,7 @@ namespace Apex.Views.ViewIO
                 {
                     m_moveVertexTool = new MoveVertexTool(this.m_page);
                     m_moveVertexTool.POBSnapTolerance = this.Pixel2WorldTolerance;
-                    if ((object)m_moveVertexTool is MoveEndVertexTool)
+                    if (m_moveVertexTool is MoveEndVertexTool)
                     {
                         IVertex preVertex;
                         v = (IVertex)m_selectedGeometries[0];
@@ -133,9 +133,9 @@ namespace Apex.Views.ViewIO
                         #endregion
 
                         if (preVertex != null && m_segmentGeometries.Count == 3)
-                            ((MoveEndVertexTool)(object)m_moveVertexTool).StartMove((Line)m_segmentGeometries[2], lS, preVertex);
+                            ((MoveEndVertexTool)m_moveVertexTool).StartMove((Line)m_segmentGeometries[2], lS, preVertex);
                         else if (preVertex != null && m_segmentGeometries.Count == 2)
-                            ((MoveEndVertexTool)(object)m_moveVertexTool).StartMove(pl, lS, preVertex);
+                            ((MoveEndVertexTool)m_moveVertexTool).StartMove(pl, lS, preVertex);
                         else
                         {
                             m_moveVertexTool.Dispose();
@@ -238,8 +238,7 @@ namespace Apex.Views.ViewIO
                 return;
             }
             HideSelection();
-            bool b = m_windowview.PlanView.FindSelection(out m_entityPath, out m_segmentGeometries, x, y, 4, SelectionFilter.AllGeometriesWType);
-            if (b)
+            if (m_windowview.PlanView.FindSelection(out m_entityPath, out m_segmentGeometries, x, y, 4, SelectionFilter.AllGeometriesWType))
             {
                 ArrayList allSelections = new ArrayList();
                 allSelections.Add(m_segmentGeometries[0]);
@@ -260,15 +259,15 @@ namespace Apex.Views.ViewIO
             {
                 if (this.m_segmentGeometries.Count > 1)
                 {	//The line is only one of the polyline segments
-                    DeleteSegmentTool tempLineTool = new DeleteSegmentTool(m_page);
-                    tempLineTool.StartDelete((PolyLine)(m_segmentGeometries[1]), (ILine)m_segmentGeometries[0]);
-                    tempLineTool.FinishDelete();
+                    DeleteSegmentTool deleteTool = new DeleteSegmentTool(m_page);
+                    deleteTool.StartDelete((PolyLine)(m_segmentGeometries[1]), (ILine)m_segmentGeometries[0]);
+                    deleteTool.FinishDelete();
                 }
                 else if (m_entityPath != null && m_entityPath.Count > 0)
                 {
-                    DeleteGeometryTool tempLineTool = new DeleteGeometryTool();
-                    tempLineTool.StartDelete(((Entity)m_entityPath[0]).Geometry, (IGeometry)m_segmentGeometries[0]);
-                    tempLineTool.FinishDelete();
+                    DeleteGeometryTool deleteTool = new DeleteGeometryTool();
+                    deleteTool.StartDelete(((Entity)m_entityPath[0]).Geometry, (IGeometry)m_segmentGeometries[0]);
+                    deleteTool.FinishDelete();
                 }
                 SelectingTool deletedSelectingTool = this.m_selectingTool;
                 IList deletedGeometries = this.m_segmentGeometries;
