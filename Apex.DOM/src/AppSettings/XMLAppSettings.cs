@@ -10,8 +10,7 @@ namespace Apex.AppSettings {
 
 		public XmlNode GetXmlNode(string NodeName) {
 			System.Xml.XmlNodeList list = m_xmldoc.GetElementsByTagName(NodeName);
-			System.Xml.XmlNode node = list[0];
-			return node;
+			return list[0];
 		}
 		public System.Xml.XmlAttribute GetAttributeNode(XmlElement Element, string AttributeName, string Value){
 			if(Element.HasAttribute(AttributeName)){

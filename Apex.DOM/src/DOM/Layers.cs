@@ -129,8 +129,7 @@ namespace Apex.DOM
 				}
 				else 
 				{
-					Layer ReturnVal = (Layer)List[Index];
-					return ReturnVal;
+					return (Layer)List[Index];
 				}
 			}
 		}
@@ -140,13 +139,11 @@ namespace Apex.DOM
 		{
 			get  
 			{
-				Layer ReturnVal;
 				foreach (Layer Lyr in this)  
 				{
 					if (Lyr.Name == Name) 
 					{
-						ReturnVal = Lyr;
-						return ReturnVal;
+						return Lyr;
 					}
 				}
 				return null;

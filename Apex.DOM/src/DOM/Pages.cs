@@ -33,7 +33,7 @@ namespace Apex.DOM
 		/// </summary>
 		public Page Add()
         {
-			return Add(new Page("Page " + ((int)Count+1).ToString()));
+			return Add(new Page("Page " + (Count+1).ToString()));
 		}
 
 		/// <summary>
@@ -86,8 +86,7 @@ namespace Apex.DOM
 				{
 					return null;
 				}
-				Page ReturnVal = (Page)List[Index];
-				return ReturnVal;
+				return (Page)List[Index];
 			}
 		}
         #endregion

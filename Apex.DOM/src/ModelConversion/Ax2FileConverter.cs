@@ -151,7 +151,7 @@ namespace Apex.ModelConversion
 						else
 						{
 							s.Add(FillColor.None);
-							s.Add(CAD.ApexV2.ToHatchPattern((int)area.FillPattern));
+							s.Add(CAD.ApexV2.ToHatchPattern(area.FillPattern));
 							s.Add(CAD.ApexV2.ToHatchColor(area.FillColor));
 						}
 
@@ -491,9 +491,7 @@ namespace Apex.ModelConversion
 		private Entity ConvertEntity(IAXF_Ellipse_Entity v2ellipse)
 		{
 			m_Tracer.WriteVerbose("ConvertEntity(Ellipse)\n");
-			Entity v3entity = new Entity();
-
-			return v3entity;
+			return new Entity();
 		}
 
 		private Entity ConvertEntity(IAXF_Polyline_Entity v2polyline)
@@ -536,7 +534,7 @@ namespace Apex.ModelConversion
 
 			CAD.Symbol symbol = null;
 
-			foreach (CAD.Symbol s in (Node) symbols)
+			foreach (CAD.Symbol s in symbols)
 			{
 				if (v2Insert.Name == s.Name)
 				{
@@ -553,9 +551,7 @@ namespace Apex.ModelConversion
 			Vector2D scaleFactor = new Vector2D(v2Insert.Scale.x, v2Insert.Scale.y);
 			Point2D location = new Point2D(v2Insert.InsertionPoint.x, v2Insert.InsertionPoint.y);
 			
-			SymbolInsert insert = new SymbolInsert(symbol, scaleFactor, Angle.Deg(v2Insert.RotationAngle), new Vertex(location));
-			
-			return insert;
+			return new SymbolInsert(symbol, scaleFactor, Angle.Deg(v2Insert.RotationAngle), new Vertex(location));
 		} 
 
         private CAD.ILine ConvertPolylineGeometry(IAXF_Polyline_Entity v2polyline)
