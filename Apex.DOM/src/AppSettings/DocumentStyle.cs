@@ -282,7 +282,7 @@ namespace Apex.AppSettings
 	public class InitialDimensionBehavior : DimensionBehaviorBase
 	{
 		private XmlElement subElement;
-		private XmlAttribute m_PlacmentAttribute;
+		private XmlAttribute m_PlacementAttribute;
 
 		internal InitialDimensionBehavior()
 		{
@@ -292,7 +292,7 @@ namespace Apex.AppSettings
 				subElement = dimSettings.AddElementTo(root, "Initial");
 			}
 
-			m_PlacmentAttribute = dimSettings.GetAttributeNode(subElement, "Placement", Apex.SceneGraph.Alignment.BottomRight.ToString());
+			m_PlacementAttribute = dimSettings.GetAttributeNode(subElement, "Placement", Apex.SceneGraph.Alignment.BottomRight.ToString());
 			m_AlignmentAttribute = GetAlignment(subElement);
 			m_OrientationAttribute = GetOrientation(subElement);
 			GetFormat(subElement, out m_UnitAttribute, out m_SuffixAttribute, out m_DecimalPlacesAttribute, out m_StripTrailingZerosThreshold);
@@ -300,8 +300,8 @@ namespace Apex.AppSettings
 		//Access times
 		public Apex.SceneGraph.Alignment Placement
 		{
-			get{return (Alignment)Enum.Parse(typeof(Alignment), m_PlacmentAttribute.Value);}
-			set{m_PlacmentAttribute.Value = value.ToString();}
+			get{return (Alignment)Enum.Parse(typeof(Alignment), m_PlacementAttribute.Value);}
+			set{m_PlacementAttribute.Value = value.ToString();}
 		}
 	}
 

@@ -18,30 +18,30 @@ namespace Apex.AppSettings
 		public Tables()
 		{
 			m_tablesSettings = new XMLAppSettings();
-			XmlElement drawingEnvironment;
-			drawingEnvironment = m_tablesSettings.GetXmlNode("Tables") as XmlElement;
-			if(drawingEnvironment==null)
+			XmlElement tablesElement;
+			tablesElement = m_tablesSettings.GetXmlNode("Tables") as XmlElement;
+			if(tablesElement==null)
 			{
 				m_tablesSettings.AppendComment("Various tables used");
-				drawingEnvironment = m_tablesSettings.AppendElement("Tables");
+				tablesElement = m_tablesSettings.AppendElement("Tables");
 			}
 			
-			if(drawingEnvironment["AreaCodes"] == null)
+			if(tablesElement["AreaCodes"] == null)
             {
-                m_areaCodesElement = m_tablesSettings.AddElementTo(drawingEnvironment, "AreaCodes");
+                m_areaCodesElement = m_tablesSettings.AddElementTo(tablesElement, "AreaCodes");
             }
             else
             {
-                m_areaCodesElement = drawingEnvironment["AreaCodes"];
+                m_areaCodesElement = tablesElement["AreaCodes"];
             }
 
-            if (drawingEnvironment["Symbols"] == null)
+            if (tablesElement["Symbols"] == null)
             {
-                m_symbolsElement = m_tablesSettings.AddElementTo(drawingEnvironment, "Symbols");
+                m_symbolsElement = m_tablesSettings.AddElementTo(tablesElement, "Symbols");
             }
             else
             {
-                m_symbolsElement = drawingEnvironment["Symbols"];
+                m_symbolsElement = tablesElement["Symbols"];
             }
         }
 

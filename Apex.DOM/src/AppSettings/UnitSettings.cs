@@ -59,10 +59,10 @@ namespace Apex.AppSettings
         {
             XmlElement suffixs;
             string unitName;
-            foreach (Suffixes fred in m_suffixLists)
+            foreach (Suffixes suffixList in m_suffixLists)
             {
-                if (fred.ForUnit == ForUnit)
-                    return fred;
+                if (suffixList.ForUnit == ForUnit)
+                    return suffixList;
             }
             unitName = ForUnit.ToString();
             suffixs = m_unitElement[unitName];

@@ -40,12 +40,12 @@ namespace Apex.DOM
 
         private Layer SearchForHardLayer(HardLayer hardLayer)
         {
-            foreach (Layer ReturnVal in this)
+            foreach (Layer layer in this)
             {
-                if (ReturnVal.IsHard)
+                if (layer.IsHard)
                 {
-                    if (ReturnVal.Name == Layer.NameOf(hardLayer))
-                        return ReturnVal;
+                    if (layer.Name == Layer.NameOf(hardLayer))
+                        return layer;
                 }
             }
             return null;
