@@ -77,7 +77,6 @@ namespace Apex.DOM {
 			return ExistingIView;
 		}
 		public override void Remove(int Index){
-			IView view = this[Index];
 			base.Remove(Index);
 		}
 		public override void Remove(IView view){

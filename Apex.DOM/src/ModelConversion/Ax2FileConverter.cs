@@ -375,8 +375,6 @@ namespace Apex.ModelConversion
 			blockSymbol.Style.Add(HatchPattern.None);
 			blockSymbol.Style.Add(FillColor.None);
 
-			int i = 0;
-
 			foreach (IAXF_Entity v2entity in block.Entities)
 			{
 				Entity v3entity = ConvertEntity(v2entity, symbols);
@@ -385,7 +383,6 @@ namespace Apex.ModelConversion
 				{
 					blockSymbol.Add(v3entity);
 				}
-				i++;
 			}
 
             HotSpotShifter shifter = new HotSpotShifter(blockSymbol);
