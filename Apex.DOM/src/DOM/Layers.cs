@@ -40,12 +40,12 @@ namespace Apex.DOM
 
         private Layer SearchForHardLayer(HardLayer hardLayer)
         {
-            foreach (Layer ReturnVal in this)
+            foreach (Layer layer in this)
             {
-                if (ReturnVal.IsHard)
+                if (layer.IsHard)
                 {
-                    if (ReturnVal.Name == Layer.NameOf(hardLayer))
-                        return ReturnVal;
+                    if (layer.Name == Layer.NameOf(hardLayer))
+                        return layer;
                 }
             }
             return null;
@@ -129,8 +129,7 @@ namespace Apex.DOM
 				}
 				else 
 				{
-					Layer ReturnVal = (Layer)List[Index];
-					return ReturnVal;
+					return (Layer)List[Index];
 				}
 			}
 		}
@@ -140,13 +139,11 @@ namespace Apex.DOM
 		{
 			get  
 			{
-				Layer ReturnVal;
 				foreach (Layer Lyr in this)  
 				{
 					if (Lyr.Name == Name) 
 					{
-						ReturnVal = Lyr;
-						return ReturnVal;
+						return Lyr;
 					}
 				}
 				return null;

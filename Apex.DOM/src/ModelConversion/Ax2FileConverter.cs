@@ -151,7 +151,7 @@ namespace Apex.ModelConversion
 						else
 						{
 							s.Add(FillColor.None);
-							s.Add(CAD.ApexV2.ToHatchPattern((int)area.FillPattern));
+							s.Add(CAD.ApexV2.ToHatchPattern(area.FillPattern));
 							s.Add(CAD.ApexV2.ToHatchColor(area.FillColor));
 						}
 
@@ -375,8 +375,6 @@ namespace Apex.ModelConversion
 			blockSymbol.Style.Add(HatchPattern.None);
 			blockSymbol.Style.Add(FillColor.None);
 
-			int i = 0;
-
 			foreach (IAXF_Entity v2entity in block.Entities)
 			{
 				Entity v3entity = ConvertEntity(v2entity, symbols);
@@ -385,7 +383,6 @@ namespace Apex.ModelConversion
 				{
 					blockSymbol.Add(v3entity);
 				}
-				i++;
 			}
 
             HotSpotShifter shifter = new HotSpotShifter(blockSymbol);
@@ -491,9 +488,7 @@ namespace Apex.ModelConversion
 		private Entity ConvertEntity(IAXF_Ellipse_Entity v2ellipse)
 		{
 			m_Tracer.WriteVerbose("ConvertEntity(Ellipse)\n");
-			Entity v3entity = new Entity();
-
-			return v3entity;
+			return new Entity();
 		}
 
 		private Entity ConvertEntity(IAXF_Polyline_Entity v2polyline)
@@ -536,7 +531,7 @@ namespace Apex.ModelConversion
 
 			CAD.Symbol symbol = null;
 
-			foreach (CAD.Symbol s in (Node) symbols)
+			foreach (CAD.Symbol s in symbols)
 			{
 				if (v2Insert.Name == s.Name)
 				{
@@ -553,9 +548,7 @@ namespace Apex.ModelConversion
 			Vector2D scaleFactor = new Vector2D(v2Insert.Scale.x, v2Insert.Scale.y);
 			Point2D location = new Point2D(v2Insert.InsertionPoint.x, v2Insert.InsertionPoint.y);
 			
-			SymbolInsert insert = new SymbolInsert(symbol, scaleFactor, Angle.Deg(v2Insert.RotationAngle), new Vertex(location));
-			
-			return insert;
+			return new SymbolInsert(symbol, scaleFactor, Angle.Deg(v2Insert.RotationAngle), new Vertex(location));
 		} 
 
         private CAD.ILine ConvertPolylineGeometry(IAXF_Polyline_Entity v2polyline)
