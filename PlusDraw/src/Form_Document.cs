@@ -1686,8 +1686,8 @@ namespace PlusDraw
                     double area = polyLine.Area;
                     double perimeter = polyLine.Length;
                     double height = foundDefine.Height;
-                    double vol = height * perimeter;
-                    double walls = height * area;
+                    double wallArea = height * perimeter;
+                    double volume = height * area;
                     String unit = "";
                     switch (m_KeyboardDimensionEntry.MeasurementUnit)
                     {
@@ -1707,9 +1707,9 @@ namespace PlusDraw
                     PXLFormatter.AddLabelCell(sheet, unit, 1, 1);
                     PXLFormatter.AddNumericCell(sheet, ref height, 2, 0);
                     PXLFormatter.AddLabelCell(sheet, unit, 2, 1);
-                    PXLFormatter.AddNumericCell(sheet, ref vol, 3, 0);
+                    PXLFormatter.AddNumericCell(sheet, ref wallArea, 3, 0);
                     PXLFormatter.AddLabelCell(sheet, unit + "²", 3, 1);
-                    PXLFormatter.AddNumericCell(sheet, ref walls, 4, 0);
+                    PXLFormatter.AddNumericCell(sheet, ref volume, 4, 0);
                     PXLFormatter.AddLabelCell(sheet, unit + "³", 4, 1);
 
                     if(polyLine.Count > 0)
