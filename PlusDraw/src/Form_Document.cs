@@ -1162,18 +1162,18 @@ namespace PlusDraw
                 Math.Round(h, SignificantDigits);
                 if (CalcsSet)
                 {
-                    double tmpval = CalcedArea * h;
-                    double Value = Math.Round(tmpval, SignificantDigits);
+                    double volume = CalcedArea * h;
+                    double Value = Math.Round(volume, SignificantDigits);
                     label_Volume.Text = Value.ToString();
-                    if (HasMoreDecimals(tmpval, SignificantDigits))
+                    if (HasMoreDecimals(volume, SignificantDigits))
                     {
                         label_Volume.Text += "~";
                     }
 
-                    double tmpval2 = CalcedPerimeter * h;
-                    double Value2 = Math.Round(tmpval2, SignificantDigits);
+                    double wallArea = CalcedPerimeter * h;
+                    double Value2 = Math.Round(wallArea, SignificantDigits);
                     label_WallArea.Text = Value2.ToString();
-                    if (HasMoreDecimals(tmpval2, SignificantDigits))
+                    if (HasMoreDecimals(wallArea, SignificantDigits))
                     {
                         label_WallArea.Text += "~";
                     }
@@ -1208,20 +1208,20 @@ namespace PlusDraw
                 if ((polyLine != null) && (polyLine.IsSimple == true))
                 {
                     CalcsSet = true;
-                    double tmpval = polyLine.Area;
-                    CalcedArea = tmpval;
-                    double Value = Math.Round(tmpval, SignificantDigits);
+                    double area = polyLine.Area;
+                    CalcedArea = area;
+                    double Value = Math.Round(area, SignificantDigits);
                     label_Area.Text = Value.ToString();
-                    if (HasMoreDecimals(tmpval, SignificantDigits))
+                    if (HasMoreDecimals(area, SignificantDigits))
                     {
                         label_Area.Text += "~";
                     }
 
-                    double tmpval2 = polyLine.Length;
-                    CalcedPerimeter = tmpval2;
-                    double Value2 = Math.Round(tmpval2, SignificantDigits);
+                    double perimeter = polyLine.Length;
+                    CalcedPerimeter = perimeter;
+                    double Value2 = Math.Round(perimeter, SignificantDigits);
                     label_Perimeter.Text = Value2.ToString();
-                    if (HasMoreDecimals(tmpval2, SignificantDigits))
+                    if (HasMoreDecimals(perimeter, SignificantDigits))
                     {
                         label_Perimeter.Text += "~";
                     }   
@@ -1234,18 +1234,18 @@ namespace PlusDraw
                         label_WallHeight.Text += "~";
                     }
 
-                    double tmpval3 = tmpval * h;
-                    double Value3 = Math.Round(tmpval3, SignificantDigits);
+                    double volume = area * h;
+                    double Value3 = Math.Round(volume, SignificantDigits);
                     label_Volume.Text = Value3.ToString();
-                    if (HasMoreDecimals(tmpval3, SignificantDigits))
+                    if (HasMoreDecimals(volume, SignificantDigits))
                     {
                         label_Volume.Text += "~";
                     }
 
-                    double tmpval4 = tmpval2 * h;
-                    double Value4 = Math.Round(tmpval4, SignificantDigits);
+                    double wallArea = perimeter * h;
+                    double Value4 = Math.Round(wallArea, SignificantDigits);
                     label_WallArea.Text = Value4.ToString();
-                    if (HasMoreDecimals(tmpval4, SignificantDigits))
+                    if (HasMoreDecimals(wallArea, SignificantDigits))
                     {
                         label_WallArea.Text += "~";
                     }
