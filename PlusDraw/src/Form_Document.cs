@@ -972,7 +972,7 @@ namespace PlusDraw
             {
                 UnitsSetForThisSketch = false;
                 theApp.Documents.Add(DocumentName);
-                ((Document)theApp.Documents[0]).DocumentNode.Style.Add(new TextFont(FontFamily.GenericMonospace, 5.0f, System.Drawing.FontStyle.Regular));
+                theApp.Documents[0].DocumentNode.Style.Add(new TextFont(FontFamily.GenericMonospace, 5.0f, System.Drawing.FontStyle.Regular));
             }
             else
             {
