@@ -2066,11 +2066,11 @@ namespace PlusDraw
                 m_ViewedPage.WorldToUnitScale = m_PlanView.WorldToUnitScale;
             }
             TelleZo.Vector2D vector = m_PlanView.ControlToWorldSize(new Size(15, 15));
-            double worldStrokeSize = Math.Abs(vector.X) > Math.Abs(vector.Y) ? Math.Abs(vector.X) : Math.Abs(vector.Y);
+            double worldFontSize = Math.Abs(vector.X) > Math.Abs(vector.Y) ? Math.Abs(vector.X) : Math.Abs(vector.Y);
 
             if (m_ViewedPage != null)
             {
-                m_ViewedPage.PageNode.Style.Add(new TextFont(FontFamily.GenericMonospace, (float)worldStrokeSize, System.Drawing.FontStyle.Regular));
+                m_ViewedPage.PageNode.Style.Add(new TextFont(FontFamily.GenericMonospace, (float)worldFontSize, System.Drawing.FontStyle.Regular));
             }
             if (m_ActiveLineTool != null && m_ActiveLineTool.ActiveEntity != null)
             {
@@ -2099,13 +2099,13 @@ namespace PlusDraw
                 m_ActiveLineTool.POBSnapTolerance = m_PlanView.ControlToWorldSize( new Size(Apex.DOM.Application.theApp.DrawingEnvironment.DefaultTolerance, 0)).X;
                 if (m_ActiveLineTool.CurrentSegment != null)
                 {
-                    Point screenPt = m_PlanView.WorldToControlPoint(m_ActiveLineTool.CurrentSegment.V2.Position);
-                    Apex.CF.Replacements.Windows.Forms.Cursor.Position = m_PlanView.PointToScreen(screenPt);
+                    Point controlPt = m_PlanView.WorldToControlPoint(m_ActiveLineTool.CurrentSegment.V2.Position);
+                    Apex.CF.Replacements.Windows.Forms.Cursor.Position = m_PlanView.PointToScreen(controlPt);
                 }
                 else if (m_ActiveLineTool.LastSegment != null)
                 {
-                    Point screenPt = m_PlanView.WorldToControlPoint(m_ActiveLineTool.LastSegment.V2.Position);
-                    Apex.CF.Replacements.Windows.Forms.Cursor.Position = m_PlanView.PointToScreen(screenPt);
+                    Point controlPt = m_PlanView.WorldToControlPoint(m_ActiveLineTool.LastSegment.V2.Position);
+                    Apex.CF.Replacements.Windows.Forms.Cursor.Position = m_PlanView.PointToScreen(controlPt);
                 }
             }
         }
@@ -2360,10 +2360,10 @@ namespace PlusDraw
         {
             if (e.SelectedGeometry is TelleZo.LineSegment)
             {
-                TelleZo.LineSegment fuzzedLine = (TelleZo.LineSegment)e.SelectedGeometry;
+                TelleZo.LineSegment selectedLine = (TelleZo.LineSegment)e.SelectedGeometry;
                 foreach (TelleZo.LinearDimension dimension in ViewedPage.Layers[HardLayer.Dimensions].LayerNode)
                 {
-                    if (dimension.Line == fuzzedLine)
+                    if (dimension.Line == selectedLine)
                     {
                         statusBar_Document.Text = dimension.Text;
                         break;
