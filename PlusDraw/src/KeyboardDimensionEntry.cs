@@ -339,7 +339,7 @@ namespace PlusDraw
 
 		private TelleZo.LinearUnits m_MeasurementUnit;
 
-		private EventHandler h;
+		private EventHandler m_DistanceTextChanged;
 
 		public string Distance
 		{
@@ -356,9 +356,9 @@ namespace PlusDraw
 						Show();
 					}
 					m_Distance = value;
-                    if (h != null)
+                    if (m_DistanceTextChanged != null)
                     {
-                        h(this, null);
+                        m_DistanceTextChanged(this, null);
                     }
                                   }
 			}
@@ -433,12 +433,12 @@ namespace PlusDraw
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 			add
 			{
-				h += value;
+				m_DistanceTextChanged += value;
 			}
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 			remove
 			{
-				h -= value;
+				m_DistanceTextChanged -= value;
 			}
 		}
 
