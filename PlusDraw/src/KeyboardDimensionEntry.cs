@@ -316,14 +316,14 @@ namespace PlusDraw
 			}
 			else
 			{
-				WindowViewOutput wvi = (WindowViewOutput)m_CurrentView;
-				if (wvi.MoveVertexTool != null)
+				WindowViewOutput wvo = (WindowViewOutput)m_CurrentView;
+				if (wvo.MoveVertexTool != null)
 				{
-					wvi.MoveVertexTool.RubberMove(v);
+					wvo.MoveVertexTool.RubberMove(v);
 				}
-				else if (wvi is WindowViewOutputSingleSelection)
+				else if (wvo is WindowViewOutputSingleSelection)
 				{
-					WindowViewOutputSingleSelection wos = (WindowViewOutputSingleSelection)wvi;
+					WindowViewOutputSingleSelection wos = (WindowViewOutputSingleSelection)wvo;
 					if (wos.SelectedGeometry is LineSegment)
 					{
 						LineSegment ls = (LineSegment)wos.SelectedGeometry;
