@@ -180,18 +180,18 @@ namespace PlusDraw
                     textBoxData = "0" + textBoxData;
                 }
 
-                bool flag = false;
+                bool parsed = false;
                 try
                 {
                     // Only whether parsing succeeds matters; the parsed value is not kept.
-                    double count = double.Parse(textBoxData);
-                    flag = true;
+                    double number = double.Parse(textBoxData);
+                    parsed = true;
                 }
                 catch (Exception ex)
                 {
                     ex.Equals(ex);
                 }
-                if (flag)
+                if (parsed)
                 {
                     // When the text was rewritten, the caret keeps its place, except that a caret
                     // at the end follows the new end: "," with the caret at 1 becomes "0," with
