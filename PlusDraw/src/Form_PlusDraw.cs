@@ -116,10 +116,10 @@ namespace PlusDraw
 				app.Tables.AreaCodeTableSource = "axwdda1.xml";
 			}
 
-			System.IO.FileInfo FileInfo = new FileInfo(app.Tables.AreaCodeTableSource);
+			System.IO.FileInfo areaCodeFile = new FileInfo(app.Tables.AreaCodeTableSource);
 			AssemblyName assemblyName = Assembly.GetExecutingAssembly().GetName();
 			FileInfo fi = new FileInfo(new Uri(assemblyName.CodeBase).LocalPath);
-			app.Tables.AreaCodeTableSource = Path.Combine(fi.DirectoryName, FileInfo.Name);
+			app.Tables.AreaCodeTableSource = Path.Combine(fi.DirectoryName, areaCodeFile.Name);
 
 			m_About = new PlusDrawAbout();
 
