@@ -28,14 +28,12 @@ namespace TelleZo
 		
 		public static EntityStream Load(string Filename)
 		{
-			FileInfo x = new System.IO.FileInfo(Filename);
+			FileInfo file = new System.IO.FileInfo(Filename);
 			
-			if (!File.Exists(x.FullName)) throw new FileNotFoundException("File does not exist." + Filename);
+			if (!File.Exists(file.FullName)) throw new FileNotFoundException("File does not exist." + Filename);
 			
 			System.IO.Stream Stream = File.Open(Filename, FileMode.Open, FileAccess.Read);
-			EntityStream es = Load(Stream);
-			
-			return es;
+			return Load(Stream);
 		}
 		
 		public static EntityStream Load(System.IO.Stream Stream)
