@@ -28,10 +28,9 @@ namespace Apex.Symbols
 		{
 			get
 			{
-				double T;
-				GetExtent(out T,out T,out T,out T);
-				bool t = !double.IsInfinity(T);
-				return t;
+				double extent;
+				GetExtent(out extent,out extent,out extent,out extent);
+				return !double.IsInfinity(extent);
 			}
 		}
 		
