@@ -972,7 +972,7 @@ namespace PlusDraw
             {
                 UnitsSetForThisSketch = false;
                 theApp.Documents.Add(DocumentName);
-                ((Document)theApp.Documents[0]).DocumentNode.Style.Add(new TextFont(FontFamily.GenericMonospace, 5.0f, System.Drawing.FontStyle.Regular));
+                theApp.Documents[0].DocumentNode.Style.Add(new TextFont(FontFamily.GenericMonospace, 5.0f, System.Drawing.FontStyle.Regular));
             }
             else
             {
@@ -1162,18 +1162,18 @@ namespace PlusDraw
                 Math.Round(h, SignificantDigits);
                 if (CalcsSet)
                 {
-                    double tmpval = CalcedArea * h;
-                    double Value = Math.Round(tmpval, SignificantDigits);
+                    double volume = CalcedArea * h;
+                    double Value = Math.Round(volume, SignificantDigits);
                     label_Volume.Text = Value.ToString();
-                    if (HasMoreDecimals(tmpval, SignificantDigits))
+                    if (HasMoreDecimals(volume, SignificantDigits))
                     {
                         label_Volume.Text += "~";
                     }
 
-                    double tmpval2 = CalcedPerimeter * h;
-                    double Value2 = Math.Round(tmpval2, SignificantDigits);
+                    double wallArea = CalcedPerimeter * h;
+                    double Value2 = Math.Round(wallArea, SignificantDigits);
                     label_WallArea.Text = Value2.ToString();
-                    if (HasMoreDecimals(tmpval2, SignificantDigits))
+                    if (HasMoreDecimals(wallArea, SignificantDigits))
                     {
                         label_WallArea.Text += "~";
                     }
@@ -1208,20 +1208,20 @@ namespace PlusDraw
                 if ((polyLine != null) && (polyLine.IsSimple == true))
                 {
                     CalcsSet = true;
-                    double tmpval = polyLine.Area;
-                    CalcedArea = tmpval;
-                    double Value = Math.Round(tmpval, SignificantDigits);
+                    double area = polyLine.Area;
+                    CalcedArea = area;
+                    double Value = Math.Round(area, SignificantDigits);
                     label_Area.Text = Value.ToString();
-                    if (HasMoreDecimals(tmpval, SignificantDigits))
+                    if (HasMoreDecimals(area, SignificantDigits))
                     {
                         label_Area.Text += "~";
                     }
 
-                    double tmpval2 = polyLine.Length;
-                    CalcedPerimeter = tmpval2;
-                    double Value2 = Math.Round(tmpval2, SignificantDigits);
+                    double perimeter = polyLine.Length;
+                    CalcedPerimeter = perimeter;
+                    double Value2 = Math.Round(perimeter, SignificantDigits);
                     label_Perimeter.Text = Value2.ToString();
-                    if (HasMoreDecimals(tmpval2, SignificantDigits))
+                    if (HasMoreDecimals(perimeter, SignificantDigits))
                     {
                         label_Perimeter.Text += "~";
                     }   
@@ -1234,18 +1234,18 @@ namespace PlusDraw
                         label_WallHeight.Text += "~";
                     }
 
-                    double tmpval3 = tmpval * h;
-                    double Value3 = Math.Round(tmpval3, SignificantDigits);
+                    double volume = area * h;
+                    double Value3 = Math.Round(volume, SignificantDigits);
                     label_Volume.Text = Value3.ToString();
-                    if (HasMoreDecimals(tmpval3, SignificantDigits))
+                    if (HasMoreDecimals(volume, SignificantDigits))
                     {
                         label_Volume.Text += "~";
                     }
 
-                    double tmpval4 = tmpval2 * h;
-                    double Value4 = Math.Round(tmpval4, SignificantDigits);
+                    double wallArea = perimeter * h;
+                    double Value4 = Math.Round(wallArea, SignificantDigits);
                     label_WallArea.Text = Value4.ToString();
-                    if (HasMoreDecimals(tmpval4, SignificantDigits))
+                    if (HasMoreDecimals(wallArea, SignificantDigits))
                     {
                         label_WallArea.Text += "~";
                     }
@@ -1686,8 +1686,8 @@ namespace PlusDraw
                     double area = polyLine.Area;
                     double perimeter = polyLine.Length;
                     double height = foundDefine.Height;
-                    double vol = height * perimeter;
-                    double walls = height * area;
+                    double wallArea = height * perimeter;
+                    double volume = height * area;
                     String unit = "";
                     switch (m_KeyboardDimensionEntry.MeasurementUnit)
                     {
@@ -1707,9 +1707,9 @@ namespace PlusDraw
                     PXLFormatter.AddLabelCell(sheet, unit, 1, 1);
                     PXLFormatter.AddNumericCell(sheet, ref height, 2, 0);
                     PXLFormatter.AddLabelCell(sheet, unit, 2, 1);
-                    PXLFormatter.AddNumericCell(sheet, ref vol, 3, 0);
+                    PXLFormatter.AddNumericCell(sheet, ref wallArea, 3, 0);
                     PXLFormatter.AddLabelCell(sheet, unit + "²", 3, 1);
-                    PXLFormatter.AddNumericCell(sheet, ref walls, 4, 0);
+                    PXLFormatter.AddNumericCell(sheet, ref volume, 4, 0);
                     PXLFormatter.AddLabelCell(sheet, unit + "³", 4, 1);
 
                     if(polyLine.Count > 0)
@@ -2066,11 +2066,11 @@ namespace PlusDraw
                 m_ViewedPage.WorldToUnitScale = m_PlanView.WorldToUnitScale;
             }
             TelleZo.Vector2D vector = m_PlanView.ControlToWorldSize(new Size(15, 15));
-            double worldStrokeSize = Math.Abs(vector.X) > Math.Abs(vector.Y) ? Math.Abs(vector.X) : Math.Abs(vector.Y);
+            double worldFontSize = Math.Abs(vector.X) > Math.Abs(vector.Y) ? Math.Abs(vector.X) : Math.Abs(vector.Y);
 
             if (m_ViewedPage != null)
             {
-                m_ViewedPage.PageNode.Style.Add(new TextFont(FontFamily.GenericMonospace, (float)worldStrokeSize, System.Drawing.FontStyle.Regular));
+                m_ViewedPage.PageNode.Style.Add(new TextFont(FontFamily.GenericMonospace, (float)worldFontSize, System.Drawing.FontStyle.Regular));
             }
             if (m_ActiveLineTool != null && m_ActiveLineTool.ActiveEntity != null)
             {
@@ -2099,13 +2099,13 @@ namespace PlusDraw
                 m_ActiveLineTool.POBSnapTolerance = m_PlanView.ControlToWorldSize( new Size(Apex.DOM.Application.theApp.DrawingEnvironment.DefaultTolerance, 0)).X;
                 if (m_ActiveLineTool.CurrentSegment != null)
                 {
-                    Point screenPt = m_PlanView.WorldToControlPoint(m_ActiveLineTool.CurrentSegment.V2.Position);
-                    Apex.CF.Replacements.Windows.Forms.Cursor.Position = m_PlanView.PointToScreen(screenPt);
+                    Point controlPt = m_PlanView.WorldToControlPoint(m_ActiveLineTool.CurrentSegment.V2.Position);
+                    Apex.CF.Replacements.Windows.Forms.Cursor.Position = m_PlanView.PointToScreen(controlPt);
                 }
                 else if (m_ActiveLineTool.LastSegment != null)
                 {
-                    Point screenPt = m_PlanView.WorldToControlPoint(m_ActiveLineTool.LastSegment.V2.Position);
-                    Apex.CF.Replacements.Windows.Forms.Cursor.Position = m_PlanView.PointToScreen(screenPt);
+                    Point controlPt = m_PlanView.WorldToControlPoint(m_ActiveLineTool.LastSegment.V2.Position);
+                    Apex.CF.Replacements.Windows.Forms.Cursor.Position = m_PlanView.PointToScreen(controlPt);
                 }
             }
         }
@@ -2360,10 +2360,10 @@ namespace PlusDraw
         {
             if (e.SelectedGeometry is TelleZo.LineSegment)
             {
-                TelleZo.LineSegment fuzzedLine = (TelleZo.LineSegment)e.SelectedGeometry;
+                TelleZo.LineSegment selectedLine = (TelleZo.LineSegment)e.SelectedGeometry;
                 foreach (TelleZo.LinearDimension dimension in ViewedPage.Layers[HardLayer.Dimensions].LayerNode)
                 {
-                    if (dimension.Line == fuzzedLine)
+                    if (dimension.Line == selectedLine)
                     {
                         statusBar_Document.Text = dimension.Text;
                         break;
