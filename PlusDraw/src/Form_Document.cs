@@ -1355,7 +1355,7 @@ namespace PlusDraw
                         if(double.IsInfinity(MinX) || double.IsInfinity(MinY) || double.IsInfinity(MaxX) || double.IsInfinity(MaxY))
                         {
                             // Nothing on the page is in drawable area or measured area, so we want to start with a New Shape Tool:
-                            m_ActiveLineTool = new Apex.Views.DrawingTools.NewShapeTool(m_ViewedPage.Layers[HardLayer.Drawing]);
+                            m_ActiveLineTool = new Apex.Views.DrawingTools.NewShapeTool(m_ViewedPage.Layers[HardLayer.DefinedArea]);
                             m_ActiveLineTool.EnableWindowViews();
                             // force creation of a tool rubber line:
                             OnKeyDown(new KeyEventArgs(Keys.Enter));
@@ -2361,7 +2361,7 @@ namespace PlusDraw
             if (e.SelectedGeometry is TelleZo.LineSegment)
             {
                 TelleZo.LineSegment selectedLine = (TelleZo.LineSegment)e.SelectedGeometry;
-                foreach (TelleZo.LinearDimension dimension in ViewedPage.Layers[HardLayer.Dimensions].LayerNode)
+                foreach (TelleZo.LinearDimension dimension in ViewedPage.Layers[HardLayer.Dimension].LayerNode)
                 {
                     if (dimension.Line == selectedLine)
                     {

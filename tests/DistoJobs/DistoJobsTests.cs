@@ -111,7 +111,7 @@ namespace PlusDraw.Tests.DistoJobs
         static int Walls(Page page)
         {
             int walls = 0;
-            foreach (Entity room in page.Layers[HardLayer.Drawing].LayerNode)
+            foreach (Entity room in page.Layers[HardLayer.DefinedArea].LayerNode)
                 for (int i = 0; i < room.Geometry.Count; i++)
                     walls += ((Line)room.Geometry[i]).Current is PolyLine ? ((PolyLine)((Line)room.Geometry[i]).Current).Count : 1;
             return walls;
@@ -142,7 +142,7 @@ namespace PlusDraw.Tests.DistoJobs
             Expect("2", () => Entry);
             Play("5000..00+00000260", "5000..00+00000005", "5000..00+00000005");    // up, Enter, Enter
             Expect(2, () => Walls(page));
-            PolyLine walls = (PolyLine)((Line)((Entity)page.Layers[HardLayer.Drawing].LayerNode[0]).Geometry[0]).Current;
+            PolyLine walls = (PolyLine)((Line)((Entity)page.Layers[HardLayer.DefinedArea].LayerNode[0]).Geometry[0]).Current;
             Assert.Equal(1.5, walls[0].V2.Position.X - walls[0].V1.Position.X, 5);
             Assert.Equal(2.0, walls[1].V2.Position.Y - walls[1].V1.Position.Y, 5);
             Assert.Equal(3.5, walls.Length, 5);

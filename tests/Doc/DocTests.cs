@@ -226,7 +226,7 @@ namespace PlusDraw.Tests.Doc
                     AreaDefined room = (AreaDefined)Assert.Single(page.AreaCodes);
                     Assert.Equal("GLA1", room.AreaCodeKey);
                     Assert.Equal(2.5, room.Height);
-                    Assert.Equal(4, page.Layers[HardLayer.Dimensions].LayerNode.Count);
+                    Assert.Equal(4, page.Layers[HardLayer.Dimension].LayerNode.Count);
                     Assert.Equal(new[] { "4", "8", "2.5", "20", "10" }, new[] { "label_Area", "label_Perimeter", "label_WallHeight", "label_WallArea", "label_Volume" }.Select(l => Label(fd, l)));
                     Assert.Equal(new[] { "Smith", "Kitchen" }, new[] { Get<TextBox>(fd, "textBox_OwnerName").Text, Get<TextBox>(fd, "textBox_RoomName").Text });
                     Get<TextBox>(fd, "textBox_FloorName").Text = "First";

@@ -90,7 +90,7 @@ namespace PlusDraw.Tests.Draw
                 }
             }
 
-            public Entity Labels { get { return Page.Layers[HardLayer.Dimensions].LayerNode; } }
+            public Entity Labels { get { return Page.Layers[HardLayer.Dimension].LayerNode; } }
 
             public bool Drawing { get { return Form.CurrentView is WindowViewInput; } }
 

@@ -61,7 +61,7 @@ namespace PlusDraw.Tests.Export
                 Call(Field(form, "m_Form_DocumentPage"), "button_Add_Click", null, EventArgs.Empty);
                 Assert.Equal(2, doc.Pages.Count);
 
-                Entity walls = room.Layers[HardLayer.Drawing].LayerNode[0];
+                Entity walls = room.Layers[HardLayer.DefinedArea].LayerNode[0];
                 object font = room.PageNode.Style[typeof(TextFont)], stroke = walls.Style[typeof(StrokeWidth)];
                 Assert.NotNull(font);
                 Assert.NotNull(stroke);

@@ -147,9 +147,9 @@ namespace PlusDraw.Tests.Model
             Assert.Same(dims, page.Layers["Dimension"]);
             Assert.Same(page, dims.OwnerPage);
             Assert.Equal(Color.Black.ToArgb(), ((FillColor)dims.LayerNode.Style[typeof(FillColor)]).Value.ToArgb());
-            Assert.Same(dims, page.Layers[HardLayer.DrawingLayer3]);
-            Assert.Equal("DefinedArea", page.Layers[HardLayer.Drawing].Name);
-            Layer rubber = page.Layers[HardLayer.RubberLayer];
+            Assert.Same(dims, page.Layers[HardLayer.Dimension]);
+            Assert.Equal("DefinedArea", page.Layers[HardLayer.DefinedArea].Name);
+            Layer rubber = page.Layers[HardLayer.Rubber];
             Assert.Equal("Rubber", rubber.Name);
             Assert.Equal(Color.Red.ToArgb(), ((StrokeColor)rubber.LayerNode.Style[typeof(StrokeColor)]).Value.ToArgb());
         }

@@ -55,7 +55,7 @@ namespace PlusDraw.Tests.Views
                 page.PageNode.GetExtent(out minX, out minY, out maxX, out maxY);
                 if (double.IsInfinity(minX))
                 {
-                    m_ActiveLineTool = new NewShapeTool(page.Layers[HardLayer.Drawing]);
+                    m_ActiveLineTool = new NewShapeTool(page.Layers[HardLayer.DefinedArea]);
                     m_ActiveLineTool.EnableWindowViews();
                     Key(Keys.Enter);
                 }
@@ -132,7 +132,7 @@ namespace PlusDraw.Tests.Views
                 window.Key(Keys.Enter);
                 window.Key(Keys.Enter);
             }
-            Entity room = (Entity)Assert.Single(window.ViewedPage.Layers[HardLayer.Drawing].LayerNode);
+            Entity room = (Entity)Assert.Single(window.ViewedPage.Layers[HardLayer.DefinedArea].LayerNode);
             return Assert.IsType<PolyLine>(((Line)room.Geometry[0]).Current);
         }
 
@@ -144,7 +144,7 @@ namespace PlusDraw.Tests.Views
                 // The first point is set; RubberedLines "Temporary": the wall is only rubber-banded so far.
                 Page page = window.ViewedPage;
                 Assert.True(((WindowViewInput)window.CurrentView).LineTool.RubberLineVisible);
-                Assert.Equal(0, page.Layers[HardLayer.Drawing].LayerNode.Count);
+                Assert.Equal(0, page.Layers[HardLayer.DefinedArea].LayerNode.Count);
                 window.Type('r');   // no label is being placed: nothing to rotate
                 PolyLine walls = DrawSquare(window);
 
@@ -154,7 +154,7 @@ namespace PlusDraw.Tests.Views
                 Assert.IsAssignableFrom<WindowViewOutput>(window.CurrentView);   // the tool has ended
                 Assert.False(page.Layers.Contains(HardLayer.Rubber));
 
-                Entity labels = page.Layers[HardLayer.Dimensions].LayerNode;
+                Entity labels = page.Layers[HardLayer.Dimension].LayerNode;
                 Assert.Equal(4, labels.Count);
                 for (int i = 0; i < 4; i++)
                     Assert.Same(walls[i], ((LinearDimension)labels[i]).Line);
@@ -162,7 +162,7 @@ namespace PlusDraw.Tests.Views
 
                 AreaDefined area = (AreaDefined)Assert.Single(page.AreaCodes);
                 Assert.Equal("GLA1", area.AreaCodeKey);
-                Assert.Same(page.Layers[HardLayer.Drawing].LayerNode[0], area.AreaCodeNode);
+                Assert.Same(page.Layers[HardLayer.DefinedArea].LayerNode[0], area.AreaCodeNode);
             }
         }
 
@@ -213,7 +213,7 @@ namespace PlusDraw.Tests.Views
                 Assert.Equal(3, walls.Count);
                 Assert.Equal(-1, walls.IndexOf(bottom));
                 Assert.Same(bottom, deleted);
-                Entity labels = window.ViewedPage.Layers[HardLayer.Dimensions].LayerNode;
+                Entity labels = window.ViewedPage.Layers[HardLayer.Dimension].LayerNode;
                 Assert.Equal(3, labels.Count);
                 foreach (LinearDimension label in labels)
                     Assert.NotSame(bottom, label.Line);
@@ -222,7 +222,7 @@ namespace PlusDraw.Tests.Views
                 Entity lone = new Entity();
                 LineSegment wall = new LineSegment(new Vertex(bottom.V1.Position + new Vector2D(0, -1)), new Vertex(bottom.V1.Position + new Vector2D(2, -1)));
                 lone.Geometry.Add(wall);
-                window.ViewedPage.Layers[HardLayer.Drawing].LayerNode.Add(lone);
+                window.ViewedPage.Layers[HardLayer.DefinedArea].LayerNode.Add(lone);
                 window.Stylus("MouseDown", wall.V1.Position + new Vector2D(1, 0));
                 window.Stylus("MouseUp", wall.V1.Position + new Vector2D(1, 0));
                 window.Stylus("MouseDown", wall.V2.Position);

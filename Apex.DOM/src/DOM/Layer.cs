@@ -22,7 +22,7 @@ namespace Apex.DOM
 			m_entity = new TelleZo.Entity();
 		}
         
-		public Layer(HardLayer HardLayer) : this(NameOf(HardLayer)) 
+		public Layer(HardLayer HardLayer) : this(HardLayer.ToString()) 
 		{
 			m_hardLayer = HardLayer;
 			m_IshardLayer = true;
@@ -31,19 +31,6 @@ namespace Apex.DOM
 		public Layer(string LayerName) : this() 
 		{
 			Name = LayerName;
-		}
-
-		/// <summary>
-		/// The name of a hard layer: the first name of its value in HardLayer (ToString may give an alias).
-		/// </summary>
-		internal static string NameOf(HardLayer hardLayer)
-		{
-			foreach (System.Reflection.FieldInfo field in typeof(HardLayer).GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
-			{
-				if ((HardLayer) field.GetValue(null) == hardLayer)
-					return field.Name;
-			}
-			return hardLayer.ToString();
 		}
 		#endregion
 

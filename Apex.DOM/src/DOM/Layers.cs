@@ -44,7 +44,7 @@ namespace Apex.DOM
             {
                 if (layer.IsHard)
                 {
-                    if (layer.Name == Layer.NameOf(hardLayer))
+                    if (layer.Name == hardLayer.ToString())
                         return layer;
                 }
             }

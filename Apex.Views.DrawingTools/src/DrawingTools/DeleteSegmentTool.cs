@@ -28,7 +28,7 @@ namespace Apex.Views.DrawingTools
             // Delete any attached linear dimensions first
 
             ArrayList DimensionsToDelete = new ArrayList();
-            Apex.DOM.Layer PageLayer = m_page.Layers[Apex.DOM.HardLayer.DrawingLayer3];
+            Apex.DOM.Layer PageLayer = m_page.Layers[Apex.DOM.HardLayer.Dimension];
             foreach (LinearDimension AttachedDimension in PageLayer.LayerNode)
             {
                 if (AttachedDimension.Line == m_removedLine)

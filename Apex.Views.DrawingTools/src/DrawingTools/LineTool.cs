@@ -188,7 +188,7 @@ namespace Apex.Views.DrawingTools
                 }
             }
             m_enabled = false;
-            if (m_page.Layers.Contains(HardLayer.RubberLayer))
+            if (m_page.Layers.Contains(HardLayer.Rubber))
             {
                 m_page.Layers.Remove(RubberLayer);
             }

@@ -87,7 +87,7 @@ namespace Apex.Views.DrawingTools
         }
         protected void FinishCleanup()
         {
-            if (m_page.Layers.Contains(HardLayer.RubberLayer))
+            if (m_page.Layers.Contains(HardLayer.Rubber))
             {
                 m_page.Layers.Remove(RubberLayer);
             }

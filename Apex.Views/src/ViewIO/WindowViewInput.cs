@@ -430,7 +430,7 @@ namespace Apex.Views.ViewIO
             {
                 if (m_IsDrawing == true && m_dimensionTool == null)
                 {
-                    m_dimensionTool = new NewDimensionTool(m_page.Layers[DOM.HardLayer.Dimensions]);
+                    m_dimensionTool = new NewDimensionTool(m_page.Layers[DOM.HardLayer.Dimension]);
 
                     if (this.m_finalDimensionBehaviorOverride != null)
                     {
@@ -543,7 +543,7 @@ namespace Apex.Views.ViewIO
 
                 //label tool stuff
 
-                m_dimensionTool = new NewDimensionTool(m_page.Layers[DOM.HardLayer.Dimensions]);
+                m_dimensionTool = new NewDimensionTool(m_page.Layers[DOM.HardLayer.Dimension]);
 
                 if (this.m_finalDimensionBehaviorOverride != null)
                 {
@@ -568,7 +568,7 @@ namespace Apex.Views.ViewIO
 
             private void On_FinishLine(object sender, EventArgs e)
             {
-                m_dimensionTool = new NewDimensionTool(m_page.Layers[DOM.HardLayer.Dimensions]);
+                m_dimensionTool = new NewDimensionTool(m_page.Layers[DOM.HardLayer.Dimension]);
 
                 if (this.m_finalDimensionBehaviorOverride != null)
                 {

@@ -194,8 +194,8 @@ namespace Apex.Views.ViewIO
         {
             if (this.m_selectingTool != null)
             {
-                if (m_windowview.ViewedPage.Layers.Contains(HardLayer.Measurements))
-                    m_windowview.ViewedPage.Layers.Remove(m_windowview.ViewedPage.Layers[HardLayer.Measurements]);
+                if (m_windowview.ViewedPage.Layers.Contains(HardLayer.Selected))
+                    m_windowview.ViewedPage.Layers.Remove(m_windowview.ViewedPage.Layers[HardLayer.Selected]);
                 m_selectingTool.Hide();
                 if (OnEndSelection != null)
                 {
@@ -242,10 +242,10 @@ namespace Apex.Views.ViewIO
             {
                 ArrayList allSelections = new ArrayList();
                 allSelections.Add(m_segmentGeometries[0]);
-                m_selectingTool = new SelectingTool(m_windowview.ViewedPage.Layers[HardLayer.Measurements].LayerNode,allSelections);
+                m_selectingTool = new SelectingTool(m_windowview.ViewedPage.Layers[HardLayer.Selected].LayerNode,allSelections);
                                                     
                 m_selectingTool.Show();
-                m_view.InputScene = m_windowview.ViewedPage.Layers[HardLayer.Measurements].LayerNode;
+                m_view.InputScene = m_windowview.ViewedPage.Layers[HardLayer.Selected].LayerNode;
                 if(OnStartSelection != null)
                 {
                     OnStartSelection(this, new SingleSelectionEventArgs(this.m_selectingTool,m_segmentGeometries));
