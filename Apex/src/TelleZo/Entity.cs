@@ -53,7 +53,7 @@ namespace TelleZo
       m_Style = (styleClass == null) ? new StyleClass() : styleClass;
       
       if (geometry == null)
-        m_Geometry = GeometrySet.MT.Instance;
+        m_Geometry = GeometrySet.EmptySet.Instance;
       else
       {
         GeometrySet gs = geometry as GeometrySet;

@@ -125,11 +125,11 @@ namespace TelleZo
 		/// <summary>
 		/// The empty geometry set of entities created without geometry.
 		/// </summary>
-		internal sealed class MT : GeometrySet
+		internal sealed class EmptySet : GeometrySet
 		{
-			public static readonly MT Instance = new MT();
+			public static readonly EmptySet Instance = new EmptySet();
 
-			private MT()
+			private EmptySet()
 			{
 			}
 
