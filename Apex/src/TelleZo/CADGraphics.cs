@@ -276,8 +276,7 @@ namespace TelleZo
 			{
 				double minX, minY, maxX, maxY;
 				Device.GetProjection(out minX, out minY, out maxX, out maxY);
-				Point2D p = new Point2D(minX, maxY);
-				return p;
+				return new Point2D(minX, maxY);
 			}
 			set
 			{

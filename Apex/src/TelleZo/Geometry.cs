@@ -222,7 +222,7 @@ namespace TelleZo {
 				Changes.Add(geometry);
 			}
 			// Inform any scene graph nodes of the change.
-			Apex.SceneGraph.Node.OnChanged((object)null);
+			Apex.SceneGraph.Node.OnChanged(null);
 		}
 
 		internal sealed class ChangeQueue: IDisposable {
@@ -258,7 +258,7 @@ namespace TelleZo {
 				} finally {
 					m_IsRaisingEvents = false;
 				}
-				Apex.SceneGraph.Node.OnChanged((object)null);
+				Apex.SceneGraph.Node.OnChanged(null);
 			}
 
 			/// <summary>

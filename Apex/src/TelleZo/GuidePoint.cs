@@ -24,7 +24,7 @@ namespace TelleZo
 		}
 		public override int GetHashCode()
 		{
-			return Point.GetHashCode() ^ unchecked((int)0xa5a5);
+			return Point.GetHashCode() ^ 0xa5a5;
 		}
 	}
 }

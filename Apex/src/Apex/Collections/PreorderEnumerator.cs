@@ -49,8 +49,7 @@ namespace Apex.Collections {
 			this.m_Path.Clear();
 			this.MarkCurrent();
 			if(this.Root != null) {
-				var a = (IEnumerator)(new object[]{this.Root}).GetEnumerator();
-				this.Push(a);
+				this.Push((new object[]{this.Root}).GetEnumerator());
 			}
 		}
 

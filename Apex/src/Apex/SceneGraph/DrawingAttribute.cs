@@ -16,8 +16,7 @@ namespace Apex.SceneGraph
         {
             PropertyInfo pi = drawingAttributeType.GetProperty( "Default",
                 BindingFlags.Public | BindingFlags.Static | BindingFlags.GetProperty );
-            object value = pi.GetValue( null, null );
-            return value;
+            return pi.GetValue( null, null );
         }
     }
 
