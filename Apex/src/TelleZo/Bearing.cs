@@ -4,7 +4,7 @@ namespace TelleZo {
 	/// </summary>
 	public struct Bearing {
 		public static readonly Bearing DueNorth = new Bearing(Angle.Zero);
-		public static readonly Bearing DueSouth = new Bearing(Angle.Deg(180.0));
+		public static readonly Bearing DueSouth = new Bearing(Angle.Straight);
 		public static readonly Bearing DueEast = new Bearing(Angle.Right);
 		public static readonly Bearing DueWest = new Bearing(Angle.Deg(270));
 

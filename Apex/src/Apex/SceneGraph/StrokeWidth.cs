@@ -13,7 +13,7 @@ namespace Apex.SceneGraph
     {
     }
 
-    public static readonly StrokeWidth Hairline = new StrokeWidth(1e-45F);
+    public static readonly StrokeWidth Hairline = new StrokeWidth(HairlineValue);
     public static readonly StrokeWidth None = new StrokeWidth(0F);
 
     public override string ToString()
