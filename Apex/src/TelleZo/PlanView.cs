@@ -320,7 +320,7 @@ namespace TelleZo
 
             while( preorder.MoveNext() )
             {
-                // Adjust 'inputEnabled' for the current node shown in 'previous': the entries of the
+                // Adjust 'inputEnabled' for the current node: the entries of the
                 // previous node and of its finished ancestors go, and it starts from its parent's.
 
                 for( int i = preorder.Depth; i <= top; i++ )
@@ -401,18 +401,18 @@ namespace TelleZo
             Apex.Collections.PreorderEnumerator preorder = new Apex.Collections.PreorderEnumerator( m_InputScene );
 
             Apex.SceneGraph.InputEnabled inputEnabled = Apex.SceneGraph.InputEnabled.All;
-            var bottom = new System.Collections.Stack();
+            var stack = new System.Collections.Stack();
             int top = -1;
 
             while( preorder.MoveNext() )
             {
-                // Adjust 'inputEnabled' for the current node shown in 'current': the entries of the
+                // Adjust 'inputEnabled' for the current node: the entries of the
                 // previous node and of its finished ancestors go, and it starts from its parent's.
 
                 for( int i = preorder.Depth; i <= top; i++ )
-                    bottom.Pop();
+                    stack.Pop();
 
-                inputEnabled = ( bottom.Count > 0 ) ? (Apex.SceneGraph.InputEnabled) bottom.Peek() : Apex.SceneGraph.InputEnabled.All;
+                inputEnabled = ( stack.Count > 0 ) ? (Apex.SceneGraph.InputEnabled) stack.Peek() : Apex.SceneGraph.InputEnabled.All;
 
                 // Iterate current element after adjusting inputEnabled.
 
@@ -422,7 +422,7 @@ namespace TelleZo
                 if( attrInputEnabled != null )
                     inputEnabled = (Apex.SceneGraph.InputEnabled) attrInputEnabled;
 
-                bottom.Push( inputEnabled );
+                stack.Push( inputEnabled );
                 top = preorder.Depth;
                 
                 // Handle inputEnabled attribute value via bitmask read from default top:
@@ -526,7 +526,7 @@ namespace TelleZo
         {
             if( newSize != base.ClientSize )
             {
-                bool f = m_IsZoomOnResize;
+                bool wasZoomOnResize = m_IsZoomOnResize;
                 m_IsZoomOnResize = false;
                 
                 try
@@ -541,7 +541,7 @@ namespace TelleZo
                 
                 finally
                 {
-                    m_IsZoomOnResize = f;
+                    m_IsZoomOnResize = wasZoomOnResize;
                 }
             }
         }
