@@ -20,9 +20,9 @@ namespace TelleZo.Intersection
 			}
 			else
 			{
-				Vector2D p;
-				double x1;
-				type = Find(seg0.V1.Position, seg0.Direction, seg1.V1.Position, seg1.Direction, out p, out x1, out t0, out t1);
+				Vector2D e;
+				double sqrLen0;
+				type = Find(seg0.V1.Position, seg0.Direction, seg1.V1.Position, seg1.Direction, out e, out sqrLen0, out t0, out t1);
 
 				if (type != 0)
 				{
@@ -43,29 +43,29 @@ namespace TelleZo.Intersection
 						double p0, p1;
 						if (d > 0)
 						{
-							p0 = p.Dot(seg0.Direction);
+							p0 = e.Dot(seg0.Direction);
 							p1 = p0 + d;
 						}
 						else
 						{
-							p1 = p.Dot(seg0.Direction);
+							p1 = e.Dot(seg0.Direction);
 							p0 = p1 + d;
 						}
 
-						if (p1 < 0 || p0 > x1)
+						if (p1 < 0 || p0 > sqrLen0)
 						{
 							type = 0;
 						}
 						else if(p1 > 0.0)
 						{
-							if(p0 < x1)
+							if(p0 < sqrLen0)
 							{
 								double ood;
 								type = 2;
 
-								ood = 1.0 / x1;
+								ood = 1.0 / sqrLen0;
 								t0 = p0 < 0 ? 0 : p0*ood;
-								t1 = p1 > x1 ? 1 : p1*ood;
+								t1 = p1 > sqrLen0 ? 1 : p1*ood;
 							}
 							else
 							{
