@@ -21,7 +21,7 @@ namespace TelleZo
 		}
 
 		/// <summary>
-		/// <see cref="ObjectHandle.Position"/>
+		/// <see cref="ControlHandle.Position"/>
 		/// </summary>
 		public override Point2D Position
 		{
