@@ -231,7 +231,7 @@ namespace Apex.Views.ViewIO
         public void ButtonDownHandler(int x, int y)
         {
             IList vertexEntityPath;
-            if (m_segmentGeometries != null && m_view.FindSelection(out vertexEntityPath, out m_selectedGeometries, x, y, 8, SelectionFilter.VextorPtWType))
+            if (m_segmentGeometries != null && m_view.FindSelection(out vertexEntityPath, out m_selectedGeometries, x, y, 8, SelectionFilter.Vertex))
             {
                 m_clickedV = (IVertex)m_selectedGeometries[0];
                 base.ButtonDownHandler();

@@ -164,10 +164,6 @@ namespace TelleZo
 		/// </summary>
 		LineSegment = GeometryFlag.LineSegment,
 		/// <summary>
-		/// Alias of <see cref="Vertex"/>.
-		/// </summary>
-		VextorPtWType = Vertex,
-		/// <summary>
 		/// Vertices and line segments are selected.
 		/// </summary>
 		AllGeometriesWType = Vertex | LineSegment
